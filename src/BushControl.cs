@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BushControl : MonoBehaviour {
+    public int id;
+    public int idx;
+}
