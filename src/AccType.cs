@@ -191,6 +191,7 @@ public enum TembokBates
     [System.Xml.Serialization.XmlEnum("bawah")] bawah,
     [System.Xml.Serialization.XmlEnum("kiri")] kiri,
     [System.Xml.Serialization.XmlEnum("kanan")] kanan,
+    [System.Xml.Serialization.XmlEnum("passThrough")] passThrough,
 }
 public enum TembokType
 {

@@ -37,7 +37,7 @@ public class AttackButtonControlJoystick : MonoBehaviour
 	public void InitButton(RoboControl robo)
 	{
 		// Read once per init; later releases pass this flag through unchanged.
-		setDir = robo.attacks [index].useDir;
+		setDir = ((AttackController)robo.attacks [index]).useDir;
 
 		Sprite sprite = null;
 

@@ -57,7 +57,7 @@ public class BlurImageEffectScript : MonoBehaviour {
             // pushed one unit forward in z, not their current anchored position, which may be
             // mid-animation.
             if (obj.GetComponent<ImageAnimation>()) {
-                pos = obj.GetComponent<ImageAnimation>().OriginalPosition + Vector3.forward;
+                pos = (Vector3)obj.GetComponent<ImageAnimation>().OriginalPosition + Vector3.forward;
             }
             else {
                 pos = rt.anchoredPosition3D;
@@ -242,7 +242,7 @@ public class BlurImageEffectScript : MonoBehaviour {
 
     }
 
-    public void BringToBack(GameObject obj, bool isSpotlight) {
+    public void BringToBack(GameObject obj, bool isSpotlight = false) {
         if (obj.transform.parent != stackingBlurContainer.transform) {
             StackingObject so = new StackingObject(obj, isSpotlight);
             so.AddToBlurStack(stackingBlurContainer.transform, stackedObjectList);

@@ -159,7 +159,7 @@ public class GameControl : MonoBehaviour
 				return;
 			}
 
-			if (value == GameState.MENU)
+			if (value == GameState.MAINMENU)
 			{
 				audioControl.ChangeBGM(audioControl.menuBGM, true);
 			}
@@ -1303,14 +1303,14 @@ public class GameControl : MonoBehaviour
 		UserStatus stat = (UserStatus)Data.GetInt(data, 2);
 		int friendavatar = Data.GetInt(data, 3);
 
-		int friendlastScore = Data.GetInt(data, 4);
-		int friendhighestScore = Data.GetInt(data, 5);
+		int friendstar = Data.GetInt(data, 4);
+		int friendlevel = Data.GetInt(data, 5);
 
-		// A known friend has only avatar and status refreshed. Name and scores keep their first
+		// A known friend has only avatar and status refreshed. Name, stars and level keep their first
 		// values.
 		if(!myUserData.friend.ContainsKey(friendid))
 		{
-			myUserData.friend.Add(friendid, new Friend(friendid, friendname, stat, friendavatar, friendlastScore, friendhighestScore));
+			myUserData.friend.Add(friendid, new Friend(friendid, friendname, stat, friendstar, friendavatar, friendlevel));
 		}
 		else
 		{
@@ -1334,12 +1334,12 @@ public class GameControl : MonoBehaviour
 		UserStatus stat = (UserStatus)Data.GetInt(data, 2);
 		int friendavatar = Data.GetInt(data, 3);
 
-		int friendlastScore = Data.GetInt(data, 4);
-		int friendhighestScore = Data.GetInt(data, 5);
+		int friendstar = Data.GetInt(data, 4);
+		int friendlevel = Data.GetInt(data, 5);
 
 		if(!myUserData.blockedPlayer.ContainsKey(friendid))
 		{
-			myUserData.blockedPlayer.Add(friendid, new Friend(friendid, friendname, stat, friendavatar, friendlastScore, friendhighestScore));
+			myUserData.blockedPlayer.Add(friendid, new Friend(friendid, friendname, stat, friendstar, friendavatar, friendlevel));
 		}
 		else
 		{

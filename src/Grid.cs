@@ -72,7 +72,7 @@ public class Grid : MonoBehaviour
         return new Vector2(xCoordinate, yCoordinate);
     }
 
-    public static int[] GetSurroundingGrids(Vector2 pos, int maxRange)
+    public static int[] GetSurroundingGrids(Vector2 pos, int maxRange = 1)
     {
         Vector2 coordinate = GetGridCoordinate(pos);
 

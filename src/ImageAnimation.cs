@@ -193,7 +193,7 @@ public class ImageAnimation : MonoBehaviour {
 			{
 
 				bounceScale = (bounceToCustomScale) ? customBounceScale : 1.2f;
-				if (sizeChangeType == SizeChangeType.ScaleTogether) 
+				if (sizeChangeType == SizeChangeType.both) 
 				{
 					// For ScaleTogether a customFinalScale of 1 means "keep the current scale",
 					// unlike the single-axis types, which treat any positive value as a target.
@@ -282,7 +282,7 @@ public class ImageAnimation : MonoBehaviour {
 			} 
 			else if (animationType == ImageAnimationType.sizechange) 
 			{
-				if (sizeChangeType == SizeChangeType.ScaleTogether) {
+				if (sizeChangeType == SizeChangeType.both) {
 					LeanTween.scale (gameObject, transform.localScale * startingScale, 0f).setUseEstimatedTime (true);
 				} else if (sizeChangeType == SizeChangeType.onlyX) {
 					LeanTween.scaleX (gameObject, startingScale, 0f).setUseEstimatedTime (true);
@@ -536,7 +536,7 @@ public class ImageAnimation : MonoBehaviour {
 	{
 		if (followupCount <= sizechangeFollowupAmount) 
 		{
-			if (sizeChangeType == SizeChangeType.ScaleTogether) 
+			if (sizeChangeType == SizeChangeType.both) 
 			{
 				if (sizechangeBounce)
 				{
@@ -643,7 +643,7 @@ public class ImageAnimation : MonoBehaviour {
 			{
 
 				bounceScale = (bounceToCustomScale) ? customBounceScale : 1.2f;
-				if (sizeChangeType == SizeChangeType.ScaleTogether) 
+				if (sizeChangeType == SizeChangeType.both) 
 				{
 					GetComponent<RectTransform> ().localScale = (customFinalScale != 1f)? Vector3.one * customFinalScale : finalScale;
 

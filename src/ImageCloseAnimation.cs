@@ -99,7 +99,7 @@ public class ImageCloseAnimation : MonoBehaviour {
 		if (!getValue) {
 			// The fade type captures nothing here and is also skipped in CloseAnimation, so it
 			// never animates.
-			if (animationType != ImageAnimationType.fade) {
+			if (animationType != ImageAnimationType.none) {
 				if(animationType == ImageAnimationType.fadein) {
 					if (GetComponent<CanvasGroup>() != null) {
 						startAlpha = GetComponent<CanvasGroup>().alpha;
@@ -175,7 +175,7 @@ public class ImageCloseAnimation : MonoBehaviour {
 			delayTriggered = false;
 		}
 
-		if (animationType != ImageAnimationType.fade) {
+		if (animationType != ImageAnimationType.none) {
 			if (animationType == ImageAnimationType.fadein) {
 				if (GetComponent<CanvasGroup>() != null) {
 					LeanTween.alphaCanvas (GetComponent<CanvasGroup>(), finalAlpha, animationTime).setEase(alphaEase).setOnComplete(()=> {
@@ -270,7 +270,7 @@ public class ImageCloseAnimation : MonoBehaviour {
     {
         if (followupCount <= sizechangeFollowupAmount)
         {
-            if (sizeChangeType == SizeChangeType.scale)
+            if (sizeChangeType == SizeChangeType.both)
             {
                 if (sizechangeBounce)
                 {
@@ -362,7 +362,7 @@ public class ImageCloseAnimation : MonoBehaviour {
 
             LeanTween.delayedCall(reactivateDelay, () =>
             {
-                if (animationType != ImageAnimationType.fade)
+                if (animationType != ImageAnimationType.none)
                 {
                     if (animationType == ImageAnimationType.fadein)
                     {
@@ -385,7 +385,7 @@ public class ImageCloseAnimation : MonoBehaviour {
                     }
                     else if (animationType == ImageAnimationType.sizechange)
                     {
-                        if (sizeChangeType == SizeChangeType.scale)
+                        if (sizeChangeType == SizeChangeType.both)
                         {
                             LeanTween.scale(gameObject, startingScale, 0.1f).setUseEstimatedTime(true);
                         }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LobbyUserCard : MonoBehaviour
+{
+    public GameObject readyMark;
+
+    public void SetReady(bool isReady)
+    {
+        readyMark.SetActive(isReady);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PUCollision : MonoBehaviour
+{
+    public PowerUpType type;
+
+    public void RefreshPUObj()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PetController : MonoBehaviour
+{
+    public Animator anim;
+
+    public void ReInit()
+    {
+    }
+}

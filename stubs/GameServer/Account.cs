@@ -1,0 +1,35 @@
+// Part of the game server stand-in: one player's account, kept in memory.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Account
+    {
+        public string Id, Name, GoogleId = "", GamecenterId = "", FacebookId = "";
+        public int Gold, Gem, Crystal, PlayCount, Highscore, HighestKill, LastScore, LastKill, Stars, Experience;
+        public int Character, Weapon, Pet = -1, Avatar, Emoji;
+        public int DailyDay;
+        public bool UnfinishedMatch;
+        public int Status = 2; // UserStatus: 0 online, 1 in battle, 2 offline, 3 teaming
+        /// <summary>Per fighter: owned skins with their colours ("default" or the game's colour text), shards, stats.</summary>
+        public readonly Dictionary<int, Owned> Robos = new Dictionary<int, Owned>();
+        public readonly Dictionary<int, Owned> Weapons = new Dictionary<int, Owned>();
+        public readonly Dictionary<int, Owned> Pets = new Dictionary<int, Owned>();
+        public readonly HashSet<int> Avatars = new HashSet<int>();
+        public readonly HashSet<int> Emojis = new HashSet<int>();
+
+        public class Owned
+        {
+            public bool Unlocked;
+            public int Shards, EquippedSkin, PlayCount, Highscore, HighestKill, LastScore, LastKill;
+            public readonly SortedDictionary<int, string[]> Skins = new SortedDictionary<int, string[]>();
+        }
+
+        public static Owned Get(Dictionary<int, Owned> d, int idx)
+        {
+            if (!d.TryGetValue(idx, out var o))
+                d[idx] = o = new Owned();
+            return o;
+        }
+    }
+}

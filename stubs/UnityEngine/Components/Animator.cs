@@ -1,0 +1,107 @@
+// Stand-in for Unity's Animator and animation assets (no playback on .NET: parameters and controllers are stored).
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        // Parameter values per animator; a copied animator starts with none, as a fresh Unity instance does.
+        static readonly ConditionalWeakTable<Animator, Dictionary<string, object>> parameters =
+            new ConditionalWeakTable<Animator, Dictionary<string, object>>();
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        Dictionary<string, object> Parameters()
+        {
+            return parameters.GetValue(this, a => new Dictionary<string, object>());
+        }
+
+        public void SetTrigger(string name)
+        {
+            Parameters()[name] = true;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            Parameters()[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            object v;
+            return Parameters().TryGetValue(name, out v) && v is bool && (bool)v;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            Parameters()[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            object v;
+            return Parameters().TryGetValue(name, out v) && v is float ? (float)v : 0f;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            Parameters()[name] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            object v;
+            return Parameters().TryGetValue(name, out v) && v is int ? (int)v : 0;
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+            Parameters()["layer weight " + layerIndex] = weight;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
+
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        // No state is ever entered, so no name matches.
+        public bool IsName(string name)
+        {
+            return false;
+        }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public AnimationClip this[string name]
+        {
+            get
+            {
+                AnimationClip clip;
+                return overrides.TryGetValue(name, out clip) ? clip : null;
+            }
+            set { overrides[name] = value; }
+        }
+    }
+
+    public class AnimationClip : Object
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity namespaces src imports without using any of their types (UnityEngine.AI, UnityEngine.Networking).
+namespace UnityEngine.AI
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
