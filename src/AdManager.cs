@@ -9,6 +9,7 @@ public class AdManager : MonoBehaviour
     /// True while an ad is on screen, so no interstitial is requested over it.
     /// </summary>
     public bool adStatus;
+    public string gameId;
 
     void Awake()
     {
@@ -16,6 +17,7 @@ public class AdManager : MonoBehaviour
         {
             _current = this;
         }
+        Advertisement.Initialize(gameId);
     }
 
     public void ShowAd(AdType type)

@@ -10,10 +10,7 @@ namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes
     {
-        Success = 0,
-        SignInRequired = 4,
-        NetworkError = 7,
-        InternalError = 8
+        Success = 0
     }
 
     public class PlayerStats

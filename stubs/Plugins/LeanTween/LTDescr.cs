@@ -52,7 +52,6 @@ public class LTDescr
     }
 
     public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }
-    public LTDescr setEaseInQuad() { return setEase(LeanTweenType.easeInQuad); }
     public LTDescr setEaseOutQuad() { return setEase(LeanTweenType.easeOutQuad); }
     public LTDescr setEaseInCubic() { return setEase(LeanTweenType.easeInCubic); }
     public LTDescr setEaseOutCubic() { return setEase(LeanTweenType.easeOutCubic); }

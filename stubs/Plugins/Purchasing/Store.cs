@@ -32,7 +32,7 @@ namespace UnityEngine.Purchasing
         {
             string storeId = storeIDs != null ? storeIDs.For(GooglePlay.Name, id) : id;
             products.RemoveAll(p => p.definition.id == id);
-            products.Add(new Product(new ProductDefinition(id, storeId, type)));
+            products.Add(new Product(new ProductDefinition(id, storeId)));
             return this;
         }
     }

@@ -124,6 +124,12 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            return Add(componentType, false);
+        }
+
+        // fill: a component supplied on a blank object gets its serialized fields by the scene rules, before Awake.
+        Component Add(Type componentType, bool fill)
+        {
             if (componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
             {
                 Debug.LogError("AddComponent: cannot add " + componentType.Name);
@@ -137,11 +143,15 @@ namespace UnityEngine
             {
                 if (GetComponent(required) is null && !required.IsAbstract)
                 {
-                    AddComponent(required);
+                    Add(required, fill);
                 }
             }
             Component c = Engine.CreateComponent(componentType);
             Attach(c);
+            if (fill)
+            {
+                SceneRules.Fill(c);
+            }
             if (activeInHierarchy)
             {
                 Engine.Activate(c);
@@ -164,7 +174,7 @@ namespace UnityEngine
         {
             if (blank && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                return AddComponent(type);
+                return Add(type, true);
             }
             return null;
         }
@@ -286,7 +296,7 @@ namespace UnityEngine
                     }
                 }
             }
-            return default(T);
+            return (T)(object)Supply(typeof(T));
         }
 
         public static GameObject Find(string name)

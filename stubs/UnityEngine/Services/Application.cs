@@ -15,6 +15,16 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Errors and exceptions logged through Debug.</summary>
+        public static event LogCallback logMessageReceived;
+
+        internal static void Report(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
         public static string persistentDataPath
         {
             get

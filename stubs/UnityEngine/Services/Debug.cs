@@ -28,11 +28,13 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + (message ?? "Null"));
+            Application.Report(message + "", "", LogType.Error);
         }
 
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
+            Application.Report(exception.Message, exception.StackTrace, LogType.Exception);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
@@ -43,4 +45,6 @@ namespace UnityEngine
         {
         }
     }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
 }

@@ -1,0 +1,39 @@
+// The start: hosts the game server stand-in on this machine (unless --no-server), builds scene 0 and runs the loop in
+// real time. Each typed line stands for a tap or key of the player (see Commands).
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        var settings = new StartSettings();
+        bool hostServer = true;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--host": settings.Host = args[++i]; break;
+                case "--port": settings.Port = int.Parse(args[++i]); break;
+                case "--data": Environment.SetEnvironmentVariable("GAME_DATA_DIR", args[++i]); break;
+                case "--no-server": hostServer = false; break;
+            }
+        }
+        GameServer.Server server = null;
+        if (hostServer)
+        {
+            server = new GameServer.Server(new GameServer.Settings { Port = settings.Port, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources") });
+            server.Start();
+        }
+        var lines = new ConcurrentQueue<string>();
+        new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l); lines.Enqueue("quit"); }) { IsBackground = true }.Start();
+        var commands = new Commands(server);
+        Engine.BeforeFrame += () => { commands.Run(lines.TryDequeue(out var l) ? l : null); };
+        SceneZero.Build(settings);
+        Engine.Run(() => !commands.QuitRequested);
+        server?.Stop();
+    }
+}

@@ -1,0 +1,115 @@
+// Test helper: hosts the server stand-in on a free loopback port, builds scene 0 with the start's builder in a
+// fresh data folder, and steps the loop until a reply is handled.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameHarness : IDisposable
+{
+    public readonly GameServer.Server Server;
+    public readonly string DataDir;
+    static List<(FieldInfo, object)> initialStatics;
+    /// <summary>Errors and exceptions the game logged: a job that works logs none.</summary>
+    public readonly List<string> Errors = new List<string>();
+    readonly Application.LogCallback onLog;
+
+    public GameHarness(GameServer.Server server = null, string dataDir = null)
+    {
+        Server = server ?? StartServer();
+        DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Environment.SetEnvironmentVariable("GAME_SOCIAL_ID", null);
+        Engine.Reset();
+        ResetStatics();
+        onLog = (condition, stack, type) => Errors.Add(condition + "\n" + stack);
+        Application.logMessageReceived += onLog;
+        SceneZero.Build(new StartSettings { Port = Server.Port });
+    }
+
+    public static GameServer.Server StartServer(Action<GameServer.Settings> configure = null)
+    {
+        var settings = new GameServer.Settings { Port = 0, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources") };
+        configure?.Invoke(settings);
+        var server = new GameServer.Server(settings);
+        server.Start();
+        return server;
+    }
+
+    /// <summary>Every test is a fresh start of the app: the game's and plugins' static fields go back to their first values.</summary>
+    static void ResetStatics()
+    {
+        var types = typeof(GameControl).Assembly.GetTypes().Concat(typeof(LeanTween).Assembly.GetTypes());
+        var fields = types.Where(t => !t.IsGenericTypeDefinition)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+        if (initialStatics == null)
+            initialStatics = fields.Select(f => (f, f.GetValue(null))).ToList();
+        foreach (var (f, v) in initialStatics)
+        {
+            bool fresh = v != null && !(v is string) && !(v is Array) && !(v is Delegate) && !(v is UnityEngine.Object)
+                && !f.FieldType.IsValueType && v.GetType().GetConstructor(Type.EmptyTypes) != null;
+            f.SetValue(null, fresh ? Activator.CreateInstance(v.GetType()) : v);
+        }
+    }
+
+    /// <summary>Steps the loop (a frame every 1/30 s of game time) until the condition holds; network replies arrive in real time.</summary>
+    public void StepUntil(Func<bool> condition, float timeoutSeconds = 10)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(timeoutSeconds);
+        while (!condition())
+        {
+            if (DateTime.UtcNow > deadline)
+                throw new TimeoutException("condition not met in " + timeoutSeconds + " s");
+            Engine.Step(1 / 30f);
+            Thread.Sleep(2);
+        }
+    }
+
+    /// <summary>Steps the given game time.</summary>
+    public void Step(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 1 / 30f)
+        {
+            Engine.Step(1 / 30f);
+            Thread.Sleep(1);
+        }
+    }
+
+    public GameControl Game => GameControl._current;
+
+    /// <summary>The guest login as the player does it: connect, Guest, OK, type the name, OK, until the data is in.</summary>
+    public void LoginGuest(string name)
+    {
+        StepUntil(() => GameClient.isConnected && Game.loginBtns.activeInHierarchy);
+        Game.LoginGuest();
+        Step(0.5f);
+        Game.noticePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Step(1.5f);
+        Game.usernamePnl.textInput.text = name;
+        Game.usernamePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        StepUntil(() => GameControl.isLoggedIn);
+    }
+
+    /// <summary>Taps the title screen and waits until the main menu is in front.</summary>
+    public void TapToStart()
+    {
+        Step(1.1f);
+        Game.TitleScreenTapToStart();
+        Step(1f);
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= onLog;
+        Engine.Reset();
+        Server.Stop();
+        Assert.Empty(Errors);
+    }
+}
