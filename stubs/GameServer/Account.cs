@@ -1,9 +1,9 @@
-// Part of the game server stand-in: one player's account, kept in memory.
+// Part of the game server stand-in: one player's account, kept in memory (each area adds its state in Account.<Area>.cs).
 using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class Account
+    public partial class Account
     {
         public string Id, Name, GoogleId = "", GamecenterId = "", FacebookId = "";
         public int Gold, Gem, Crystal, PlayCount, Highscore, HighestKill, LastScore, LastKill, Stars, Experience;

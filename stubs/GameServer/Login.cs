@@ -12,7 +12,12 @@ namespace GameServer
         {
             On("verget", Verget);
             On("cekname", (s, name) => Send(s, "ceknamecb", CheckName(name).ToString()));
-            On("entermenu", (s, p) => { if (s.Account != null) s.Account.Status = 0; });
+            On("entermenu", (s, p) =>
+            {
+                if (s.Account == null) return;
+                s.Account.Status = 0;
+                foreach (var a in onEnterMenu) a(s);
+            });
             On("continue", (s, p) => { if (s.Account != null) s.Account.UnfinishedMatch = false; });
             On("getgemitems", (s, p) => Send(s, "getgemitemscb", J(0, string.Join("|", Shop("gem")))));
         }
@@ -108,6 +113,8 @@ namespace GameServer
                 Send(s, "setavatardata", i.ToString());
             foreach (var i in a.Emojis)
                 Send(s, "setemojidata", i.ToString());
+            foreach (var push in onLogin)
+                push(s);
             if (a.UnfinishedMatch)
                 Send(s, "continue", "");
             Send(s, "setalluserdatasuccess", "");

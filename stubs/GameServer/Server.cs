@@ -57,7 +57,32 @@ namespace GameServer
             Catalog = new Catalog(settings.DataDir);
             net = new NetManager(this) { UnconnectedMessagesEnabled = true, BroadcastReceiveEnabled = true };
             RegisterLogin();
+            RegisterCustomise();
+            RegisterShop();
+            RegisterRewards();
+            RegisterSocial();
+            RegisterBattle();
+            RegisterSummary();
+            RegisterMisc();
         }
+
+        // Each area registers its messages in its own file (Customise.cs, Shop.cs, ...).
+        partial void RegisterCustomise();
+        partial void RegisterShop();
+        partial void RegisterRewards();
+        partial void RegisterSocial();
+        partial void RegisterBattle();
+        partial void RegisterSummary();
+        partial void RegisterMisc();
+        /// <summary>Starts a match for the players matchmaking put together (the battle area's).</summary>
+        partial void StartMatch(List<Session> players);
+
+        // What the areas add to the common moments: the user data pushed at login (before setalluserdatasuccess),
+        // entering the menu, a client leaving, and the server's periodic tick.
+        readonly List<Action<Session>> onLogin = new List<Action<Session>>();
+        readonly List<Action<Session>> onEnterMenu = new List<Action<Session>>();
+        readonly List<Action<Session>> onLeave = new List<Action<Session>>();
+        readonly List<Action> onTick = new List<Action>();
 
         public int Port => net.LocalPort;
         public long Now => (long)(DateTime.UtcNow - started).TotalMilliseconds;
@@ -78,9 +103,7 @@ namespace GameServer
             net.Stop();
         }
 
-        /// <summary>Periodic work (timers of matches and the like).</summary>
-        partial void OnTick();
-        void Tick() { OnTick(); }
+        void Tick() { foreach (var t in onTick) t(); }
 
         void On(string ev, Action<Session, string> handler) { handlers[ev] = handler; }
 
@@ -122,11 +145,9 @@ namespace GameServer
             if (sessions.TryGetValue(peer.Id, out var s))
             {
                 sessions.Remove(peer.Id);
-                OnLeft(s);
+                foreach (var a in onLeave) a(s);
             }
         }
-
-        partial void OnLeft(Session s);
 
         public void OnNetworkReceive(NetPeer peer, NetPacketReader reader, byte channel, DeliveryMethod method)
         {
