@@ -69,12 +69,7 @@ public static partial class SceneZero
     {
         var parts = new T[n];
         for (int i = 0; i < n; i++)
-        {
-            var go = new GameObject(name + i) { blank = true };
-            go.SetActive(false);
-            go.transform.SetParent(owner.transform, false);
-            parts[i] = go.GetComponent<T>();
-        }
+            parts[i] = SceneRules.BlankChild(owner.gameObject, name + i).GetComponent<T>();
         return parts;
     }
 }

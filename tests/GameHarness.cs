@@ -15,14 +15,16 @@ public sealed class GameHarness : IDisposable
 {
     public readonly GameServer.Server Server;
     public readonly string DataDir;
+    readonly bool ownsServer;
     static List<(FieldInfo, object)> initialStatics;
     /// <summary>Errors and exceptions the game logged: a job that works logs none.</summary>
     public readonly List<string> Errors = new List<string>();
     readonly Application.LogCallback onLog;
 
-    public GameHarness(GameServer.Server server = null, string dataDir = null)
+    public GameHarness(GameServer.Server server = null, string dataDir = null, Action<GameServer.Settings> configure = null)
     {
-        Server = server ?? StartServer();
+        ownsServer = server == null;
+        Server = server ?? StartServer(configure);
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("GAME_SOCIAL_ID", null);
@@ -87,6 +89,13 @@ public sealed class GameHarness : IDisposable
     /// <summary>The guest login as the player does it: connect, Guest, OK, type the name, OK, until the data is in.</summary>
     public void LoginGuest(string name)
     {
+        LoginGuestUntilKicked(name);
+        StepUntil(() => GameControl.isLoggedIn);
+    }
+
+    /// <summary>The guest login up to the name's OK, for a server that kicks instead of logging in.</summary>
+    public void LoginGuestUntilKicked(string name)
+    {
         StepUntil(() => GameClient.isConnected && Game.loginBtns.activeInHierarchy);
         Game.LoginGuest();
         Step(0.5f);
@@ -94,7 +103,6 @@ public sealed class GameHarness : IDisposable
         Step(1.5f);
         Game.usernamePnl.textInput.text = name;
         Game.usernamePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        StepUntil(() => GameControl.isLoggedIn);
     }
 
     /// <summary>Taps the title screen and waits until the main menu is in front.</summary>
@@ -109,7 +117,8 @@ public sealed class GameHarness : IDisposable
     {
         Application.logMessageReceived -= onLog;
         Engine.Reset();
-        Server.Stop();
+        if (ownsServer)
+            Server.Stop();
         Assert.Empty(Errors);
     }
 }

@@ -110,11 +110,15 @@ namespace UnityEngine
             return null;
         }
 
-        static Transform BlankChild(GameObject owner, string name)
+        /// <summary>A blank inactive object for a field, inside a blank holder of its own under the owner, since code
+        /// often reaches a part's container through transform.parent and the owner is rarely that container.</summary>
+        public static Transform BlankChild(GameObject owner, string name)
         {
+            GameObject holder = GameObject.CreateBlank(name + " holder");
+            holder.transform.SetParent(owner.transform, false);
             GameObject child = GameObject.CreateBlank(name);
             child.SetActive(false);
-            child.transform.SetParent(owner.transform, false);
+            child.transform.SetParent(holder.transform, false);
             return child.transform;
         }
 
