@@ -116,6 +116,9 @@ public class LoginTests
         {
             h.LoginGuestUntilKicked("Eve");
             h.StepUntil(() => h.Game.noticePnl.gameObject.activeInHierarchy && h.Game.noticePnl.noticeTxt.text.Contains("under maintenance"));
+            var before = h.Game;
+            Tap(h.Game.noticePnl.okBtn);
+            h.StepUntil(() => h.Game != before && h.Game.loginBtns.activeInHierarchy); // scene 0 again
         }
         using (var h = new GameHarness())
         {
@@ -136,6 +139,7 @@ public class LoginTests
         h.TapToStart();
         bool back = false;
         h.Game.pnlIdInput.GetComponent<BackOperation>().actions.AddListener(() => back = true);
+        var front = h.Game.activePanels[0];
         h.Game.OpenPanel(h.Game.pnlIdInput);
         Assert.Same(h.Game.pnlIdInput, h.Game.activePanels[0]);
         h.Step(0.5f);
@@ -143,7 +147,7 @@ public class LoginTests
         h.Step(0.1f);
         Assert.True(back);
         h.Game.ClosePanel(h.Game.pnlIdInput);
-        Assert.Same(h.Game.pnlMain, h.Game.activePanels[0]);
+        Assert.Same(front, h.Game.activePanels[0]);
         h.Game.ExitGameConfirmation();
         h.Step(0.5f);
         Tap(h.Game.noticePnl.okBtn);

@@ -105,9 +105,10 @@ namespace UnityEngine
             {
                 go = c.gameObject;
             }
-            if (!(go is null))
+            // as in Unity, only a root object is kept across scene loads
+            if (!(go is null) && go.transform.parent is null)
             {
-                go.transform.root.gameObject.dontDestroy = true;
+                go.dontDestroy = true;
             }
         }
 
