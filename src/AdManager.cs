@@ -28,9 +28,17 @@ public class AdManager : MonoBehaviour
         Advertisement.Show(type.ToString(), options);
     }
 
+    /// <summary>
+    /// A reward ad watched to the end asks the server for its reward: the gold of the shop's ad
+    /// card while the shop list is open, otherwise the match's doubled reward.
+    /// </summary>
     void OnAdResult(AdType type, ShowResult result)
     {
         adStatus = false;
+        if (result == ShowResult.Finished && type == AdType.reward)
+        {
+            GameControl.client.Send(GameControl._current.shopControl.ui.pnlList.activeInHierarchy ? "getgold" : "doublereward", GameControl.myUserData.id);
+        }
     }
 
     public void DoubleRewardListener(string data)

@@ -1045,6 +1045,10 @@ public class CharacterSelectControl : MonoBehaviour
 
         ResourceManager._current.roboDummy[name].SetActive(true);
 
+        if (dummy != ResourceManager._current.roboDummy[name])
+        {        
+            SetAndPlayPoofFx(Vector3.zero, roboPreviewContainer);
+        }
         dummy = ResourceManager._current.roboDummy[name];
         SetSelectedDummyColor(dummy, selection);
 
@@ -1055,12 +1059,6 @@ public class CharacterSelectControl : MonoBehaviour
         
         WeaponPlacement(GameControl.myUserData.equippedWeapon);
         SetCurrentColor();
-        // dummy was just set to this entry, so this condition is false and the poof never plays
-        // here.
-        if (dummy != ResourceManager._current.roboDummy[name])
-        {        
-            SetAndPlayPoofFx(Vector3.zero, roboPreviewContainer);
-        }
     }
 
     public void SetSelectedDummyColor(GameObject dummy, int selection){
@@ -1130,8 +1128,6 @@ public class CharacterSelectControl : MonoBehaviour
 
     public void ShowPetPreview(int idx)
     {
-        // currentPetPreview is set before the comparison below, so that check is always false and
-        // no poof plays from here.
         currentPetPreview = idx;
         if (idx == -1)
             return;
@@ -1142,7 +1138,7 @@ public class CharacterSelectControl : MonoBehaviour
         PetSkin skn = pf.petSkins[pfItem.equippedSkin];
         string name = pf.id + (skn.id == "0" ? "" : "_"+skn.id);
 
-        if (currentPetPreview != idx)
+        if (selectedPet != ResourceManager._current.petPrefabs[name])
         {            
             SetAndPlayPoofFx(Vector3.zero, petPreviewContainer);
         }
@@ -1540,8 +1536,8 @@ public class CharacterSelectControl : MonoBehaviour
 
             fragmentBar.SetActive (!card.isOwned);
             // The price string is parsed as an int. A non-numeric price throws, and "0" gives an
-            // infinite fill. The fill is 1 divided by the price rather than owned/price.
-            fragmentProgressBar.GetComponent<Image> ().fillAmount = 1f / int.Parse (GameControl._current.GetItemPrice (card.type, card.index));
+            // infinite fill.
+            fragmentProgressBar.GetComponent<Image> ().fillAmount = (float)GameControl._current.GetItemShardCount (card.type, card.index) / int.Parse (GameControl._current.GetItemPrice (card.type, card.index));
             fragmentAmt.text = GameControl._current.GetItemShardCount (card.type, card.index) + "/" + GameControl._current.GetItemPrice (card.type, card.index);
         }
         

@@ -127,11 +127,6 @@ public class DailyloginControl : MonoBehaviour {
 			break;
 			case "gold":
 
-				// for 7,14,21 form login same position since start over at day 1
-				loginDay = loginDay % 7;
-				// Keeps the same 1..7 slot for days 7, 14 and 21, as the caption shows it.
-				if(loginDay == 0) loginDay = 7;
-
 				Vector3 coinPos = RectTransformUtility.WorldToScreenPoint (null, itemCtrl.transform.GetChild(0).GetChild(3).GetComponent<RectTransform>().position);
 			    coinEffect.MoveCoin(coinPos, 25, 0);
 
@@ -146,7 +141,7 @@ public class DailyloginControl : MonoBehaviour {
 		GameControl._current.notifDailyLogin.SetActive(false);
 		container.transform.GetChild(prevLoginDay).GetComponent<Button>().interactable = false;
 		itemCtrl.todayImage.SetActive(false);
-		itemCtrl.dayCount.text = "DAY "+loginDay;
+		itemCtrl.dayCount.text = "DAY "+(prevLoginDay+1);
 		itemCtrl.itemName.gameObject.SetActive(true);
 		itemCtrl.SetAsInActive();
 	}

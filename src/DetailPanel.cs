@@ -324,7 +324,7 @@ public class DetailPanel : MonoBehaviour {
 	          pnlPassive.SetActive(false);
 			}
 
-		    pnlSkinTitle.text = "Character Skins";
+		    pnlSkinTitle.text = "Weapon Skins";
 
 			pnlSkin.SetActive(true);
 
@@ -381,7 +381,7 @@ public class DetailPanel : MonoBehaviour {
 
 			MAX_FRAGMENT = Mathf.FloorToInt(PetList.petData.pets[card.index].price);
 			
-			shardsText.text = "" + GameControl.myUserData.robos[card.index].shardCount + "/" + 25;
+			shardsText.text = "" + GameControl.myUserData.pets[card.index].shardCount + "/" + 25;
 
 			pnlBio.SetActive(false);
 			

@@ -149,7 +149,7 @@ public class FriendCard : MonoBehaviour {
             // Clears before adding, so the unblock only acts on the friend shown now.
             unblockBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             unblockBtn.GetComponent<Button>().onClick.AddListener(delegate {
-                GameControl._current.friendControl.RemoveFriend(friend.id);
+                GameControl._current.friendControl.UnblockUser(friend.id);
             });
         }
         if (profileBtn != null)
@@ -198,6 +198,7 @@ public class FriendCard : MonoBehaviour {
             {
                 addFriendBtn.gameObject.SetActive(true);
                 // The button hides after one tap so the same request is not sent twice.
+                addFriendBtn.onClick.RemoveAllListeners();
                 addFriendBtn.onClick.AddListener(delegate {
                     GameControl._current.friendControl.AddFriend(user.id);
                     addFriendBtn.gameObject.SetActive(false);

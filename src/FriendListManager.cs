@@ -97,9 +97,12 @@ public class FriendListManager : MonoBehaviour {
 
 		if (GameControl.myUserData.friend.ContainsKey (userid)) {
 			GameControl.myUserData.friend.Remove (userid);
-			// Only the cache entry is dropped here, not the card object, and the lists are not
-			// rebuilt.
-			lobbyFriendCards.Remove (userid);
+			// The card goes as in RemoveFriend, and the lists are rebuilt without the player.
+			if (lobbyFriendCards.ContainsKey (userid)) {
+				Destroy (lobbyFriendCards [userid].gameObject);
+				lobbyFriendCards.Remove (userid);
+			}
+			SetFriendList ();
 		} 
 	}
 
@@ -350,6 +353,7 @@ public class FriendListManager : MonoBehaviour {
 				fc.Set (friends [i]);
 			} else {
 				newFriendCard = standardFriendCards [friends [i].id].gameObject;
+				standardFriendCards [friends [i].id].Set (friends [i]);
 			}
 
 			// Sibling index i + 1 keeps the template card, assumed to be child 0, ahead of the

@@ -1366,9 +1366,9 @@ public class GameControl : MonoBehaviour
 			myUserData.friend[friendid].status = (UserStatus)stat;
 		}
 
-		if(LobbyController._current.ui.gameObject.activeSelf && myUserData.friend.ContainsKey(friendid))
+		if(myUserData.friend.ContainsKey(friendid))
 		{
-			friendControl.RefreshLobbyFriendCard(myUserData.friend[friendid]);
+			friendControl.RefreshList();
 		}
 	}
 
@@ -1594,7 +1594,7 @@ public class GameControl : MonoBehaviour
 			mail.expired = Data.GetLong('#', splitedData[i], 6);
 			MailControl._current.mails.Add(mail);
 		}
-		MailControl.fetchTime = Time.unscaledDeltaTime;
+		MailControl.fetchTime = Time.unscaledTime;
 
 		MailControl._current.CheckforNotif();
 	}
@@ -1718,7 +1718,7 @@ public class GameControl : MonoBehaviour
 				msg = "Something went wrong";
 
 
-				ShowAlert(0, "Failed!\n\n" + msg, "Buy Gold");
+				ShowAlert(0, "Failed!\n\n" + msg, "Collect Achievement");
 
 				noticePnl.okBtn.GetComponent<Button>().onClick.AddListener(()=> {
 					BlurImageEffectScript._current.BringToFront(pnlAchievement);

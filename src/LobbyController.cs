@@ -492,6 +492,7 @@ public class LobbyController : MonoBehaviour {
             LeanTween.moveLocalX(ui.playerObjPnl, ui.playerObjPnlPos.x + 250f, 0.2f);
             LeanTween.moveLocalX(ui.PlayerInfoPnl, ui.PlayerInfoPnlPos.x + 250f, 0.2f);
             LeanTween.moveLocalX(ui.FriendListPnl, ui.FriendListPnlPos.x + 650f, 0.2f);
+            timer.gameObject.SetActive(true);
             timer.Init(false, -1f, false, null, StopwatchType.localTime);
         }
         ui.customizeBtn.gameObject.SetActive(!isFinding);

@@ -27,7 +27,21 @@ public class LobbyUI : MonoBehaviour
         FriendListPnlPos = FriendListPnl.transform.localPosition;
     }
 
+    /// <summary>
+    /// One slot per lobby member in joining order, the rest hidden. The owner's start button works
+    /// only while every member is ready; the others' is their ready toggle.
+    /// </summary>
     public void RefreshUserPreview()
     {
+        LobbyController lobby = LobbyController._current;
+        for (int i = 0; i < users.Length; i++)
+        {
+            users[i].gameObject.SetActive(i < LobbyController.users.Count);
+            if (i < LobbyController.users.Count)
+            {
+                users[i].Set(LobbyController.users[i], LobbyController.users[i] == lobby.owner, lobby.userReadyStat[i]);
+            }
+        }
+        startButton.interactable = lobby.owner != GameControl.myUserData || lobby.readyStatus;
     }
 }

@@ -72,6 +72,7 @@ public class ProfileScreenControl : MonoBehaviour
             removeButton.SetActive(false);
             addButton.SetActive(false);
             blockButton.SetActive(false);
+            unblockButton.SetActive(false);
             buttons.SetActive(true);
 
             if (!GameControl.myUserData.blockedPlayer.ContainsKey(user.id))

@@ -1326,7 +1326,7 @@ public class RoboControl : MonoBehaviour
         }
         else
         {
-            transform.position = position; //move slowly later
+            transform.position = moveRange = position; //move slowly later
 
             isWalk = true;
             animator.SetFloat("isWalk",1);
@@ -1346,6 +1346,7 @@ public class RoboControl : MonoBehaviour
         // Dash.
         if (currStamina < staminaCost[CharAction.dash])
         {
+            BattleController._current.pnlReloadText.transform.GetChild(0).GetComponent<Text>().text = "Out of Chakra";
             BattleController._current.pnlReloadText.transform.GetChild(0).gameObject.SetActive(true);
             //cannot dash
             pelor.ShowRequired((float) staminaCost[CharAction.dash] / maxStamina);

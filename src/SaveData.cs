@@ -24,12 +24,10 @@ public class SaveData
     }
 
     /// <summary>
-    /// True when the list holds the same players as the saved copy, in any order.
+    /// True when the list holds no request the saved copy lacks (none is new since last seen).
     /// </summary>
     public bool CompareFriendRequest(List<Friend> requests)
     {
-        if (requests.Count != friendRequests.Count)
-            return false;
         foreach (Friend f in requests)
         {
             if (!friendRequests.Contains(f.id))

@@ -105,6 +105,7 @@ public class SelectAvatarControl : MonoBehaviour
             if (i == 0 || GameControl.myUserData.avatars.Find((av) => av.code.Equals(AvatarList.avatarData.avatars[i].code)).isUnlocked)
             {
                 avatarCardList[i].transform.GetChild(0).GetComponent<Image>().color = Color.white;
+                avatarCardList[i].transform.GetChild(0).GetComponent<Button>().interactable = true;
             }
             else
             {

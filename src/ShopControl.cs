@@ -290,9 +290,7 @@ public class ShopControl : MonoBehaviour, IStoreListener
 
         if (isSukses)
         {
-            // Special-shop purchases skip the local price deduction; all other purchases subtract
-            // the prices the server echoes back.
-            if(!fromSpecial)
+            // Every purchase, special ones too, subtracts the prices the server echoes back.
             {
                 //isi uang dan gem pemain
                 GameControl.myUserData.currency -= pgold;

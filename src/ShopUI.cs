@@ -53,6 +53,10 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     void Start () 
     {
+        GameControl.client.On("buycharactercb", BuyCharacterListener);
+        GameControl.client.On("buyweaponcb", BuyWeaponListener);
+        GameControl.client.On("buypetcb", BuyPetListener);
+        GameControl.client.On("getgoldcb", GetGoldListener);
         cards = new List<GameObject>();
         for (int i = 0; i < 10; i++)
         {
@@ -159,8 +163,8 @@ public class ShopUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Reply data is "success,idx" or a failure with an error code in field 1. The local balance is
-    /// reduced by the catalogue price here, not by a value from the reply.
+    /// Reply data is "success,idx" or a failure with an error code in field 1. The fighter's shards
+    /// are reduced by the catalogue price here, not by a value from the reply.
     /// </summary>
     private void BuyCharacterListener(string data)
     {
@@ -169,7 +173,8 @@ public class ShopUI : MonoBehaviour
         {
             // Same index is used in the catalogue and in the user's own list, so both lists must
             // share order.
-            GameControl.myUserData.currency -= (int)RoboList.roboData.robos[Data.GetInt(data, 1)].price;
+            if(isBuying)
+                GameControl.myUserData.robos[Data.GetInt(data, 1)].shardCount -= (int)RoboList.roboData.robos[Data.GetInt(data, 1)].price;
             GameControl.myUserData.robos[Data.GetInt(data, 1)].isUnlocked = true;
             GameControl._current.RefreshUIUserData(0, -1);
             CharacterSelectControl._current.PopulateCardList(0,  RoboList.roboData.robos.Count);
@@ -199,7 +204,8 @@ public class ShopUI : MonoBehaviour
         {
             // Weapons are paid in shards of that weapon, not in currency.
             GameControl.myUserData.weapons[Data.GetInt(data, 1)].isUnlocked = true;
-            GameControl.myUserData.weapons[Data.GetInt(data, 1)].shardCount -= WeaponList.weaponData.weapons[Data.GetInt(data, 1)].price;
+            if(isBuying)
+                GameControl.myUserData.weapons[Data.GetInt(data, 1)].shardCount -= WeaponList.weaponData.weapons[Data.GetInt(data, 1)].price;
             GameControl._current.RefreshUIUserData(0, -1);
             CharacterSelectControl._current.PopulateCardList(1, WeaponList.weaponData.weapons.Count);
 			
@@ -229,7 +235,8 @@ public class ShopUI : MonoBehaviour
         if(Data.GetString(data, 0) == "success")
         {
             // Pets are also paid in their own shards.
-            GameControl.myUserData.pets[Data.GetInt(data, 1)].shardCount -= PetList.petData.pets[Data.GetInt(data, 1)].price;
+            if(isBuying)
+                GameControl.myUserData.pets[Data.GetInt(data, 1)].shardCount -= PetList.petData.pets[Data.GetInt(data, 1)].price;
             GameControl.myUserData.pets[Data.GetInt(data, 1)].isUnlocked = true;
             GameControl._current.RefreshUIUserData(0, -1);
             CharacterSelectControl._current.PopulateCardList(2, PetList.petData.pets.Count);
@@ -340,8 +347,8 @@ public class ShopUI : MonoBehaviour
 	
 	/// <summary>
 	/// Shows an item granted without payment by sending a made-up "success,idx" reply through the
-	/// buy listeners, so the full unlock animation plays. The listeners still take the catalogue
-	/// price off the balance.
+	/// buy listeners, so the full unlock animation plays. isBuying is not set, so no price is
+	/// taken.
 	/// </summary>
 	public void SetGetItem(int mode, int idx)
     {		

@@ -105,12 +105,14 @@ public sealed class GameHarness : IDisposable
         Game.usernamePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 
-    /// <summary>Taps the title screen and waits until the main menu is in front.</summary>
+    /// <summary>Taps the title screen and waits until the main menu is in front, with the news popup over it.</summary>
     public void TapToStart()
     {
         Step(1.1f);
         Game.TitleScreenTapToStart();
         Step(1f);
+        // the news the server serves come up over the menu once their images are in
+        StepUntil(() => Server.News.Count == 0 || Game.newsControl.pnlNews.activeSelf);
     }
 
     public void Dispose()

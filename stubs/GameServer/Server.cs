@@ -83,6 +83,7 @@ namespace GameServer
         readonly List<Action<Session>> onEnterMenu = new List<Action<Session>>();
         readonly List<Action<Session>> onLeave = new List<Action<Session>>();
         readonly List<Action> onTick = new List<Action>();
+        readonly List<Action> onStop = new List<Action>();
 
         public int Port => net.LocalPort;
         public long Now => (long)(DateTime.UtcNow - started).TotalMilliseconds;
@@ -101,6 +102,7 @@ namespace GameServer
             running = false;
             pump?.Join();
             net.Stop();
+            foreach (var a in onStop) a();
         }
 
         void Tick() { foreach (var t in onTick) t(); }

@@ -95,6 +95,12 @@ public static class LeanTween
         return Add(rect.gameObject, time, () => rect.anchoredPosition3D, to, v => rect.anchoredPosition3D = v);
     }
 
+    public static LTDescr move(GameObject go, Vector3 to, float time)
+    {
+        Transform tr = go.transform;
+        return Add(go, time, () => tr.position, to, v => tr.position = v);
+    }
+
     public static LTDescr moveX(RectTransform rect, float to, float time)
     {
         return AddFloat(rect.gameObject, time, () => rect.anchoredPosition.x, to, x =>

@@ -1,0 +1,25 @@
+// Scene data of the character panel, item detail, avatar picker and profile (see SceneZero.cs).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneZero
+{
+    static partial void CustomiseData(GameControl game)
+    {
+        var characters = game.pnlCharSelect.GetComponent<CharacterSelectControl>();
+        // the fighter, weapon and pet passive icons of the stat panel; the base, secondary and hair colour tabs
+        characters.passiveIcons = Parts<Image>(characters, "Passive", 3).Select(i => i.gameObject).ToArray();
+        characters.colorTabButtons = Parts<TabButton>(characters, "ColorTab", 3);
+        // the "no pet" card's tap
+        characters.btnNoPet.GetComponent<Button>().onClick.AddListener(characters.RemovePet);
+        // the profile controller's object is a live part of the canvas (its panel opens and closes)
+        game.profileControl.gameObject.SetActive(true);
+        // the profile's rank badge: five tier icons, seven stars on an arc
+        var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
+        if (resources.rankTierIcons.Length == 0)
+            resources.rankTierIcons = Enumerable.Range(0, 5).Select(i => new Sprite { name = "RankTier" + i }).ToArray();
+        var badge = game.profileControl.rankBadge;
+        badge.stars = Parts<Transform>(badge.starParent.transform, "Star", 7).Select(t => t.gameObject).ToArray();
+    }
+}

@@ -1,0 +1,30 @@
+// Scene data of the small jobs: the screenshot tool, the debug stress test, the room id popup (see SceneZero.cs).
+using UnityEngine;
+
+public static partial class SceneZero
+{
+    static partial void MiscData(GameControl game)
+    {
+        // the screenshot tool on its own object
+        var tool = new GameObject("ScreenShoot");
+        tool.transform.SetParent(game.transform.parent, false);
+        tool.AddComponent<ScreenShoot>();
+        // the stress test slider: whole counts up to 20, its value shown as it moves
+        game.slider.wholeNumbers = true;
+        game.slider.maxValue = 20;
+        game.slider.onValueChanged.AddListener(v => game.SliderValueChanged());
+        // the room id popup fades out when closed
+        var close = game.pnlIdInput.GetComponent<ImageCloseAnimation>();
+        close.animationType = ImageAnimationType.fadein;
+        close.animationTime = 0.3f;
+        // the hit effects (the pool's prefabs, indexed up to 20), each ending itself through ParticleControl
+        var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
+        if (resources.hitEffects.Count == 0)
+            for (int i = 0; i <= 20; i++)
+            {
+                var fx = new GameObject("HitEffect" + i) { blank = true, isAsset = true };
+                fx.AddComponent<ParticleControl>();
+                resources.hitEffects.Add(fx);
+            }
+    }
+}

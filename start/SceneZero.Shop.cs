@@ -1,0 +1,24 @@
+// Scene data of the shop (see SceneZero.cs).
+using System.Linq;
+using UnityEngine;
+
+public static partial class SceneZero
+{
+    static partial void ShopData(GameControl game)
+    {
+        // the shop's manager objects are live in the scene
+        game.shopControl.gameObject.SetActive(true);
+        game.shopControl.ui.gameObject.SetActive(true);
+        // the chest reveal panels with their 1, 3 and 8 result cards and the inspector's timings
+        var ui = game.shopControl.ui;
+        foreach (var (panel, n) in new[] { (ui.Get1ItemAnim, 1), (ui.Get3ItemAnim, 3), (ui.Get8ItemAnim, 8) })
+        {
+            var chest = panel.GetComponent<OpenChestAnimationScript>();
+            chest.moveTime = 0.3f;
+            chest.delayPerCard = 0.2f;
+            chest.cards = Parts<RectTransform>(chest, "Card", n).Select(c => new Cards { card = c }).ToList();
+        }
+        // the gold shop's pack icons
+        game.imgGoldShopIcons = new[] { "g001", "g002", "g003" }.Select(n => new Sprite { name = n }).ToArray();
+    }
+}

@@ -1,0 +1,322 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue jobs: character customisation, colours, skins, item detail, avatar and profile.
+public class CustomiseTests
+{
+    static CharacterSelectControl Csc => CharacterSelectControl._current;
+
+    static void Tap(Component c) => c.GetComponent<Button>().onClick.Invoke();
+
+    static InventoryCard Card(int tab, int i) => Csc.tabButtons[tab].contentList[i];
+
+    static string Alert(GameHarness h) => h.Game.noticePnl.gameObject.activeInHierarchy ? h.Game.noticePnl.noticeTxt.text : null;
+
+    static Color BodyColor(GameObject dummy) => dummy.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1");
+
+    static InventoryCard SkinCard(int i) => Csc.detailPnl.skinContainer.transform.GetChild(i).GetComponent<InventoryCard>();
+
+    static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
+
+    /// <summary>A player whose account holds what grant gives it, at the main menu of a fresh start of the app.</summary>
+    static GameHarness Player(Action<GameServer.Account> grant, params GameServer.Account[] others)
+    {
+        var first = new GameHarness();
+        first.LoginGuest("Ann");
+        grant(Account(first));
+        first.Server.Read(s => { foreach (var o in others) s.Accounts[o.Id] = o; return 0; });
+        return Restart(first);
+    }
+
+    /// <summary>The app started again on the data folder the last run left, with the accounts its server kept.</summary>
+    static GameHarness Restart(GameHarness h)
+    {
+        var accounts = h.Server.Read(s => s.Accounts.Values.ToList());
+        h.Dispose();
+        var server = GameHarness.StartServer();
+        server.Read(s => { foreach (var a in accounts) s.Accounts[a.Id] = a; return 0; });
+        var next = new GameHarness(server, h.DataDir);
+        next.StepUntil(() => GameControl.isLoggedIn);
+        next.TapToStart();
+        return next;
+    }
+
+    static void Own(System.Collections.Generic.Dictionary<int, GameServer.Account.Owned> d, int idx, int shards = 0)
+    {
+        var o = GameServer.Account.Get(d, idx);
+        o.Unlocked = true;
+        o.Shards = shards;
+        o.Skins[0] = new string[0];
+    }
+
+    [Fact]
+    public void CustomiseSelectsFighterWeaponPetAndEmoteAndTheyComeBackNextLogin()
+    {
+        var h = Player(a => { Own(a.Robos, 1); Own(a.Weapons, 1); Own(a.Pets, 0); a.Emojis.Add(2); });
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Assert.Equal(3, Csc.tabButtons[0].contentList.Count(c => c.gameObject.activeSelf));
+        Assert.True(Card(0, 0).equippedMark.activeSelf);
+        Assert.False(Card(0, 2).isOwned);
+        Assert.True(Card(0, 2).lockedMark.gameObject.activeSelf);
+
+        Tap(Card(0, 1));
+        Assert.Equal("R002 dummy", Csc.dummy.name.Replace("(Clone)", ""));
+        Assert.True(Csc.poofFx.isPlaying);
+        Assert.Same(Csc.roboPreviewContainer.transform, Csc.poofFx.transform.parent);
+        Assert.Equal("+300", Csc.txtHpDiff.text);
+        Assert.Equal("-3", Csc.txtSpeedDiff.text);
+        Assert.Equal("Equip", Csc.equipBtnText.text);
+        Tap(Csc.equipButton);
+        Assert.Equal("Equipped", Csc.equipBtnText.text);
+
+        Csc.OnTabButtonClicked(2);
+        Tap(Card(2, 1));
+        Tap(Csc.equipButton);
+        Csc.OnTabButtonClicked(3);
+        Tap(Card(3, 0));
+        Assert.True(Csc.selectedPet.activeSelf);
+        Assert.Same(Csc.petPreviewContainer.transform, Csc.poofFx.transform.parent);
+        Tap(Csc.equipButton);
+        h.StepUntil(() => Account(h).Pet == 0);
+        Tap(Csc.btnNoPet);
+        Assert.Null(Csc.selectedPet);
+        Csc.OnTabButtonClicked(4);
+        Tap(Card(4, 2));
+        Tap(Csc.equipButton);
+        h.StepUntil(() => Account(h).Emoji == 2);
+        var account = Account(h);
+        Assert.Equal((1, 1, -1), (account.Character, account.Weapon, account.Pet));
+
+        Csc.ClosePanelAndSaveColor();
+        h.Step(1f);
+        Assert.True(h.Game.pnlMain.activeInHierarchy);
+
+        h = Restart(h);
+        var me = GameControl.myUserData;
+        Assert.Equal((1, 1, -1, 2), (me.equippedCharacter, me.equippedWeapon, me.equippedPet, me.equippedEmoji));
+        h.Dispose();
+    }
+
+    [Fact]
+    public void ColourTabRecoloursTheFighterAndTheServerKeepsItForTheSkin()
+    {
+        var h = Player(a => { });
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Csc.OnTabButtonClicked(1);
+        Csc.OnColorTabButtonClicked(0);
+        Assert.False(Csc.equipButton.gameObject.activeSelf);
+        Csc.OnColorSliderValueChangeBase(new Color(0.254f, 0.5f, 1f));
+        Assert.Equal(new Color(0.25f, 0.5f, 1f), BodyColor(Csc.dummy));
+        Csc.OnTabButtonClicked(0);
+        h.StepUntil(() => Account(h).Robos[0].Skins[0].Length == 3);
+        Assert.Equal(new[] { "0.25;0.50;1.00", "default", "default" }, Account(h).Robos[0].Skins[0]);
+
+        h = Restart(h);
+        Assert.Equal(new Color(0.25f, 0.5f, 1f), GameControl.myUserData.robos[0].skins[0].color1);
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Assert.Equal(new Color(0.25f, 0.5f, 1f), BodyColor(Csc.dummy));
+        Assert.Equal(new Color(0.25f, 0.5f, 1f), Csc.baseColorImg.color);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void DetailPanelBrowsesItemsUnlocksASkinWithShardsAndEquipsIt()
+    {
+        var h = Player(a => { Own(a.Robos, 1, 12); a.Character = 1; });
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Tap(Csc.detailBtn);
+        var detail = Csc.detailPnl;
+        Assert.Equal("Iwa", detail.itemName.text);
+        Assert.Equal("12/25", detail.shardsText.text);
+        Assert.Equal("SELECTED", detail.statusText.text);
+        detail.NextItem();
+        Assert.Equal("Mizu", detail.itemName.text);
+        Assert.Equal("UNLOCK CHARACTER FIRST", detail.statusText.text);
+        detail.PrevItem();
+        detail.PrevItem();
+        Assert.Equal("Kaze", detail.itemName.text);
+        detail.NextItem();
+
+        Tap(SkinCard(1));
+        Assert.Equal("Iwa Masked", detail.itemName.text);
+        Assert.Equal("R002_1 dummy", Csc.dummy.name.Replace("(Clone)", ""));
+        var mask = ResourceManager._current.charAcc["Mask"].transform;
+        Assert.Same(Csc.dummy.GetComponent<DummyControl>().head, mask.parent);
+        Assert.Equal("UNLOCK SKIN", detail.actionButtonText.text);
+        Assert.Equal("10", detail.txtPrice.text);
+        Tap(detail.actionButton);
+        Tap(h.Game.noticePnl.okBtn);
+        h.StepUntil(() => Alert(h) == "Skin Unlocked!");
+        Assert.Equal(2, GameControl.myUserData.robos[1].shardCount);
+        Assert.Equal(2, Account(h).Robos[1].Shards);
+        Tap(h.Game.noticePnl.okBtn);
+
+        Tap(SkinCard(1));
+        Assert.Equal("SELECT", detail.actionButtonText.text);
+        Tap(detail.actionButton);
+        Assert.Equal("SELECTED", detail.statusText.text);
+        Assert.True(SkinCard(1).equippedMark.activeSelf);
+        h.StepUntil(() => Account(h).Robos[1].EquippedSkin == 1);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void AvatarPickerSelectsAnOwnedAvatarAndLocksTheOthers()
+    {
+        var h = Player(a => a.Avatars.Add(2));
+        var picker = h.Game.avatarSelectControl;
+        h.Game.OpenMyProfile();
+        h.Game.OpenAvatarSelect();
+        Assert.Equal(4, picker.avatarCardList.Count);
+        Button Pick(int i) => picker.avatarCardList[i].transform.GetChild(0).GetComponent<Button>();
+        Assert.False(Pick(1).interactable);
+        Assert.True(Pick(2).interactable);
+        Pick(2).onClick.Invoke();
+        h.StepUntil(() => GameControl.myUserData.equippedAvatar == 2);
+        Assert.True(picker.avatarCardList[2].GetComponent<Image>().enabled);
+        Assert.False(picker.avatarCardList[0].GetComponent<Image>().enabled);
+        Assert.Equal("AV003", h.Game.profileControl.imgAvatar.sprite.name);
+        Assert.Equal(2, Account(h).Avatar);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void ProfileShowsTheOwnAndAFriendsCard()
+    {
+        var h = Player(a => { a.Experience = 150; a.PlayCount = 7; a.Stars = 4; a.Friends.Add("77"); },
+            new GameServer.Account { Id = "77", Name = "Bob", Avatar = 3, Experience = 420, PlayCount = 9 });
+        var profile = h.Game.profileControl;
+        h.Game.OpenMyProfile();
+        Assert.True(profile.pnlProfile.activeInHierarchy);
+        Assert.Equal(("Ann", "Lvl. 2", 0.5f, "7"), (profile.txtName.text, profile.txtLevel.text, profile.imgProgressLevel.fillAmount, profile.txtTotalBattle.text));
+        Assert.Equal("AV001", profile.imgAvatar.sprite.name);
+        Assert.Equal("Silver 3", profile.rankBadge.txtTitle.text);
+        Assert.True(profile.btnEditUsername.activeSelf);
+        Assert.False(profile.buttons.activeSelf);
+
+        h.Game.OpenFriendPanel();
+        h.Step(0.5f);
+        var card = h.Game.friendControl.standardFriendCard.transform.parent.GetComponentsInChildren<FriendCard>(true).First(c => c.usernameTxt.text == "Bob");
+        Tap(card.profileBtn);
+        h.StepUntil(() => profile.txtName.text == "Bob");
+        Assert.Equal(("Lvl. 5", "9", "AV004"), (profile.txtLevelOther.text, profile.txtTotalBattle.text, profile.imgAvatar.sprite.name));
+        Assert.False(profile.btnEditUsername.activeSelf);
+        Assert.True(profile.removeButton.activeSelf);
+        Assert.False(profile.addButton.activeSelf);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void EditUsernameAnswersEachResult()
+    {
+        var h = Player(a => { });
+        h.Server.Read(s => s.Accounts["77"] = new GameServer.Account { Id = "77", Name = "Bob" });
+        var profile = h.Game.profileControl;
+        h.Game.OpenMyProfile();
+        profile.OpenUsernameChange();
+        Assert.Equal("Ann", h.Game.usernamePnl.textInput.text);
+        foreach (var (name, alert) in new[] { ("bob", "TRY DIFFERENT USERNAME!"), ("Admin2", "USERNAME CONTAINS FORBIDDEN WORD!"), (" ", "USERNAME CANNOT BE EMPTY!") })
+        {
+            h.Game.usernamePnl.textInput.text = name;
+            Tap(h.Game.usernamePnl.okBtn);
+            h.StepUntil(() => Alert(h) == alert);
+            Tap(h.Game.noticePnl.okBtn);
+            h.Step(0.5f);
+        }
+        h.Game.usernamePnl.textInput.text = "Zed";
+        Tap(h.Game.usernamePnl.okBtn);
+        h.StepUntil(() => profile.txtName.text == "Zed");
+        Assert.Equal("Zed", GameControl.myUserData.username);
+        Assert.Equal("Zed", Account(h).Name);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void SkinUnlockWithTooFewShardsIsRefusedAndDetailsShowTheirOwnItem()
+    {
+        var h = Player(a => { Own(a.Weapons, 0, 3); Own(a.Pets, 0, 6); });
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Csc.OnTabButtonClicked(3);
+        Tap(Card(3, 0));
+        Tap(Csc.detailBtn);
+        var detail = Csc.detailPnl;
+        Assert.Equal(("Fox", "6/25", "Pet Skins"), (detail.itemName.text, detail.shardsText.text, detail.pnlSkinTitle.text));
+        detail.Close();
+        Csc.OnTabButtonClicked(2);
+        Tap(Card(2, 0));
+        Tap(Csc.detailBtn);
+        Assert.Equal(("3/25", "Weapon Skins"), (detail.shardsText.text, detail.pnlSkinTitle.text));
+        Tap(SkinCard(1));
+        Assert.Equal("8", detail.txtPrice.text);
+        Tap(detail.actionButton);
+        Tap(h.Game.noticePnl.okBtn);
+        h.StepUntil(() => Alert(h) == "Not enough shards!");
+        Assert.Equal(3, GameControl.myUserData.weapons[0].shardCount);
+        Assert.False(Account(h).Weapons[0].Skins.ContainsKey(1));
+        h.Dispose();
+    }
+
+    [Fact]
+    public void ALockedItemShowsItsShardsAndLeadsToTheShop()
+    {
+        var h = Player(a => a.Robos[2] = new GameServer.Account.Owned { Shards = 5 });
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Tap(Card(0, 2));
+        Assert.False(Csc.equipButton.gameObject.activeSelf);
+        Assert.True(Csc.fragmentBar.activeSelf);
+        Assert.Equal("5/25", Csc.fragmentAmt.text);
+        Assert.Equal(0.2f, Csc.fragmentProgressBar.GetComponent<Image>().fillAmount, 3);
+        Tap(Card(0, 2).lockedMark);
+        h.Step(1f);
+        Assert.True(h.Game.pnlNinjaShop.activeInHierarchy);
+        Assert.Same(h.Game.pnlNinjaShop, h.Game.activePanels[0]);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void AnotherPlayersProfileShowsBlockOrUnblock()
+    {
+        var h = Player(a => a.Blocked.Add("88"),
+            new GameServer.Account { Id = "77", Name = "Bob" }, new GameServer.Account { Id = "88", Name = "Cid" });
+        var profile = h.Game.profileControl;
+        h.Game.GetPlayerProfile("88");
+        h.StepUntil(() => profile.txtName.text == "Cid");
+        Assert.True(profile.unblockButton.activeSelf);
+        Assert.False(profile.blockButton.activeSelf);
+        h.Game.GetPlayerProfile("77");
+        h.StepUntil(() => profile.txtName.text == "Bob");
+        Assert.False(profile.unblockButton.activeSelf);
+        Assert.True(profile.blockButton.activeSelf);
+        Assert.True(profile.addButton.activeSelf);
+        h.Dispose();
+    }
+
+    [Fact]
+    public void AnAvatarUnlockedLaterCanBePicked()
+    {
+        var h = Player(a => { });
+        var picker = h.Game.avatarSelectControl;
+        Button Pick(int i) => picker.avatarCardList[i].transform.GetChild(0).GetComponent<Button>();
+        h.Game.OpenMyProfile();
+        h.Game.OpenAvatarSelect();
+        Assert.False(Pick(1).interactable);
+        picker.CloseAvatarSelect();
+        h.Server.Read(s => s.Accounts[GameControl.myUserData.id].Avatars.Add(1));
+        h.Server.Push(GameControl.myUserData.id, "setavatardata", "1");
+        h.StepUntil(() => GameControl.myUserData.avatars[1].isUnlocked);
+        h.Game.OpenAvatarSelect();
+        Assert.True(Pick(1).interactable);
+        Pick(1).onClick.Invoke();
+        h.StepUntil(() => GameControl.myUserData.equippedAvatar == 1);
+        h.Dispose();
+    }
+}

@@ -1,0 +1,74 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue jobs: the screenshot keys, the debug tools and the room id popup.
+public class MiscTests
+{
+    [Fact]
+    public void ScreenshotKeySavesAnImageAndTimeKeysFreezeAndResume()
+    {
+        using var h = new GameHarness();
+        var tool = Object.FindObjectOfType<ScreenShoot>();
+        Input.PressKey(KeyCode.S);
+        h.Step(0.1f);
+        Assert.Matches(@"^[\w-]+$", tool.dateForSS);
+        Assert.True(File.Exists(Path.Combine(h.DataDir, "Screenshot-" + tool.dateForSS + ".png")));
+        Input.PressKey(KeyCode.N);
+        h.Step(0.1f);
+        Assert.Equal(0, Time.timeScale);
+        Input.PressKey(KeyCode.Y);
+        h.Step(0.1f);
+        Assert.Equal(1, Time.timeScale);
+        tool.SetTimeScale(2);
+        Assert.Equal(2, Time.timeScale);
+    }
+
+    [Fact]
+    public void StressTestSpawnsTheSlidersCountOfHitEffectsAndServerDebugMessagesAreHandled()
+    {
+        using var h = new GameHarness();
+        h.StepUntil(() => GameClient.isConnected);
+        h.Game.slider.value = 5;
+        Assert.Equal("5", h.Game.sliderValue.text);
+        h.Game.StressSend();
+        var effects = h.Game.transform.Cast<Transform>().Where(t => t.name == ResourceManager._current.hitEffects[9].name).ToList();
+        Assert.Equal(5, effects.Count(t => t.gameObject.activeInHierarchy));
+        // each effect plays its particles for their duration, then goes back to the pool
+        h.Step(7.5f);
+        Assert.All(effects, t => Assert.Equal(ResourceManager._current.pooler.transform, t.parent));
+        Assert.NotNull(ResourceManager._current.GetHitEffect(9));
+
+        h.Server.Push("all", "debugdrawline", "2,0,0,0,10,0,5,1,0,0");
+        h.Server.Push("all", "debugdrawline", "0,1.5,0,-3,4,0,2,0,1,0");
+        h.Server.Push("all", "createnewobject", "x");
+        h.Server.Push("all", "update", "");
+        h.Step(0.5f);
+    }
+
+    [Fact]
+    public void RoomIdPopupOpensOverTheMenuAndClosingClearsTheId()
+    {
+        using var h = new GameHarness();
+        h.LoginGuest("Ida");
+        h.TapToStart();
+        var blur = BlurImageEffectScript._current;
+        var front = h.Game.activePanels[0];
+        bool dimmed = blur.blackBG.activeSelf;
+        h.Game.OpenIDRoomInput();
+        h.Step(0.5f);
+        Assert.True(h.Game.pnlIdInput.activeInHierarchy);
+        Assert.Same(h.Game.pnlIdInput, h.Game.activePanels[0]);
+        Assert.True(blur.blackBG.activeSelf);
+        var input = CharacterSelectControl._current.roomInput;
+        input.text = "1234";
+        h.Game.CloseIDRoomInput();
+        h.Step(2);
+        Assert.False(h.Game.pnlIdInput.activeInHierarchy);
+        Assert.Equal("", input.text);
+        Assert.Same(front, h.Game.activePanels[0]);
+        Assert.Equal(dimmed, blur.blackBG.activeSelf);
+    }
+}

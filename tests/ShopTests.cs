@@ -1,0 +1,282 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+// The shop jobs: lists, buying, chests, the special shop, the gold shop, gem packs, the reward ad and the unlock dialog.
+public class ShopTests
+{
+    static string Counter(GameObject pnl) => pnl.transform.GetChild(1).GetComponent<Text>().text;
+
+    static void Tap(GameObject button) => button.GetComponent<Button>().onClick.Invoke();
+
+    static ShopUI UI(GameHarness h) => h.Game.shopControl.ui;
+
+    static ShopCard Card(GameHarness h, int i) => UI(h).cards[i].GetComponent<ShopCard>();
+
+    static void Dismiss(GameHarness h)
+    {
+        h.Game.noticePnl.StartClosePanel();
+        h.Step(1);
+        h.Game.noticePnl.noticeTitleTxt.text = ""; // so that the next alert is told from this one
+    }
+
+    static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
+
+    /// <summary>Logs in, opens the main menu and the Ninja Shop; the server account starts with the given gems.</summary>
+    static GameHarness OpenShop(int gems = 20)
+    {
+        var h = new GameHarness(GameHarness.StartServer(s => s.StartGem = gems));
+        h.LoginGuest("Shopper");
+        h.TapToStart();
+        UI(h).OpenNinjaShop();
+        h.StepUntil(() => h.Game.shopControl.gachaShopItems.Count > 0);
+        return h;
+    }
+
+    /// <summary>Taps a list card's buy button and waits for the reply and the counters' count-up.</summary>
+    static void Buy(GameHarness h, int card)
+    {
+        Tap(Card(h, card).btnBuy);
+        h.StepUntil(() => !h.Game.loadingOverlay.activeSelf);
+        h.Step(2);
+    }
+
+    /// <summary>Waits for the alert with that title and returns its text.</summary>
+    static string Alert(GameHarness h, string title)
+    {
+        h.StepUntil(() => h.Game.noticePnl.gameObject.activeSelf && h.Game.noticePnl.noticeTitleTxt.text == title);
+        return h.Game.noticePnl.noticeTxt.text;
+    }
+
+    [Fact]
+    public void NinjaShopShowsEachListWithNamesIconsAndPrices()
+    {
+        using var h = OpenShop();
+        Assert.True(h.Game.pnlNinjaShop.activeInHierarchy);
+        var shop = h.Game.shopControl;
+        shop.OpenShop(0);
+        Assert.Equal("GOLD SHOP", UI(h).titleTxt.text);
+        Assert.Equal("25 Gold", Card(h, 0).txtName.text);
+        Assert.True(Card(h, 0).btnWatchAds.activeSelf);
+        Assert.Equal(new[] { "Pouch of Gold", "Sack of Gold", "Chest of Gold" }, Enumerable.Range(1, 3).Select(i => Card(h, i).txtName.text));
+        Assert.Equal(("g002", "10"), (Card(h, 2).imgItem.sprite.name, Card(h, 2).txtPrice.text));
+        Assert.True(Card(h, 2).imgGem.activeSelf);
+        Assert.False(UI(h).cards[4].activeSelf);
+        shop.OpenShop(1);
+        Assert.Equal("GEM SHOP", UI(h).titleTxt.text);
+        Assert.Equal(("Sack of Gems", "d002", "550 gems"), (Card(h, 1).txtName.text, Card(h, 1).imgItem.sprite.name, Card(h, 1).txtDesc.text));
+        shop.OpenShop(2);
+        Assert.Equal("GATCHA SHOP", UI(h).titleTxt.text);
+        Assert.Equal(("Bronze Chest", "c001", "300"), (Card(h, 0).txtName.text, Card(h, 0).imgItem.sprite.name, Card(h, 0).txtPrice.text));
+        Assert.True(Card(h, 0).imgGold.activeSelf);
+        Assert.Equal("Contain 8 random\nshard/item", Card(h, 2).txtDesc.text);
+        shop.OpenShop(3);
+        Assert.Equal("SPECIAL SHOP", UI(h).titleTxt.text);
+        var deal = Account(h).Special;
+        for (int i = 0; i < deal.Count; i++)
+        {
+            int idx;
+            h.Game.GetItemTypeAndIdx(deal[i].Code, out int type, out idx);
+            Assert.Equal(h.Game.GetItemName(type, idx) + " Shard", Card(h, i).txtName.text);
+            Assert.Equal(deal[i].Count.ToString(), Card(h, i).txtShardAmount.text);
+            Assert.Equal(shop.specialShopItems[i].pgem.ToString(), Card(h, i).txtPrice.text);
+        }
+    }
+
+    [Fact]
+    public void BuyingTakesThePriceAndGivesTheItemOrFailsWithBalancesUnchanged()
+    {
+        using var h = OpenShop(gems: 25);
+        h.Game.shopControl.OpenShop(0);
+        Buy(h, 1); // Pouch of Gold: 5 gems for 500 gold
+        Assert.Equal((1000, 20), (Account(h).Gold, Account(h).Gem));
+        Assert.Equal(("1000", "20"), (Counter(h.Game.GoldPnl), Counter(h.Game.greenCoinPnl)));
+        Assert.Equal(1000, GameControl.myUserData.currency);
+
+        // the mission shop's Fox shards, paid in crystals
+        h.Server.Read(s => s.Accounts[GameControl.myUserData.id].Crystal = GameControl.myUserData.crystal = 3);
+        h.Game.shopControl.BuyItem("m002", UI(h).cards[0]);
+        h.StepUntil(() => GameControl.myUserData.crystal == 1);
+        Assert.Equal(2, GameControl.myUserData.pets[0].shardCount);
+        Assert.Equal((1, 2), (Account(h).Crystal, Account(h).Pets[0].Shards));
+
+        // a Gold Chest costs 30 gems: refused, nothing taken
+        h.Game.shopControl.OpenShop(2);
+        Buy(h, 2);
+        Assert.Equal("Failed!\n\n", Alert(h, "Buy Gold Chest"));
+        Assert.Equal((1000, 20), (Account(h).Gold, Account(h).Gem));
+        Assert.Equal(("1000", "20"), (Counter(h.Game.GoldPnl), Counter(h.Game.greenCoinPnl)));
+        Assert.False(UI(h).Get8ItemAnim.activeSelf);
+    }
+
+    [Fact]
+    public void ChestsRevealTheirCardsAndCompleteCardsTurnIntoGold()
+    {
+        using var h = OpenShop(gems: 60);
+        h.Game.shopControl.OpenShop(2);
+        foreach (var (card, panel) in new[] { (0, UI(h).Get1ItemAnim), (1, UI(h).Get3ItemAnim) })
+        {
+            Buy(h, card);
+            var chest = panel.GetComponent<OpenChestAnimationScript>();
+            Assert.True(panel.activeSelf);
+            Assert.Equal(h.Game.shopControl.gachaShopItems[card].code, chest.chestImage.sprite.name);
+            chest.OpenChest();
+            h.StepUntil(() => chest.closeButton.activeSelf);
+            Assert.All(chest.cards, c => Assert.True(c.card.gameObject.activeSelf));
+            chest.CloseMenu();
+            h.StepUntil(() => !panel.activeSelf);
+        }
+        var account = Account(h);
+        for (int i = 0; i < 3; i++)
+            Assert.Equal(account.Robos.TryGetValue(i, out var o) ? o.Shards : 0, GameControl.myUserData.robos[i].shardCount);
+
+        // with every fighter, weapon and pet unlocked, the Gold Chest's shards come as 100 gold each
+        h.Server.Read(s =>
+        {
+            foreach (var d in new[] { account.Robos, account.Weapons, account.Pets })
+                for (int i = 0; i < 3; i++)
+                    GameServer.Account.Get(d, i).Unlocked = true;
+            return 0;
+        });
+        int gold = GameControl.myUserData.currency;
+        Buy(h, 2);
+        var gold8 = UI(h).Get8ItemAnim.GetComponent<OpenChestAnimationScript>();
+        gold8.OpenChest();
+        h.StepUntil(() => gold8.closeButton.activeSelf);
+        h.Step(1);
+        var complete = gold8.cards.Where(c => c.isComplete).ToList();
+        Assert.NotEmpty(complete);
+        Assert.All(complete, c => Assert.Equal("+ " + 100 * c.fragmentsAdded + " gold", c.card.GetComponent<ChestCardAnimationScript>().txtName.text));
+        Assert.Equal(gold + 100 * complete.Sum(c => c.fragmentsAdded), GameControl.myUserData.currency);
+        Assert.Equal(Account(h).Gold, GameControl.myUserData.currency);
+        Assert.Equal(Account(h).Gold.ToString(), Counter(h.Game.GoldPnl));
+    }
+
+    [Fact]
+    public void SpecialShopCountsDownSellsOutAndResetsForFiveGems()
+    {
+        using var h = OpenShop();
+        h.Game.shopControl.OpenShop(3);
+        var timer = UI(h).specialShopTimer;
+        h.StepUntil(() => timer.gameObject.activeSelf);
+        var start = System.TimeSpan.Parse(timer.timerTxt.text);
+        Assert.InRange(start.TotalHours, 7.99, 8);
+        h.Step(2.1f);
+        Assert.Equal(start - System.TimeSpan.FromSeconds(2), System.TimeSpan.Parse(timer.timerTxt.text));
+
+        int price = h.Game.shopControl.specialShopItems[0].pgem;
+        Buy(h, 0);
+        Assert.Equal("   SOLD OUT", Card(h, 0).txtPrice.text);
+        Assert.True(h.Game.shopControl.specialShopItems[0].isSold);
+        Assert.Equal(20 - price, Account(h).Gem);
+        Assert.Equal((20 - price).ToString(), Counter(h.Game.greenCoinPnl));
+        Tap(Card(h, 0).btnBuy); // a sold card's button does nothing
+        Assert.False(h.Game.loadingOverlay.activeSelf);
+
+        var before = Account(h).Special;
+        h.Game.shopControl.ResetSpecialShop();
+        h.StepUntil(() => !h.Game.loadingOverlay.activeSelf);
+        h.Step(1);
+        var after = Account(h).Special;
+        Assert.NotSame(before, after);
+        Assert.Equal(15 - price, Account(h).Gem);
+        Assert.Equal((15 - price).ToString(), Counter(h.Game.greenCoinPnl));
+        Assert.Equal(after.Select(d => d.Code + "#" + d.Count), h.Game.shopControl.specialShopItems.Select(i => i.content));
+        Assert.NotEqual("   SOLD OUT", Card(h, 0).txtPrice.text);
+    }
+
+    [Fact]
+    public void ResetWithoutFiveGemsFails()
+    {
+        using var h = OpenShop(gems: 4);
+        var deal = Account(h).Special;
+        h.Game.shopControl.ResetSpecialShop();
+        Assert.Equal("Failed!\n\n", Alert(h, "Reset Special Shop"));
+        Assert.Same(deal, Account(h).Special);
+        Assert.Equal(4, Account(h).Gem);
+    }
+
+    [Fact]
+    public void GoldShopPopupShowsThePacksOfTheGoldShopData()
+    {
+        using var h = OpenShop();
+        UI(h).OpenGoldShop();
+        Assert.True(h.Game.pnlGoldShop.activeSelf);
+        var packs = h.Game.goldShopListContainer.transform;
+        Assert.Equal(new[] { "500", "1200", "2500" }, Enumerable.Range(1, 3).Select(i => packs.GetChild(i).GetChild(1).GetChild(0).GetComponent<Text>().text));
+        Assert.Equal("g003", packs.GetChild(3).GetChild(0).GetComponent<Image>().sprite.name);
+    }
+
+    [Fact]
+    public void GemPacksGoThroughTheStoreOnlyWhenPaid()
+    {
+        using var h = OpenShop();
+        Assert.True(h.Game.shopControl.buyBtn.interactable); // the store initialised with the gem packs
+        h.Game.shopControl.OpenShop(1);
+        Tap(Card(h, 0).btnBuy);
+        Assert.Equal("PaymentDeclined", Alert(h, "ERROR"));
+        Assert.False(h.Game.loadingOverlay.activeSelf);
+        Assert.Equal(20, Account(h).Gem);
+        Dismiss(h);
+
+        h.Game.shopControl.RemoveAdPurchase();
+        Assert.Equal("PaymentDeclined", Alert(h, "ERROR"));
+
+        StoreStandIn.AllowNextPurchase();
+        Tap(Card(h, 0).btnBuy);
+        h.StepUntil(() => !h.Game.loadingOverlay.activeSelf && GameControl.myUserData.gem == 120);
+        h.Step(2);
+        Assert.Equal(120, Account(h).Gem);
+        Assert.Equal("120", Counter(h.Game.greenCoinPnl));
+
+        // the server pays only a receipt of the pack's own store product
+        GameControl.client.Send("buygempackage", ", 0," + GameControl.myUserData.id + ",2,{\"Payload\":\"gem_pouch\"}");
+        h.Step(1);
+        Assert.Equal(120, Account(h).Gem);
+    }
+
+    [Fact]
+    public void RewardAdCardGivesTheGoldTheServerGrants()
+    {
+        using var h = OpenShop();
+        h.Game.shopControl.OpenShop(0);
+        Tap(Card(h, 0).btnWatchAds);
+        h.StepUntil(() => GameControl.myUserData.currency == 525);
+        h.Step(2);
+        Assert.Equal(525, Account(h).Gold);
+        Assert.Equal("525", Counter(h.Game.GoldPnl));
+        Assert.False(AdManager._current.adStatus);
+    }
+
+    [Fact]
+    public void UnlockDialogUnlocksWithShardsOrShowsTheError()
+    {
+        using var h = OpenShop();
+        var ui = UI(h);
+        h.Server.Read(s => GameServer.Account.Get(s.Accounts[GameControl.myUserData.id].Robos, 1).Shards = GameControl.myUserData.robos[1].shardCount = 27);
+        ui.ShowBuyDialog(0, 1);
+        Assert.Equal(("Iwa", "25"), (ui.txtBuyDialogItemName.GetComponent<Text>().text, ui.txtBuyDialogPrice.GetComponent<Text>().text));
+        Tap(ui.btnBuyDialogOk);
+        h.StepUntil(() => ui.txtBuyDialogSuccess.activeSelf);
+        Assert.True(GameControl.myUserData.robos[1].isUnlocked);
+        Assert.Equal(2, GameControl.myUserData.robos[1].shardCount);
+        Assert.Equal((true, 2), (Account(h).Robos[1].Unlocked, Account(h).Robos[1].Shards));
+        Assert.Equal(500, GameControl.myUserData.currency);
+        Assert.Equal("500", Counter(h.Game.GoldPnl));
+        h.Step(1.1f);
+        Tap(ui.pnlBuyDialogSuccessDismiss);
+        h.Step(1);
+
+        foreach (var (mode, idx, text) in new[] { (1, 1, "Weapon error"), (1, 0, "Weapon already unlocked") })
+        {
+            ui.ShowBuyDialog(mode, idx);
+            Tap(ui.btnBuyDialogOk);
+            Assert.Equal("Failed!\n\n" + text, Alert(h, "Buy Weapon"));
+            Assert.False(ui.buyDialog.activeSelf && ui.txtBuyDialogSuccess.activeSelf);
+            Dismiss(h);
+            h.Step(1);
+        }
+    }
+}
