@@ -9,6 +9,14 @@ public static partial class SceneZero
         var tool = new GameObject("ScreenShoot");
         tool.transform.SetParent(game.transform.parent, false);
         tool.AddComponent<ScreenShoot>();
+        // the screenshot camera rig: a camera held at a fixed height and tilt, with ProCamera2D's offsets
+        var rig = new GameObject("ScreenShootCamera", typeof(Camera), typeof(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D));
+        rig.transform.SetParent(game.transform.parent, false);
+        var hold = rig.AddComponent<CameraCustomPositionSetForScreenShoot>();
+        hold.yPos = 40;
+        hold.xRot = 60;
+        hold.offsetZ = -5;
+        hold.offsetX = 2;
         // the stress test slider: whole counts up to 20, its value shown as it moves
         game.slider.wholeNumbers = true;
         game.slider.maxValue = 20;

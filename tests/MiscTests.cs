@@ -24,6 +24,14 @@ public class MiscTests
         Assert.Equal(1, Time.timeScale);
         tool.SetTimeScale(2);
         Assert.Equal(2, Time.timeScale);
+        // the screenshot camera stays at its height and tilt, with ProCamera2D's offsets set
+        var rig = Object.FindObjectOfType<CameraCustomPositionSetForScreenShoot>();
+        rig.transform.position = new Vector3(3, 0, 7);
+        h.Step(0.1f);
+        Assert.Equal(new Vector3(3, 40, 7), rig.transform.position);
+        Assert.Equal(60, rig.transform.eulerAngles.x, 3);
+        var cam = rig.GetComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+        Assert.Equal((-5f, 2f), (cam.OffsetY, cam.OffsetX));
     }
 
     [Fact]
