@@ -9,7 +9,9 @@ public static partial class SceneZero
         // the menu background: two parallax layers with an offset for each of the five screens
         game.BG.parallaxElements = new System.Collections.Generic.List<ParallaxElement>();
         for (int i = 0; i < 2; i++)
-            game.BG.parallaxElements.Add(new ParallaxElement { img = Parts<Image>(game.BG, "Layer", 1), screenCoordinates = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f } });
+            game.BG.parallaxElements.Add(new ParallaxElement { img = Parts<Image>(game.BG, "Layer", 1), screenCoordinates = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f }, speedRatio = 1 });
+        game.BG.idleSpeed = 0.02f;
+        game.BG.gameObject.SetActive(true);
         game.BG.fallingLeavesCoordinates = new[] { 0f, 100f, 200f, 300f, 400f };
         // the fighters' three win and three lose poses
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));

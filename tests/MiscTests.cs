@@ -79,4 +79,17 @@ public class MiscTests
         Assert.Same(front, h.Game.activePanels[0]);
         Assert.Equal(dimmed, blur.blackBG.activeSelf);
     }
+
+    [Fact]
+    public void MenuBackgroundScrollsIdleAgainAfterAPanelMove()
+    {
+        using var h = new GameHarness();
+        h.LoginGuest("Jo");
+        h.TapToStart();
+        h.Step(3);
+        var layer = h.Game.BG.parallaxElements[1];
+        float before = layer.offset;
+        h.Step(1);
+        Assert.NotEqual(before, layer.offset);
+    }
 }
