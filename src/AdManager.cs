@@ -41,7 +41,18 @@ public class AdManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// "success" and the gold given again: it arrives in the wallet, the summary's bonus labels
+    /// show it doubled and the ad button goes.
+    /// </summary>
     public void DoubleRewardListener(string data)
     {
+        if (Data.GetString(data, 0) == "success")
+        {
+            GameControl.myUserData.currency += Data.GetInt(data, 1);
+            GameControl._current.RefreshUIUserData(1, 0);
+            GameControl._current.matchSummaryControl.DoubleRewardsText();
+            GameControl._current.matchSummaryControl.watchAds.SetActive(false);
+        }
     }
 }

@@ -61,6 +61,7 @@ public class MatchSummaryControl : MonoBehaviour
     public void Init(MatchData data)
     {
         isWin = -1;
+        mvpUserID = null;
         // Finds the team with the most kills; a later team only wins with strictly more kills.
         int winTeamIdx = 0;
         int count = -1;
@@ -81,20 +82,19 @@ public class MatchSummaryControl : MonoBehaviour
                 idxOfAlreadyWin++;
             }
 
-            if (i == 0)
+            if (i == BattleController._current.myRobo.teamIdx)
             {
                 teamScoreTxt.text = data.Teams[i].totalKill.ToString();
             }
             else
             {
-                // Every team after index 0 writes to the same opponent label, so the last one
-                // shown wins.
+                // Every other team writes to the same opponent label, so the last one shown wins.
                 opponentScoreTxt.text = data.Teams[i].totalKill.ToString();
             }
 
             for (int j = 0; j < data.Teams[i].users.Count; j++)
             {
-                if (i == 0)
+                if (i == BattleController._current.myRobo.teamIdx)
                 {
                     teamSummary[j].Init(data.Teams[i].users[j]);
                 }
@@ -183,6 +183,9 @@ public class MatchSummaryControl : MonoBehaviour
         LeanTween.moveLocal(BattleController._current.myRobo.gameObject, Vector3.zero, 0.25f);
 
         watchAds.SetActive(true);
+        LevelTxt.text = "Lvl. " + GameControl.myUserData.level;
+        ExpTxt.text = GameControl.myUserData.experience + " EXP";
+        LevelFillBarImg.fillAmount = GameControl.myUserData.GetExpPercentage();
         if (isWin == 1)
         {
             BonusTxt[0].gameObject.SetActive(true);

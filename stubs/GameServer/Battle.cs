@@ -408,7 +408,7 @@ namespace GameServer
         {
             Matches.Remove(m);
             var mvp = m.Fighters.OrderByDescending(f => f.Score).ThenByDescending(f => f.Kills).First();
-            var users = m.Fighters.Select(f => string.Join(":", f.Id, f.Account?.Id ?? "", f.Name, f == mvp ? 1 : 0, f.Score, f.Robo, f.Weapon, f.Pet,
+            var users = m.Fighters.Select(f => string.Join(":", f.Id, f.Account?.Id ?? "-", f.Name, f == mvp ? 1 : 0, f.Score, f.Robo, f.Weapon, f.Pet,
                 f.Kills, f.Deaths, 0, f.Team, f.Account?.Stars ?? 0));
             Broadcast(m, "matchend", J(m.Fighters.Where(f => f.Team == 0).Sum(f => f.Kills), m.Fighters.Where(f => f.Team == 1).Sum(f => f.Kills), string.Join(";", users)));
             foreach (var f in Humans(m))
@@ -421,6 +421,10 @@ namespace GameServer
                 a.Highscore = Math.Max(a.Highscore, f.Score);
                 a.HighestKill = Math.Max(a.HighestKill, f.Kills);
             }
+            OnMatchEnded(m, mvp);
         }
+
+        /// <summary>The match's result for its players (the summary area's, Summary.cs).</summary>
+        partial void OnMatchEnded(Match m, Fighter mvp);
     }
 }

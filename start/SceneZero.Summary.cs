@@ -1,0 +1,40 @@
+// Scene data of the match summary: its pages' parts, the scoreboard rows, the bonus labels, the rank stars and the
+// button back to the menu (see SceneZero.cs).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneZero
+{
+    static partial void SummaryData(GameControl game)
+    {
+        var summary = game.matchSummaryControl;
+        var battle = (BattleController)SceneRules.SceneInstance(typeof(BattleController));
+        // a live part of the canvas (it caches its rows at Start); three fighters a team
+        summary.gameObject.SetActive(true);
+        foreach (var rows in new[] { summary.teamSummaryParent, summary.opponentSummaryParent })
+        {
+            rows.SetParent(summary.pnlScore.transform, false);
+            rows.gameObject.SetActive(true);
+            for (int i = 0; i < 3; i++)
+            {
+                rows.GetChild(i).gameObject.SetActive(true);
+                var badge = rows.GetChild(i).GetComponent<UserSummary>().rankBadge;
+                badge.stars = Parts<Transform>(badge.starParent.transform, "Star", 7).Select(t => t.gameObject).ToArray();
+            }
+        }
+        summary.playersName = Parts<Text>(summary.pnlTeamView.transform, "PlayerName", 3);
+        summary.teamPadestal = Parts<Transform>(summary.pnlTeamView.transform, "Pedestal", 3);
+        // the win and MVP bonus labels, with the gold the server gives for them
+        summary.BonusTxt = Parts<Text>(summary.pnlSoloView.transform, "Bonus", 2).ToList();
+        summary.BonusTxt[0].text = "WIN BONUS +50";
+        summary.BonusTxt[1].text = "MVP BONUS +30";
+        summary.rankBadge.Stars = Parts<RankStar>(summary.rankBadge, "Star", 7).Select(s => s.gameObject).ToArray();
+        // the scoreboard's home button
+        var home = Parts<Button>(summary.pnlScore.transform, "Home", 1)[0];
+        home.gameObject.SetActive(true);
+        home.onClick.AddListener(summary.ClearPadestal);
+        home.onClick.AddListener(() => battle.ExitGame(true));
+        home.onClick.AddListener(() => summary.pnlSummary.SetActive(false));
+    }
+}

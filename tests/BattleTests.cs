@@ -1,0 +1,238 @@
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue jobs: the match, the map, fighters, HUD, moves, attacks, hits, deaths, buffs, power-ups, room chat and exit,
+// through BattleController and the server stand-in's match.
+public class BattleTests
+{
+    static BattleController B => BattleController._current;
+
+    /// <summary>Login, tap to start, and a match for the player (as matchmaking would start it), until the fight begins.</summary>
+    static GameServer.Server.Match Fight(GameHarness h, string name = "Kai")
+    {
+        h.LoginGuest(name);
+        h.TapToStart();
+        var match = h.Server.StartMatchFor(GameControl.myUserData.id);
+        h.StepUntil(() => BattleController.matchStart && B.canvasBattle.activeInHierarchy && B.players.Count == match.Fighters.Count);
+        h.Step(0.5f);
+        return match;
+    }
+
+    [Fact]
+    public void MatchStartOpensTheBattleWithEveryFighterTheMapAndTheTimer()
+    {
+        using var h = new GameHarness();
+        var match = Fight(h);
+        Assert.False(h.Game.pnlMain.activeSelf);
+        Assert.Equal(h.Server.MatchSize, B.players.Count);
+        Assert.Equal(10, TembokList.tembokData.tembok.Count);
+        Assert.True(WallAndBush.IsWall(233));
+        Assert.Equal(2, WallAndBush.GetBushIdAtGrid(1045));
+        foreach (var f in match.Fighters)
+        {
+            var r = B.players[f.Id];
+            Assert.Equal(RoboList.roboData.robos[f.Robo].code, r.code);
+            Assert.Equal(f.Weapon, r.weaponIdx);
+            Assert.NotNull(r.weaponPrefab);
+            Assert.Equal(f.Pet >= 0, r.pet != null);
+            Assert.Equal(1f, r.health);
+            Assert.Equal(new Vector3(f.X, 0, f.Z), r.transform.position);
+            Assert.Equal(f.Name, B.playerHP[f.Id].nameControl.nameTxt.text);
+            Assert.True(B.playerHP[f.Id].gameObject.activeInHierarchy);
+        }
+        Assert.Same(B.players["p1"], B.myRobo);
+        Assert.True(B.myRobo.isMaster);
+        Assert.Equal(match.Fighters.Count(f => f.Team == 0) - 1, B.canvasBattle.GetComponentsInChildren<IconIndicatorControl>().Length);
+        Assert.StartsWith("1. ", B.leaderboardControl.rows[0].text);
+        // the round timer counts down from the match's length on the server's clock
+        string start = B.timer.timerTxt.text;
+        h.Step(2);
+        Assert.NotEqual(start, B.timer.timerTxt.text);
+        Assert.StartsWith("02:5", B.timer.timerTxt.text);
+    }
+
+    static PointerEventData Touch(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };
+
+    static Text Reload => B.pnlReloadText.transform.GetChild(0).GetComponent<Text>();
+
+    static GameServer.Server.Fighter Fighter(GameServer.Server.Match m, string id) => m.Fighters.First(f => f.Id == id);
+
+    [Fact]
+    public void TheJoystickWalksTheFighterToWallsBushesAndTheBorderAndOthersMoveFromRelayedMoves()
+    {
+        using var h = new GameHarness();
+        var match = Fight(h);
+        var me = B.myRobo;
+        var stick = B.battleUI.movementJoystick;
+        // down from (-3, 0) onto the wall cell at x -6..0, z -48..-42
+        stick.ControllerDrag(Touch(0, -100));
+        h.Step(2.5f);
+        Assert.True(me.transform.position.z > -42 && me.transform.position.z < -38, me.transform.position.ToString());
+        Assert.Equal(-3f, me.transform.position.x, 2);
+        stick.ControllerRelease(Touch(0, 0));
+        h.Step(1.5f);
+        var f = Fighter(match, "p1");
+        Assert.Equal(me.transform.position.x, f.X, 1);
+        Assert.Equal(me.transform.position.z, f.Z, 1);
+        // up again and left into the bush at x -48..-42, z 0..6, then through it to the border
+        stick.ControllerDrag(Touch(0, 100));
+        h.StepUntil(() => me.transform.position.z > 1);
+        stick.ControllerDrag(Touch(-100, 0));
+        h.StepUntil(() => me.isBushHide);
+        Assert.Equal(0, me.lastBushId);
+        Assert.Equal(0.5f, me.roboObj.meshRenderer.material.GetFloat("_Alpha"));
+        Assert.True(h.Game.hideBushCamView.enabled);
+        h.Step(6);
+        Assert.False(me.isBushHide);
+        Assert.Equal(-h.Server.Settings.Vars.MaxBorderX, me.transform.position.x);
+        // another fighter walks the moves the server relays, from where the server last put it
+        var other = B.players["p2"];
+        h.Server.Push(GameControl.myUserData.id, "mvsync", "p2,0,30");
+        h.Step(0.3f);
+        for (int i = 0; i < 3; i++)
+            h.Server.Push(GameControl.myUserData.id, "mv", "p2,3.1416,2");
+        h.Step(1.5f);
+        Assert.InRange(other.transform.position.x, -20f, -5f);
+        Assert.Equal(30f, other.transform.position.z, 1);
+    }
+
+    [Fact]
+    public void ButtonsDashAttackAndSkillWithStaminaAndChargeRefusals()
+    {
+        using var h = new GameHarness();
+        h.Server.InvulSeconds = 0;
+        var match = Fight(h);
+        var me = B.myRobo;
+        var ui = B.battleUI;
+        // dash: forward, the way the fighter faces
+        ui.dashBtn.button.onClick.Invoke();
+        h.StepUntil(() => me.transform.position.x > 15);
+        h.Step(0.6f);
+        // a tap on the attack button fires a pooled shuriken at the enemy in front, which is hit
+        var enemy = B.players["p2"];
+        ui.actionButtons[0].ControllerUp(Touch(0, 0));
+        h.StepUntil(() => enemy.health < 1);
+        Assert.Equal((1300f - 100) / 1300, enemy.health, 3);
+        h.StepUntil(() => ResourceManager._current.projs["WS001"].Any(p => p.activeInHierarchy));
+        Assert.Contains(enemy.transform.Cast<Transform>(), c => c.name.StartsWith("HitEffect") && c.gameObject.activeSelf);
+        h.Step(0.6f);
+        // the weapon skill (40 stamina) twice: the second time the stamina is out
+        ui.actionButtons[2].ControllerUp(Touch(0, 0));
+        h.StepUntil(() => me.currStamina < 40);
+        h.Step(0.6f);
+        int sent = h.Server.Read(s => Fighter(match, "p1").Stamina);
+        ui.actionButtons[2].ControllerUp(Touch(0, 0));
+        h.Step(0.5f);
+        Assert.Equal("Out of Chakra", Reload.text);
+        Assert.True(Reload.gameObject.activeSelf);
+        Assert.Equal(sent, h.Server.Read(s => Fighter(match, "p1").Stamina));
+        // the fighter's skill waits for its charge
+        ui.actionButtons[1].ControllerUp(Touch(0, 0));
+        Assert.Equal("Skill Charge is not enough", Reload.text);
+        // and a dash without its 30 stamina is refused with the stamina text
+        ui.dashBtn.button.onClick.Invoke();
+        Assert.Equal("Out of Chakra", Reload.text);
+    }
+
+    [Fact]
+    public void HitsDeathsKillFeedStreaksScoresContinueAndRespawn()
+    {
+        using var h = new GameHarness();
+        h.Server.InvulSeconds = 0;
+        var match = Fight(h);
+        var me = B.myRobo;
+        // the player kills the enemy in front: fifth kill of the match
+        h.Server.Read(s => { Fighter(match, "p2").Hp = 50; Fighter(match, "p1").Kills = 4; Fighter(match, "p1").Score = 400; return 0; });
+        B.battleUI.actionButtons[0].ControllerUp(Touch(0, 0));
+        h.StepUntil(() => !B.players["p2"].gameObject.activeSelf);
+        h.Step(0.2f);
+        var lines = B.logTxtMgr.GetComponentsInChildren<LogTextKillController>();
+        Assert.Contains(lines, l => l.text1.text == "Kai<color=white> defeats</color>" && l.text2.text == "Ninja 2");
+        Assert.Contains(lines, l => l.text1.text == "Kai<color=white> is</color>" && l.text2.text == "on a killing spree");
+        Assert.Equal("5 kills", KillStreakController._current.text.text);
+        Assert.Equal(2, B.goldCount);
+        Assert.StartsWith("1. Kai 500", B.leaderboardControl.rows[0].text);
+        Assert.True(B.firstRankAura.gameObject.activeSelf);
+        Assert.Same(me, B.firstRankAura.user);
+        h.StepUntil(() => B.players["p2"].gameObject.activeSelf && B.players["p2"].health == 1);
+        // an enemy hits and then kills the player: blood on the screen, the kill screen, the revenge mark
+        h.Server.Strike(match, "p2", "p1", 100);
+        h.StepUntil(() => me.health < 1);
+        Assert.Equal(1f, B.bloodHitScreen.alpha, 1);
+        h.Server.Strike(match, "p2", "p1", 5000);
+        h.StepUntil(() => B.pnlKillScreen.activeSelf);
+        Assert.Equal("Ninja 2", B.pnlKillScreen.GetComponent<ContinueControl>().killerName.text);
+        Assert.True(B.revengeMarker.activeSelf);
+        Assert.Same(B.pnlKillScreen, h.Game.activePanels[0]);
+        // continue: an ad, then the player is back
+        B.pnlKillScreen.GetComponent<ContinueControl>().OnContinueButtonClicked();
+        Assert.DoesNotContain(B.pnlKillScreen, h.Game.activePanels);
+        h.StepUntil(() => me.gameObject.activeSelf && me.health == 1);
+        Assert.False(B.pnlKillScreen.activeSelf);
+        Assert.False(AdManager._current.adStatus);
+    }
+
+    [Fact]
+    public void BuffsDebuffsAndPowerUpsShowAndEnd()
+    {
+        using var h = new GameHarness();
+        h.Server.BuffSeconds = 0.5f;
+        h.Server.BuffMs = 1000;
+        h.Server.PowerUpSeconds = 0.5f;
+        var match = Fight(h);
+        var me = B.myRobo;
+        // a shield for the player, then a slow for the next fighter, each for a second
+        h.StepUntil(() => me.buffs.Count == 1);
+        Assert.Equal(BuffType.shield, me.buffs[0].type);
+        Assert.True(me.buffFXContainer.transform.Find("shield").gameObject.activeSelf);
+        var other = B.players["p2"];
+        h.StepUntil(() => other.debuffs.Count == 1);
+        Assert.Equal(1f, other.speedMultiplier);
+        Assert.Equal("SLOWED!", B.playerHP["p2"].statusDisplayHolder.transform.GetChild(0).GetChild(0).GetComponent<Text>().text);
+        h.StepUntil(() => me.buffs.Count == 0 && other.debuffs.Count == 0);
+        Assert.Equal(2f, other.speedMultiplier);
+        // a speed power-up under the player's feet is picked up: faster for a while
+        h.StepUntil(() => ResourceManager._current.PUPool.GetComponentsInChildren<PUCollision>().Length > 0);
+        h.Server.Read(s => { match.PowerUps[0] = (3, Fighter(match, "p1").X, Fighter(match, "p1").Z); return 0; });
+        h.StepUntil(() => me.PUPickCount[3] == 1);
+        h.StepUntil(() => me.speedMultiplier == 3);
+        h.StepUntil(() => me.speedMultiplier == 2);
+    }
+
+    [Fact]
+    public void RoomChatShowsInTheBattleLog()
+    {
+        using var h = new GameHarness();
+        Fight(h);
+        var chat = h.Game.chatControl;
+        var said = new GameObject("Said").AddComponent<Text>();
+        said.text = "gg, all";
+        chat.SendChat(said);
+        h.StepUntil(() => B.logTxtMgr.GetComponentsInChildren<LogTextKillController>().Any(l => l.text2.text == ": gg  all"));
+        var line = B.logTxtMgr.GetComponentsInChildren<LogTextKillController>().First(l => l.text2.text == ": gg  all");
+        Assert.Equal("<color=white>[TEAM] </color>Kai", line.text1.text);
+    }
+
+    [Fact]
+    public void ExitAndForceKickReturnToTheMenu()
+    {
+        using var h = new GameHarness();
+        var match = Fight(h);
+        string id = GameControl.myUserData.id;
+        B.ExitGame(false);
+        h.StepUntil(() => h.Game.pnlMain.activeSelf && h.Server.Read(s => s.MatchOf(id)) == null);
+        Assert.False(B.canvasBattle.activeSelf);
+        Assert.Empty(B.players);
+        Assert.Equal(0, h.Server.Read(s => s.Accounts[id].Status));
+        // the server drops the player: after the alert's OK, the game is back in the menu
+        match = h.Server.StartMatchFor(id);
+        h.StepUntil(() => BattleController.matchStart && B.canvasBattle.activeInHierarchy);
+        h.Server.Push(id, "forcekick", "");
+        h.Step(0.5f);
+        h.Game.noticePnl.okBtn.GetComponent<Button>().onClick.Invoke();
+        h.StepUntil(() => h.Game.pnlMain.activeSelf && !B.inGame && h.Server.Read(s => s.MatchOf(id)) == null);
+    }
+}
