@@ -151,7 +151,7 @@ public class ShopTests
         Assert.All(complete, c => Assert.Equal("+ " + 100 * c.fragmentsAdded + " gold", c.card.GetComponent<ChestCardAnimationScript>().txtName.text));
         Assert.Equal(gold + 100 * complete.Sum(c => c.fragmentsAdded), GameControl.myUserData.currency);
         Assert.Equal(Account(h).Gold, GameControl.myUserData.currency);
-        Assert.Equal(Account(h).Gold.ToString(), Counter(h.Game.GoldPnl));
+h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the counter counts up after the coins land
     }
 
     [Fact]

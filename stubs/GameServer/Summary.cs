@@ -56,7 +56,7 @@ namespace GameServer
                 Achieve(a, 1, 1);
                 Achieve(a, 2, f.Kills);
                 Achieve(a, 3, f.Kills);
-                Achieve(a, 4, first ? 1 : 0);
+                if (first) Achieve(a, 4, 1);
                 Achieve(a, 7, f.Deaths);
                 // the new totals, in setplayerdata's order (Login.cs)
                 Send(f.Session, "setplayerdata", J(a.Id, a.Name, a.PlayCount, a.Highscore, a.HighestKill, a.LastScore, a.LastKill, a.Gold, a.Gem, a.Crystal,
