@@ -74,6 +74,7 @@ public class BattleController : MonoBehaviour
         client.On("pu", OnPowerUp);
         client.On("pupick", OnPowerUpPicked);
         client.On("spd", OnSpeed);
+        client.On("atkup", OnAttackUpgrade);
         client.On("matchend", OnMatchEnd);
     }
 
@@ -461,6 +462,18 @@ public class BattleController : MonoBehaviour
         if (r != null)
         {
             r.SetSpeedMultiplier(Data.GetFloat(e, 1));
+        }
+    }
+
+    /// <summary>
+    /// id, projectile model, bullets: a split or big power-up's attack, and the normal one (0, 1) when it ends.
+    /// </summary>
+    void OnAttackUpgrade(string e)
+    {
+        RoboControl r = Player(e);
+        if (r != null)
+        {
+            r.AttackUpgrade(Data.GetInt(e, 1), Data.GetInt(e, 2));
         }
     }
 

@@ -1374,7 +1374,7 @@ public class RoboControl : MonoBehaviour
 
     public void UpdateHealth(float currentHP, WeaponType wpId = WeaponType.shuriken)
     {
-        hitExpiration = Time.time + .2f;
+        hitExpiration = Mathf.Max(hitExpiration, Time.time + .2f);
         // health is a fraction, so the new HP is normalised before comparing. Hit effects play
         // only when health drops.
         if (health > (currentHP / RoboList.GetRobo(code).hp))

@@ -83,11 +83,13 @@ public static partial class SceneZero
             fx.SetActive(false);
         }
         resources.projectileIcons = new[] { new Sprite { name = "shuriken" } };
-        // the fighter models: three muzzle points, the default projectile trail
+        // the fighter models: three muzzle points and hand models (normal, big, skill; the normal one shown), the default projectile trail
         foreach (var model in Resources.LoadAll<GameObject>("Prefab/Karakter"))
         {
             var robo = model.GetComponent<RoboObjectControl>();
             robo.pucukPos = new Vector3[3];
+            robo.weapon = Parts<Transform>(robo, "Weapon", 3).Select(t => t.gameObject).ToArray();
+            robo.weapon[0].SetActive(true);
             robo.trails = new[] { new GameObject("DefaultTrail") { blank = true, isAsset = true } };
         }
         // the projectiles: no child projectiles, no skill trails; the shooter and trail are handed over when fired

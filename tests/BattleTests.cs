@@ -172,6 +172,12 @@ public class BattleTests
         Assert.DoesNotContain(B.pnlKillScreen, h.Game.activePanels);
         h.StepUntil(() => me.gameObject.activeSelf && me.health == 1);
         Assert.False(B.pnlKillScreen.activeSelf);
+        // it blinks through its 3 s of respawn invulnerability
+        h.Step(1.5f);
+        bool blinked = false;
+        for (int i = 0; i < 5; i++, h.Step(0.1f))
+            blinked |= me.roboObj.meshRenderer.material.GetColor("_ColorAdd") != Color.black;
+        Assert.True(blinked);
         Assert.False(AdManager._current.adStatus);
     }
 
@@ -200,6 +206,16 @@ public class BattleTests
         h.StepUntil(() => me.PUPickCount[3] == 1);
         h.StepUntil(() => me.speedMultiplier == 3);
         h.StepUntil(() => me.speedMultiplier == 2);
+        // split: a shot fires three shurikens; big: the big projectile's model in hand, the normal one again when it ends
+        void Drop(int id, int type) => h.Server.Read(s => { match.PowerUps[id] = (type, Fighter(match, "p1").X, Fighter(match, "p1").Z); return 0; });
+        Drop(100, 0);
+        h.StepUntil(() => me.PUPickCount[0] == 1);
+        h.Step(0.1f);
+        B.battleUI.actionButtons[0].ControllerUp(Touch(0, 0));
+        h.StepUntil(() => ResourceManager._current.projs["WS001"].Count(p => p.activeInHierarchy) == 3);
+        Drop(101, 1);
+        h.StepUntil(() => me.roboObj.weapon[1].activeSelf && !me.roboObj.weapon[0].activeSelf);
+        h.StepUntil(() => me.roboObj.weapon[0].activeSelf && !me.roboObj.weapon[1].activeSelf);
     }
 
     [Fact]

@@ -31,8 +31,8 @@ namespace GameServer
             public string[] Colors = { "1;1;1", "1;1;1", "1;1;1" };
             public float X, Z, Rot, Hp, MaxHp, SyncX, SyncZ;
             public bool HasDir;
-            public int Score, Kills, Deaths, LastPacket = -1, Stamina, MaxStamina;
-            public long StaminaAt, InvulUntil, SyncAt;
+            public int Score, Kills, Deaths, LastPacket = -1, Stamina, MaxStamina, Proj, Bullets = 1;
+            public long StaminaAt, InvulUntil, SyncAt, UpgradeAt;
             public XElement RoboData, WeaponData;
             public bool Alive => Hp > 0;
         }
@@ -236,6 +236,10 @@ namespace GameServer
             var data = SlotData(f, index);
             int cost = index == 0 ? (int)Val(f.WeaponData, "cost") : index == 1 ? 0 : (int)Val(data, "cost");
             if (!Spend(f, cost)) return;
+            string type = data.Element("type")?.Value ?? "";
+            // one projectile straight on, the others of a spread or a split shuriken alternately 0.2 rad to each side
+            int shots = !confirm ? 1 : data.Element("subtype")?.Value == "spread" ? (int)Val(data, "atkAmount") : index == 0 && type == "shuriken" ? f.Bullets : 1;
+            var angles = Enumerable.Range(0, Math.Max(shots, 1)).Select(k => angle + (k % 2 == 1 ? 1 : -1) * ((k + 1) / 2) * 0.2f).ToList();
             if (!confirm)
             {
                 Broadcast(m, "charskill", J(f.Id, angle, setDir, f.X, f.Z));
@@ -243,12 +247,10 @@ namespace GameServer
             else
             {
                 Broadcast(m, "atk", J(f.Id, angle, setDir, mag, index, f.X, f.Z, f.Stamina));
-                if (data.Element("subtype")?.Value == "spread")
-                    for (int k = 1; k < (int)Val(data, "atkAmount"); k++)
-                        Broadcast(m, "multishoot", J(f.Id, f.X, f.Z, angle + (k % 2 == 1 ? 1 : -1) * ((k + 1) / 2) * 0.2f, mag));
+                foreach (float a in angles.Skip(1))
+                    Broadcast(m, "multishoot", J(f.Id, f.X, f.Z, a, mag));
             }
-            string type = data.Element("type")?.Value ?? "";
-            float dist = Val(data, "distance"), radius = Val(data, "radius");
+            float dist = Val(data, "distance"), radius = Val(data, "radius") * (index == 0 && f.Proj == 1 ? 2 : 1);
             float damage = Val(data, index == 0 ? "attack" : "damage");
             float dx = MathF.Cos(angle), dz = MathF.Sin(angle);
             float reachMag = mag > 0 ? Math.Min(mag, 1) : 1;
@@ -271,9 +273,12 @@ namespace GameServer
                 else
                 {
                     float len = dist * (type == "dashattack" ? reachMag : 1);
-                    float along = Math.Clamp(rx * dx + rz * dz, 0, len);
-                    float px = rx - dx * along, pz = rz - dz * along;
-                    hit = type != "areaheal" && MathF.Sqrt(px * px + pz * pz) <= radius + body;
+                    hit = type != "areaheal" && angles.Any(a =>
+                    {
+                        float along = Math.Clamp(rx * MathF.Cos(a) + rz * MathF.Sin(a), 0, len);
+                        float px = rx - MathF.Cos(a) * along, pz = rz - MathF.Sin(a) * along;
+                        return MathF.Sqrt(px * px + pz * pz) <= radius + body;
+                    });
                 }
                 if (hit)
                     Damage(m, f, t, damage, index == 0 ? (int)Enum.Parse<WeaponKind>(f.WeaponData.Element("type").Value) : 0, data.Element("nbuff"));
@@ -373,7 +378,7 @@ namespace GameServer
             m.Timers.Add((Now + (long)BuffMs, () => Broadcast(m, "unbuff", J(f.Id, type))));
         }
 
-        /// <summary>PowerUpType: split and big give a damage buff, health heals 30 %, speed runs faster for a while, point scores.</summary>
+        /// <summary>PowerUpType: split and big upgrade the attack, health heals 30 %, speed runs faster for a while, point scores.</summary>
         void PickUp(Match m, Fighter f)
         {
             foreach (var pu in m.PowerUps.ToList())
@@ -399,8 +404,24 @@ namespace GameServer
                     Broadcast(m, "score", J(f.Id, f.Score, f.Kills, f.Deaths));
                 }
                 else
-                    GiveBuff(m, f, 6);
+                    Upgrade(m, f, type == 0 ? 0 : 1, type == 0 ? 3 : 1);
             }
+        }
+
+        /// <summary>Split: three shots a spread; big: the big projectile (model 1) and twice the radius; then back to the normal attack.</summary>
+        void Upgrade(Match m, Fighter f, int proj, int bullets)
+        {
+            long at = f.UpgradeAt = Now;
+            f.Proj = proj;
+            f.Bullets = bullets;
+            Broadcast(m, "atkup", J(f.Id, proj, bullets));
+            m.Timers.Add((Now + (long)BuffMs, () =>
+            {
+                if (f.UpgradeAt != at) return;
+                f.Proj = 0;
+                f.Bullets = 1;
+                Broadcast(m, "atkup", J(f.Id, 0, 1));
+            }));
         }
 
         /// <summary>matchend: each team's kills, then every fighter's line; the top scorer is the MVP.</summary>
