@@ -6,7 +6,7 @@ using UnityEngine.UI.Extensions;
 /// <summary>
 /// Keeps the friend, blocked, request and search lists plus one card cache per list; cards are
 /// reused by user id and only hidden, never destroyed, when a list is redrawn, except in
-/// RemoveFriend and UnblockUser.
+/// RemoveFriend, BlockPlayer and UnblockUser.
 /// </summary>
 public class FriendListManager : MonoBehaviour {
 

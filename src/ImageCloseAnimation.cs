@@ -97,7 +97,7 @@ public class ImageCloseAnimation : MonoBehaviour {
 	/// </summary>
 	void GetValue () {
 		if (!getValue) {
-			// The fade type captures nothing here and is also skipped in CloseAnimation, so it
+			// The none type captures nothing here and is also skipped in CloseAnimation, so it
 			// never animates.
 			if (animationType != ImageAnimationType.none) {
 				if(animationType == ImageAnimationType.fadein) {

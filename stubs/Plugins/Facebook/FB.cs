@@ -5,8 +5,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public static bool IsInitialized { get; private set; }
-
         public static bool IsLoggedIn
         {
             get { return false; }
@@ -14,7 +12,6 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null)
         {
-            IsInitialized = true;
             if (onInitComplete != null) onInitComplete();
         }
     }

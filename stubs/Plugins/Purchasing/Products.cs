@@ -66,7 +66,6 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
-        public bool hasReceipt { get { return receipt != null; } }
         public string receipt { get; internal set; }
 
         internal Product(ProductDefinition definition)
@@ -83,11 +82,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(List<Product> products)
         {
             this.products = products;
-        }
-
-        public Product[] all
-        {
-            get { return products.ToArray(); }
         }
 
         public Product WithID(string id)

@@ -18,11 +18,6 @@ namespace UnityEngine
             set { active = value; }
         }
 
-        public static ILocalUser localUser
-        {
-            get { return Active.localUser; }
-        }
-
         public static void ShowAchievementsUI()
         {
             Active.ShowAchievementsUI();

@@ -38,21 +38,9 @@ namespace UnityEngine
             Parameters()[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            object v;
-            return Parameters().TryGetValue(name, out v) && v is float ? (float)v : 0f;
-        }
-
         public void SetInteger(string name, int value)
         {
             Parameters()[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return Parameters().TryGetValue(name, out v) && v is int ? (int)v : 0;
         }
 
         public void SetLayerWeight(int layerIndex, float weight)

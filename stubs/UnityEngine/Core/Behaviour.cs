@@ -23,10 +23,5 @@ namespace UnityEngine
         {
             enabledValue = value;
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && !(go is null) && go.activeInHierarchy; }
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component (engine not available on .NET).
-using System;
 
 namespace UnityEngine
 {
@@ -34,12 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return go.CompareTag(tag);
@@ -48,21 +41,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

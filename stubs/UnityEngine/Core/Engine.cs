@@ -22,7 +22,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
         static int frame;
         static float fixedTimeLeft;
@@ -33,7 +32,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float time;
-            public float repeat;
         }
 
         public static void Step(float deltaTime)
@@ -54,7 +52,6 @@ namespace UnityEngine
             {
                 fixedTimeLeft -= Time.fixedDeltaTime;
                 SendLoop("FixedUpdate");
-                ResumeCoroutines(typeof(WaitForFixedUpdate));
                 RunStarts();
             }
             if (fixedTimeLeft >= Time.fixedDeltaTime)
@@ -106,7 +103,6 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
-            delayedDestroys.Clear();
             frame = 0;
             fixedTimeLeft = 0f;
             pendingScene = -1;
@@ -271,7 +267,7 @@ namespace UnityEngine
             {
                 return;
             }
-            StopCoroutines(mb, null, null);
+            StopCoroutines(mb);
             if (mb.enableDelivered)
             {
                 mb.enableDelivered = false;
@@ -318,17 +314,13 @@ namespace UnityEngine
 
         // Destroy
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (obj is null || obj.destroyed)
             {
                 return;
             }
-            if (t > 0f)
-            {
-                delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-            }
-            else if (!destroyQueue.Contains(obj))
+            if (!destroyQueue.Contains(obj))
             {
                 destroyQueue.Add(obj);
             }
@@ -428,21 +420,13 @@ namespace UnityEngine
 
         static void Forget(MonoBehaviour mb)
         {
-            StopCoroutines(mb, null, null);
+            StopCoroutines(mb);
             invokes.RemoveAll(e => ReferenceEquals(e.target, mb));
             pendingStarts.Remove(mb);
         }
 
         static void EndOfFrame()
         {
-            for (int i = 0; i < delayedDestroys.Count; i++)
-            {
-                if (delayedDestroys[i].Value <= Time.time)
-                {
-                    destroyQueue.Add(delayedDestroys[i].Key);
-                    delayedDestroys.RemoveAt(i--);
-                }
-            }
             while (destroyQueue.Count > 0)
             {
                 Object[] batch = destroyQueue.ToArray();
@@ -489,11 +473,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (ReferenceEquals(co.owner, owner) && (routine is null || ReferenceEquals(co.routine, routine)) && (which is null || ReferenceEquals(co, which)))
+                if (ReferenceEquals(co.owner, owner))
                 {
                     Finish(co);
                 }
@@ -569,7 +553,7 @@ namespace UnityEngine
                 }
                 object wait = co.waitingFor;
                 bool ready;
-                if (wait is WaitForEndOfFrame || wait is WaitForFixedUpdate)
+                if (wait is WaitForEndOfFrame)
                 {
                     ready = wait.GetType() == phase;
                 }
@@ -598,24 +582,18 @@ namespace UnityEngine
 
         // Invoke
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
             InvokeEntry e = new InvokeEntry();
             e.target = target;
             e.method = method;
             e.time = Time.time + time;
-            e.repeat = repeat;
             invokes.Add(e);
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
-            invokes.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Exists(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
+            invokes.RemoveAll(e => ReferenceEquals(e.target, target) && e.method == method);
         }
 
         static void RunInvokes()
@@ -626,14 +604,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeat > 0f)
-                {
-                    e.time += e.repeat;
-                }
-                else
-                {
-                    invokes.Remove(e);
-                }
+                invokes.Remove(e);
                 if (!e.target.destroyed)
                 {
                     Send(e.target, e.method);

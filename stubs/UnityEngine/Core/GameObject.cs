@@ -201,18 +201,6 @@ namespace UnityEngine
             return FindComponent(type) ?? Supply(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -297,38 +285,6 @@ namespace UnityEngine
                 }
             }
             return (T)(object)Supply(typeof(T));
-        }
-
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.TrimStart('/').Split('/');
-            foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (go.name != parts[0] || !(go.transform.parent is null) || go.destroyed)
-                {
-                    continue;
-                }
-                Transform t = go.transform;
-                for (int i = 1; i < parts.Length && !(t is null); i++)
-                {
-                    t = t.FindChild(parts[i]);
-                }
-                if (!(t is null) && t.go.activeInHierarchy)
-                {
-                    return t.go;
-                }
-            }
-            if (parts.Length == 1 && !name.StartsWith("/"))
-            {
-                foreach (GameObject go in Engine.objects.ToArray())
-                {
-                    if (go.name == name && go.activeInHierarchy)
-                    {
-                        return go;
-                    }
-                }
-            }
-            return null;
         }
     }
 }

@@ -1,11 +1,9 @@
-// Stand-in for Unity's Random (engine not available on .NET), backed by a seedable System.Random.
+// Stand-in for Unity's Random (engine not available on .NET), backed by System.Random.
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         // In [0, 1], both ends included.
         public static float value { get { return rng.Next(0, 0x1000001) / (float)0x1000000; } }

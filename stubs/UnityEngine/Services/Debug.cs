@@ -15,16 +15,6 @@ namespace UnityEngine
             Log(message);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + (message ?? "Null"));
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + (message ?? "Null"));

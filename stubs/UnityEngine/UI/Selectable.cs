@@ -91,16 +91,10 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         private string m_Text = "";
         private Text m_TextComponent;
-        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        // Setting the text shows it in textComponent and fires onValueChanged when it changed, as in Unity.
+        // Setting the text shows it in textComponent.
         public string text
         {
             get { return m_Text; }
@@ -114,7 +108,6 @@ namespace UnityEngine.UI
                 if (textComponent != null) {
                     textComponent.text = v;
                 }
-                m_OnValueChanged.Invoke(v);
             }
         }
 
@@ -130,12 +123,6 @@ namespace UnityEngine.UI
                 return m_TextComponent;
             }
             set { m_TextComponent = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
     }
 }
