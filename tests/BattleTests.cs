@@ -69,8 +69,9 @@ public class BattleTests
         var stick = B.battleUI.movementJoystick;
         // down from (-3, 0) onto the wall cell at x -6..0, z -48..-42
         stick.ControllerDrag(Touch(0, -100));
-        h.Step(2.5f);
-        Assert.True(me.transform.position.z > -42 && me.transform.position.z < -38, me.transform.position.ToString());
+        h.StepUntil(() => me.transform.position.z < -38); // the walk waits on the server's replies in real time
+        h.Step(1f);
+        Assert.True(me.transform.position.z > -42, me.transform.position.ToString());
         Assert.Equal(-3f, me.transform.position.x, 1); // walking straight down, give or take the server sync
         stick.ControllerRelease(Touch(0, 0));
         h.Step(1.5f);
