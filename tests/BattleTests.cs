@@ -81,6 +81,9 @@ public class BattleTests
         // up again and left into the bush at x -48..-42, z 0..6, then through it to the border
         stick.ControllerDrag(Touch(0, 100));
         h.StepUntil(() => me.transform.position.z > 1);
+        stick.ControllerRelease(Touch(0, 0));
+        h.Step(0.5f);
+        Assert.InRange(me.transform.position.z, 0f, 6f);
         stick.ControllerDrag(Touch(-100, 0));
         h.StepUntil(() => me.isBushHide);
         Assert.Equal(0, me.lastBushId);
