@@ -93,13 +93,19 @@ namespace GameServer
             return a;
         }
 
+        /// <summary>setplayerdata: the account's fields in the order GameControl.SetPlayerData reads them.</summary>
+        void SendPlayerData(Session s, Account a)
+        {
+            Send(s, "setplayerdata", J(a.Id, a.Name, a.PlayCount, a.Highscore, a.HighestKill, a.LastScore, a.LastKill, a.Gold, a.Gem, a.Crystal,
+                a.Character, a.Weapon, a.Pet, a.Avatar, a.Emoji, a.DailyDay, a.GoogleId, a.GamecenterId, a.FacebookId, a.Stars, a.Experience));
+        }
+
         void SendUserData(Session s)
         {
             var a = s.Account;
             var v = Settings.Vars;
             Send(s, "setvar", J(v.StepReq, v.SpeedPUMultiplier, v.SpeedNormalMultiplier, v.MaxBorderX, v.MaxBorderZ, v.GridSize, v.MovementSpd, v.ProjectileSpd));
-            Send(s, "setplayerdata", J(a.Id, a.Name, a.PlayCount, a.Highscore, a.HighestKill, a.LastScore, a.LastKill, a.Gold, a.Gem, a.Crystal,
-                a.Character, a.Weapon, a.Pet, a.Avatar, a.Emoji, a.DailyDay, a.GoogleId, a.GamecenterId, a.FacebookId, a.Stars, a.Experience));
+            SendPlayerData(s, a);
             foreach (var r in a.Robos)
             {
                 var o = r.Value;

@@ -58,9 +58,7 @@ namespace GameServer
                 Achieve(a, 3, f.Kills);
                 if (first) Achieve(a, 4, 1);
                 Achieve(a, 7, f.Deaths);
-                // the new totals, in setplayerdata's order (Login.cs)
-                Send(f.Session, "setplayerdata", J(a.Id, a.Name, a.PlayCount, a.Highscore, a.HighestKill, a.LastScore, a.LastKill, a.Gold, a.Gem, a.Crystal,
-                    a.Character, a.Weapon, a.Pet, a.Avatar, a.Emoji, a.DailyDay, a.GoogleId, a.GamecenterId, a.FacebookId, a.Stars, a.Experience));
+                SendPlayerData(f.Session, a); // the new totals
             }
         }
 
