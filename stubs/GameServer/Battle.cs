@@ -199,11 +199,11 @@ namespace GameServer
             f.Z = Math.Clamp(f.Z + dz * length, -v.MaxBorderZ, v.MaxBorderZ);
         }
 
-        /// <summary>msSp: x, z, last packet: taken when the fighter could have got there since the last sync, else corrected.</summary>
+        /// <summary>msSp: x, z, last packet: taken when the fighter could have got there since the last sync (a second at least), else corrected.</summary>
         void SyncPosition(Match m, Fighter f, string p)
         {
             float x = Fl(p, 0), z = Fl(p, 1);
-            float reach = Speed(f) * Settings.Vars.SpeedPUMultiplier * (Now - f.SyncAt) / 1000f + 30 * Settings.Vars.MovementSpd + 6;
+            float reach = Speed(f) * Settings.Vars.SpeedPUMultiplier * Math.Max(Now - f.SyncAt, 1000) / 1000f + 30 * Settings.Vars.MovementSpd + 6; // a sync comes at most once a second
             bool ok = f.Alive && MathF.Sqrt((x - f.SyncX) * (x - f.SyncX) + (z - f.SyncZ) * (z - f.SyncZ)) <= reach;
             if (ok)
             {
