@@ -87,6 +87,8 @@ public static partial class SceneZero
         foreach (var model in Resources.LoadAll<GameObject>("Prefab/Karakter"))
         {
             var robo = model.GetComponent<RoboObjectControl>();
+            if (robo.weapon.Length > 0)
+                continue; // the loaded prefab lasts the process: it is given its parts once, not at each scene load
             robo.pucukPos = new Vector3[3];
             robo.weapon = Parts<Transform>(robo, "Weapon", 3).Select(t => t.gameObject).ToArray();
             robo.weapon[0].SetActive(true);

@@ -15,11 +15,10 @@ public static partial class SceneZero
         characters.btnNoPet.GetComponent<Button>().onClick.AddListener(characters.RemovePet);
         // the profile controller's object is a live part of the canvas (its panel opens and closes)
         game.profileControl.gameObject.SetActive(true);
-        // the profile's rank badge: five tier icons, seven stars on an arc
+        // the five rank tier icons (bronze, silver, gold, diamond, ultimate) the profile and the friend cards show;
+        // the profile's rank badge
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
-        if (resources.rankTierIcons.Length == 0)
-            resources.rankTierIcons = Enumerable.Range(0, 5).Select(i => new Sprite { name = "RankTier" + i }).ToArray();
-        var badge = game.profileControl.rankBadge;
-        badge.stars = Parts<Transform>(badge.starParent.transform, "Star", 7).Select(t => t.gameObject).ToArray();
+        resources.rankTierIcons = Enumerable.Range(0, 5).Select(i => new Sprite { name = "RankTier" + i }).ToArray();
+        RankStars(game.profileControl.rankBadge);
     }
 }

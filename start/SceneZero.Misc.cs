@@ -27,12 +27,11 @@ public static partial class SceneZero
         close.animationTime = 0.3f;
         // the hit effects (the pool's prefabs, indexed up to 20), each ending itself through ParticleControl
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
-        if (resources.hitEffects.Count == 0)
-            for (int i = 0; i <= 20; i++)
-            {
-                var fx = new GameObject("HitEffect" + i) { blank = true, isAsset = true };
-                fx.AddComponent<ParticleControl>();
-                resources.hitEffects.Add(fx);
-            }
+        for (int i = 0; i <= 20; i++)
+        {
+            var fx = new GameObject("HitEffect" + i) { blank = true, isAsset = true };
+            fx.AddComponent<ParticleControl>();
+            resources.hitEffects.Add(fx);
+        }
     }
 }

@@ -7,10 +7,6 @@ public static partial class SceneZero
 {
     static partial void SocialData(GameControl game)
     {
-        // the five rank tier icons (bronze, silver, gold, diamond, ultimate) the cards show
-        var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
-        if (resources.rankTierIcons.Length == 0)
-            resources.rankTierIcons = Enumerable.Range(0, 5).Select(i => new Sprite { name = "RankTier" + i }).ToArray();
         // the friend panel's tabs (friends, blocked, requests, search); each card template is the first child of its
         // list's scroll content, where the cards made from it go
         var friends = game.friendControl;

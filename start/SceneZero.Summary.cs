@@ -19,8 +19,7 @@ public static partial class SceneZero
             for (int i = 0; i < 3; i++)
             {
                 rows.GetChild(i).gameObject.SetActive(true);
-                var badge = rows.GetChild(i).GetComponent<UserSummary>().rankBadge;
-                badge.stars = Parts<Transform>(badge.starParent.transform, "Star", 7).Select(t => t.gameObject).ToArray();
+                RankStars(rows.GetChild(i).GetComponent<UserSummary>().rankBadge);
             }
         }
         summary.playersName = Parts<Text>(summary.pnlTeamView.transform, "PlayerName", 3);

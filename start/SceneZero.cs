@@ -72,4 +72,10 @@ public static partial class SceneZero
             parts[i] = SceneRules.BlankChild(owner.gameObject, name + i).GetComponent<T>();
         return parts;
     }
+
+    /// <summary>Scene data helper: a rank badge's seven stars on an arc.</summary>
+    static void RankStars(RankBadgeControl badge)
+    {
+        badge.stars = Parts<Transform>(badge.starParent.transform, "Star", 7).Select(t => t.gameObject).ToArray();
+    }
 }
