@@ -40,17 +40,17 @@ public class AchievementControl : MonoBehaviour
     public void PopulateAchievementPool()
     {
         List<Achievement> list = AchievementList.achievementData.achievements;
+        List<string> tasks = list.ConvertAll(Task);
         for (int i = 0; i < list.Count; i++)
         {
             if (i == cards.Count)
             {
                 cards.Add(Instantiate(cardTemplate, container.transform).GetComponent<AchievementCardControl>());
             }
-            string task = Task(list[i]);
-            int firstTier = list.FindIndex(a => Task(a) == task);
+            int firstTier = tasks.IndexOf(tasks[i]);
             cards[i].transform.SetSiblingIndex(i);
             cards[i].gameObject.SetActive(true);
-            cards[i].Set(list[i], GameControl.myUserData.achievements[i], i, i - firstTier + 1, list.FindAll(a => Task(a) == task).Count);
+            cards[i].Set(list[i], GameControl.myUserData.achievements[i], i, i - firstTier + 1, tasks.FindAll(t => t == tasks[i]).Count);
         }
         CheckForCompletedAchievement();
     }

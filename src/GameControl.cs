@@ -1364,10 +1364,6 @@ public class GameControl : MonoBehaviour
 		if(myUserData.friend.ContainsKey(friendid))
 		{
 			myUserData.friend[friendid].status = (UserStatus)stat;
-		}
-
-		if(myUserData.friend.ContainsKey(friendid))
-		{
 			friendControl.RefreshList();
 		}
 	}

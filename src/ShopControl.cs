@@ -284,22 +284,19 @@ public class ShopControl : MonoBehaviour, IStoreListener
         int pgem = Data.GetInt(data, 2);
         int pgold = Data.GetInt(data, 3);
         int pcrystal = Data.GetInt(data, 4);
-        bool fromSpecial = Data.GetInt(data, 5) == 1 ? true : false;
 
         string[] items = null;
 
         if (isSukses)
         {
             // Every purchase, special ones too, subtracts the prices the server echoes back.
-            {
-                //isi uang dan gem pemain
-                GameControl.myUserData.currency -= pgold;
-                GameControl.myUserData.gem -= pgem;
-                GameControl.myUserData.crystal -= pcrystal;
-                // The second argument picks which balance to refresh from the first non-zero
-                // price, checked gold, then gem, then crystal: 0, 1, 2, or -1 if all are zero.
-                GameControl._current.RefreshUIUserData(-1, pgold > 0 ? 0 : pgem > 0 ? 1 : pcrystal > 0 ? 2 : -1);
-            }
+            //isi uang dan gem pemain
+            GameControl.myUserData.currency -= pgold;
+            GameControl.myUserData.gem -= pgem;
+            GameControl.myUserData.crystal -= pcrystal;
+            // The second argument picks which balance to refresh from the first non-zero
+            // price, checked gold, then gem, then crystal: 0, 1, 2, or -1 if all are zero.
+            GameControl._current.RefreshUIUserData(-1, pgold > 0 ? 0 : pgem > 0 ? 1 : pcrystal > 0 ? 2 : -1);
 
             //cek isi dari item
             //update datanya player
