@@ -1,23 +1,15 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The coin fly: coins from a pool fly one after another from where a reward was given to the
-/// counter of their currency, which swells as the last one lands; RefreshUIUserData(1, type) then
-/// counts the counter up, after totalTime.
+/// The coin fly: coins from ResourceManager's pool fly one after another from where a reward was
+/// given to the counter of their currency, which swells as the last one lands; RefreshUIUserData(1,
+/// type) then counts the counter up, after totalTime.
 /// </summary>
 public class AchievementCollectCoinScript : MonoBehaviour
 {
     public float moveTime;
     public float totalSpawnTime;
     public float stretchScaleTime;
-
-    /// <summary>
-    /// The coin images of gold, gem and crystal, copied into the pool.
-    /// </summary>
-    public GameObject goldCoin, gemCoin, crystalCoin;
-
-    private List<GameObject>[] pool = { new List<GameObject>(), new List<GameObject>(), new List<GameObject>() };
 
     public float totalTime
     {
@@ -37,7 +29,7 @@ public class AchievementCollectCoinScript : MonoBehaviour
             coin.SetActive(true);
             bool last = i == count - 1;
             LeanTween.move(coin, counter.transform.position, moveTime).setDelay(totalSpawnTime * i / count).setEaseInCubic().setOnComplete(() => {
-                coin.SetActive(false);
+                ResourceManager._current.pooler.PoolObject(coin);
                 if (last)
                 {
                     LeanTween.scale(counter, Vector3.one * 1.2f, stretchScaleTime / 2f).setOnComplete(() => {
@@ -48,14 +40,16 @@ public class AchievementCollectCoinScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A coin image of the currency from ResourceManager's pool, which holds 30 gold, 30 gem and 5
+    /// crystal coins and makes more when they are all flying.
+    /// </summary>
     private GameObject GetCoin(int currency)
     {
-        GameObject coin = pool[currency].Find(c => !c.activeSelf);
-        if (coin == null)
-        {
-            coin = Instantiate(currency == 0 ? goldCoin : currency == 1 ? gemCoin : crystalCoin, transform);
-            pool[currency].Add(coin);
-        }
+        ResourceManager resources = ResourceManager._current;
+        GameObject image = currency == 0 ? resources.coinImage : currency == 1 ? resources.gemImage : resources.crystalImage;
+        GameObject coin = resources.pooler.GetObjectForType(image.name, false);
+        coin.transform.SetParent(transform, false);
         return coin;
     }
 }

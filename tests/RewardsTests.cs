@@ -16,7 +16,7 @@ public class RewardsTests
 
     static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
 
-    static int FlyingCoins(GameHarness h) => h.Game.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("goldCoin") || t.name.StartsWith("crystalCoin"));
+    static int FlyingCoins(GameHarness h) => h.Game.GetComponentsInChildren<Transform>().Count(t => t.name == ResourceManager._current.coinImage.name || t.name == ResourceManager._current.crystalImage.name);
 
     static DailyCardControl Day(DailyloginControl daily, int i) => daily.container.transform.GetChild(i).GetComponent<DailyCardControl>();
 
@@ -145,8 +145,7 @@ public class RewardsTests
         Assert.StartsWith("00:59:", missions.txtReset.text);
 
         Tap(cards[0].btnClaim);
-        h.Step(0.3f);
-        Assert.True(FlyingCoins(h) > 0);
+        h.StepUntil(() => FlyingCoins(h) > 0); // the crystal flies once the server's answer is in
         h.StepUntil(() => Counter(h.Game.missionCrystalPnl) == "3");
         Assert.True(cards[0].imgCollected.activeSelf);
         Assert.Equal((2, 3), h.Server.Read(s => (Account(h).Missions[0].Status, Account(h).Crystal)));
