@@ -1,51 +1,44 @@
 // Stand-in for Unity's Animator and animation assets (no playback on .NET: parameters and controllers are stored).
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        // Parameter values per animator; a copied animator starts with none, as a fresh Unity instance does.
-        static readonly ConditionalWeakTable<Animator, Dictionary<string, object>> parameters =
-            new ConditionalWeakTable<Animator, Dictionary<string, object>>();
+        // Parameter values; a copied animator starts with none (Instantiate skips readonly fields), as a fresh Unity one does.
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        Dictionary<string, object> Parameters()
-        {
-            return parameters.GetValue(this, a => new Dictionary<string, object>());
-        }
-
         public void SetTrigger(string name)
         {
-            Parameters()[name] = true;
+            parameters[name] = true;
         }
 
         public void SetBool(string name, bool value)
         {
-            Parameters()[name] = value;
+            parameters[name] = value;
         }
 
         public bool GetBool(string name)
         {
             object v;
-            return Parameters().TryGetValue(name, out v) && v is bool && (bool)v;
+            return parameters.TryGetValue(name, out v) && v is bool && (bool)v;
         }
 
         public void SetFloat(string name, float value)
         {
-            Parameters()[name] = value;
+            parameters[name] = value;
         }
 
         public void SetInteger(string name, int value)
         {
-            Parameters()[name] = value;
+            parameters[name] = value;
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            Parameters()["layer weight " + layerIndex] = weight;
+            parameters["layer weight " + layerIndex] = weight;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -1,12 +1,13 @@
 // Stand-in for Unity's renderers and MeshFilter (nothing is drawn on .NET: materials, meshes and settings are kept).
-using System.Runtime.CompilerServices;
+using System;
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        // Renderers whose current materials are their own instances (a copied renderer is not in it, as in Unity).
-        static readonly ConditionalWeakTable<Renderer, object> ownsMaterials = new ConditionalWeakTable<Renderer, object>();
+        // Whether the current materials are this renderer's own instances (not copied by Instantiate: a copy does not own
+        // them, as in Unity).
+        [NonSerialized] bool ownsMaterials;
 
         Material[] mats = new Material[0];
 
@@ -24,7 +25,7 @@ namespace UnityEngine
             set
             {
                 mats = value == null ? new Material[0] : (Material[])value.Clone();
-                ownsMaterials.Remove(this);
+                ownsMaterials = false;
             }
         }
 
@@ -33,8 +34,7 @@ namespace UnityEngine
         {
             get
             {
-                object mark;
-                if (!ownsMaterials.TryGetValue(this, out mark))
+                if (!ownsMaterials)
                 {
                     if (mats.Length == 0 && gameObject != null && gameObject.blank)
                     {
@@ -46,14 +46,14 @@ namespace UnityEngine
                         copies[i] = mats[i] == null ? null : new Material(mats[i]) { name = mats[i].name + " (Instance)" };
                     }
                     mats = copies;
-                    ownsMaterials.AddOrUpdate(this, null);
+                    ownsMaterials = true;
                 }
                 return (Material[])mats.Clone();
             }
             set
             {
                 mats = value == null ? new Material[0] : (Material[])value.Clone();
-                ownsMaterials.AddOrUpdate(this, null);
+                ownsMaterials = true;
             }
         }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
         static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, bool hasPose, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (original is null || original.destroyed)
             {
@@ -45,14 +45,10 @@ namespace UnityEngine
             Transform t = root.transform;
             Transform sourceTransform = source.transform;
             t.Attach(parent);
-            if (hasPose || parent is null || worldPositionStays)
+            if (hasPose || parent is null)
             {
                 t.position = hasPose ? position : sourceTransform.position;
                 t.rotation = hasPose ? rotation : sourceTransform.rotation;
-                if (!hasPose && !(parent is null))
-                {
-                    t.localScale = Transform.Divide(sourceTransform.lossyScale, parent.lossyScale);
-                }
             }
             Engine.RefreshActive(root);
             return (Object)map[original];
@@ -123,11 +119,7 @@ namespace UnityEngine
                 bool engine = IsEngineType(t);
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType, 0))
-                    {
-                        continue;
-                    }
-                    if (engine || f.IsPublic || HasSerializeField(f))
+                    if (SceneRules.IsSerializedField(f, engine) && Serializable(f.FieldType, 0))
                     {
                         list.Add(f);
                     }
@@ -136,18 +128,6 @@ namespace UnityEngine
             cached = list.ToArray();
             fieldCache[type] = cached;
             return cached;
-        }
-
-        static bool HasSerializeField(FieldInfo f)
-        {
-            foreach (object a in f.GetCustomAttributes(false))
-            {
-                if (a.GetType().Name == "SerializeField")
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static bool Serializable(Type t, int depth)

@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static int frame;
         static float fixedTimeLeft;
         static int pendingScene = -1;
@@ -90,15 +90,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.transform.parent is null && !go.isAsset)
-                {
-                    DestroyGameObject(go);
-                }
-            }
-            objects.RemoveAll(go => go.destroyed);
-            behaviours.RemoveAll(b => b.destroyed);
+            DestroyScene(false);
             pendingStarts.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -116,14 +108,14 @@ namespace UnityEngine
             pendingScene = index;
         }
 
-        // Sends a message (OnApplicationPause, OnApplicationFocus, OnApplicationQuit) to every awoken behaviour.
-        internal static void SendAll(string message, params object[] args)
+        // Sends a message (OnApplicationQuit) to every awoken behaviour.
+        internal static void SendAll(string message)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.destroyed && mb.awoken)
                 {
-                    Send(mb, message, args);
+                    Send(mb, message);
                 }
             }
         }
@@ -140,10 +132,10 @@ namespace UnityEngine
             }
         }
 
-        // The most derived method of that name (any visibility) taking argumentCount parameters, or null.
-        static MethodInfo FindMessage(Type type, string message, int argumentCount)
+        // The most derived method of that name (any visibility) taking no parameters, or null.
+        static MethodInfo FindMessage(Type type, string message)
         {
-            var key = (type, message, argumentCount);
+            var key = (type, message);
             if (messageCache.TryGetValue(key, out MethodInfo found))
             {
                 return found;
@@ -152,7 +144,7 @@ namespace UnityEngine
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name == message && m.GetParameters().Length == argumentCount && !m.IsGenericMethodDefinition)
+                    if (m.Name == message && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition)
                     {
                         found = m;
                         break;
@@ -163,20 +155,16 @@ namespace UnityEngine
             return found;
         }
 
-        internal static void Send(MonoBehaviour mb, string message, object[] args = null)
+        internal static void Send(MonoBehaviour mb, string message)
         {
-            if (args != null && args.Length == 0)
-            {
-                args = null;
-            }
-            MethodInfo m = FindMessage(mb.GetType(), message, args?.Length ?? 0);
+            MethodInfo m = FindMessage(mb.GetType(), message);
             if (m is null)
             {
                 return;
             }
             try
             {
-                object result = m.Invoke(mb, args);
+                object result = m.Invoke(mb, null);
                 if (result is IEnumerator routine)
                 {
                     StartCoroutine(mb, routine);
@@ -190,18 +178,11 @@ namespace UnityEngine
 
         internal static IEnumerable<Type> RequiredComponents(Type type)
         {
-            foreach (object attribute in type.GetCustomAttributes(true))
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (attribute.GetType().Name != "RequireComponent")
+                if (!(r.type is null))
                 {
-                    continue;
-                }
-                foreach (FieldInfo f in attribute.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (f.FieldType == typeof(Type) && f.GetValue(attribute) is Type required)
-                    {
-                        yield return required;
-                    }
+                    yield return r.type;
                 }
             }
         }
@@ -440,14 +421,20 @@ namespace UnityEngine
             {
                 int index = pendingScene;
                 pendingScene = -1;
-                foreach (GameObject go in objects.ToArray())
-                {
-                    if (!go.destroyed && go.transform.parent is null && !go.dontDestroy && !go.isAsset)
-                    {
-                        DestroyGameObject(go);
-                    }
-                }
+                DestroyScene(true);
                 SceneLoader?.Invoke(index);
+            }
+        }
+
+        // Destroys every root object but the prefab assets (and, keepDontDestroy, those kept across scene loads).
+        static void DestroyScene(bool keepDontDestroy)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (!go.destroyed && go.transform.parent is null && !(keepDontDestroy && go.dontDestroy) && !go.isAsset)
+                {
+                    DestroyGameObject(go);
+                }
             }
         }
 
@@ -466,7 +453,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.owner = owner;
-            co.routine = routine;
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);

@@ -239,7 +239,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            foreach (Transform child in rectTransform.children.ToArray())
+            foreach (Transform child in rectTransform.children)
             {
                 Component c = child.go.FindInChildren(type, includeInactive);
                 if (!(c is null))
@@ -263,7 +263,7 @@ namespace UnityEngine
             {
                 result.AddRange(GetComponents<T>());
             }
-            foreach (Transform child in rectTransform.children.ToArray())
+            foreach (Transform child in rectTransform.children)
             {
                 child.go.CollectInChildren(result, includeInactive);
             }
@@ -275,12 +275,10 @@ namespace UnityEngine
             {
                 if (t.go.activeInHierarchy)
                 {
-                    foreach (Component c in t.go.components)
+                    Component c = t.go.FindComponent(typeof(T));
+                    if (!(c is null))
                     {
-                        if (c is T found && !c.destroyed)
-                        {
-                            return found;
-                        }
+                        return (T)(object)c;
                     }
                 }
             }

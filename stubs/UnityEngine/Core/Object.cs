@@ -104,17 +104,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return (T)Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
+            return (T)Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return (T)Cloner.Clone(original, parent, false, true, position, rotation);
+            return (T)Cloner.Clone(original, parent, true, position, rotation);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -126,7 +126,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> result = new List<T>();
-            foreach (GameObject go in Engine.objects.ToArray())
+            foreach (GameObject go in Engine.objects)
             {
                 if (go.destroyed || !go.activeInHierarchy)
                 {

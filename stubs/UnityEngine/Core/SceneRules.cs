@@ -37,8 +37,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-                        || f.GetValue(target) != null)
+                    if (!IsSerializedField(f, false) || f.GetValue(target) != null)
                     {
                         continue;
                     }
@@ -49,6 +48,12 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // A field Unity would serialize: public or [SerializeField] (privateToo: any), neither readonly nor [NonSerialized].
+        internal static bool IsSerializedField(FieldInfo f, bool privateToo)
+        {
+            return !f.IsInitOnly && !f.IsNotSerialized && (privateToo || f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }
 
         static object Make(Type ft, string name, GameObject owner)

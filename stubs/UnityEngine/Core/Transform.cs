@@ -38,15 +38,19 @@ namespace UnityEngine
                 Debug.LogError("SetParent: " + p.name + " is a child of " + name);
                 return;
             }
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
-            Vector3 worldScale = lossyScale;
-            Attach(p);
             if (worldPositionStays)
             {
+                Vector3 worldPosition = position;
+                Quaternion worldRotation = rotation;
+                Vector3 worldScale = lossyScale;
+                Attach(p);
                 rotation = worldRotation;
                 position = worldPosition;
                 localScale = p is null ? worldScale : Divide(worldScale, p.lossyScale);
+            }
+            else
+            {
+                Attach(p);
             }
             Engine.RefreshActive(go);
         }
