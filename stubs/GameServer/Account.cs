@@ -23,6 +23,9 @@ namespace GameServer
             public bool Unlocked;
             public int Shards, EquippedSkin, PlayCount, Highscore, HighestKill, LastScore, LastKill;
             public readonly SortedDictionary<int, string[]> Skins = new SortedDictionary<int, string[]>();
+
+            /// <summary>Unlocks the item with its first skin (an existing skin 0 keeps its colours).</summary>
+            public void Unlock() { Unlocked = true; Skins.TryAdd(0, new string[0]); }
         }
 
         public static Owned Get(Dictionary<int, Owned> d, int idx)

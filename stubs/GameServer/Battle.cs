@@ -234,7 +234,7 @@ namespace GameServer
         {
             if (!f.Alive || index < 0 || index > 2) return;
             var data = SlotData(f, index);
-            int cost = index == 0 ? (int)Val(f.WeaponData, "cost") : index == 1 ? 0 : (int)Val(data, "cost");
+            int cost = index == 1 ? 0 : (int)Val(data, "cost");
             if (!Spend(f, cost)) return;
             string type = data.Element("type")?.Value ?? "";
             // one projectile straight on, the others of a spread or a split shuriken alternately 0.2 rad to each side
@@ -281,7 +281,7 @@ namespace GameServer
                     });
                 }
                 if (hit)
-                    Damage(m, f, t, damage, index == 0 ? (int)Enum.Parse<WeaponKind>(f.WeaponData.Element("type").Value) : 0, data.Element("nbuff"));
+                    Damage(m, f, t, damage, index == 0 ? (int)Enum.Parse<WeaponKind>(type) : 0, data.Element("nbuff"));
             }
         }
 
@@ -431,7 +431,8 @@ namespace GameServer
             var mvp = m.Fighters.OrderByDescending(f => f.Score).ThenByDescending(f => f.Kills).First();
             var users = m.Fighters.Select(f => string.Join(":", f.Id, f.Account?.Id ?? "-", f.Name, f == mvp ? 1 : 0, f.Score, f.Robo, f.Weapon, f.Pet,
                 f.Kills, f.Deaths, 0, f.Team, f.Account?.Stars ?? 0));
-            Broadcast(m, "matchend", J(m.Fighters.Where(f => f.Team == 0).Sum(f => f.Kills), m.Fighters.Where(f => f.Team == 1).Sum(f => f.Kills), string.Join(";", users)));
+            int kills0 = m.Fighters.Where(f => f.Team == 0).Sum(f => f.Kills), kills1 = m.Fighters.Where(f => f.Team == 1).Sum(f => f.Kills);
+            Broadcast(m, "matchend", J(kills0, kills1, string.Join(";", users)));
             foreach (var f in Humans(m))
             {
                 var a = f.Account;
@@ -442,10 +443,10 @@ namespace GameServer
                 a.Highscore = Math.Max(a.Highscore, f.Score);
                 a.HighestKill = Math.Max(a.HighestKill, f.Kills);
             }
-            OnMatchEnded(m, mvp);
+            OnMatchEnded(m, mvp, kills0, kills1);
         }
 
-        /// <summary>The match's result for its players (the summary area's, Summary.cs).</summary>
-        partial void OnMatchEnded(Match m, Fighter mvp);
+        /// <summary>The match's result for its players, given each team's kills (the summary area's, Summary.cs).</summary>
+        partial void OnMatchEnded(Match m, Fighter mvp, int kills0, int kills1);
     }
 }

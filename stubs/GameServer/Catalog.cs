@@ -1,6 +1,7 @@
 // Part of the game server stand-in: reads the catalogues the game ships (src/Resources/XML) and the server's
 // own shop table, so that prices and items come from the same data files.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -31,5 +32,18 @@ namespace GameServer
         }
 
         public int Count(string name) { return Items(name).Count; }
+
+        /// <summary>The index of a catalogue's entry with that code; -1 when there is none.</summary>
+        public int IndexOf(string name, string code) { return Items(name).FindIndex(e => CodeOf(e) == code); }
+
+        public static string CodeOf(XElement e)
+        {
+            return (string)e.Attribute("code") ?? (string)e.Attribute("id") ?? (string)e.Element("code");
+        }
+
+        /// <summary>An entry's price (an item's or a skin's, in shards); an entry without one throws.</summary>
+        public static int Price(XElement e) { return (int)float.Parse((string)e.Element("price"), CultureInfo.InvariantCulture); }
+
+        public int Price(string name, int idx) { return Price(Items(name)[idx]); }
     }
 }

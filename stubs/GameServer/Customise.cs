@@ -1,6 +1,5 @@
 // Part of the game server stand-in: equipping fighters, weapons, pets, emotes, skins and colours, unlocking skins
 // with shards, avatars, name changes and profiles.
-using System.Globalization;
 using System.Linq;
 
 namespace GameServer
@@ -75,7 +74,7 @@ namespace GameServer
             if (!Owns(d, idx) || idx >= items.Count || d[idx].Skins.ContainsKey(skin)) return;
             var skins = items[idx].Element("skins").Elements("skin").ToList();
             if (skin < 0 || skin >= skins.Count) return;
-            int price = (int)float.Parse((string)skins[skin].Element("price"), CultureInfo.InvariantCulture);
+            int price = Catalog.Price(skins[skin]);
             bool ok = d[idx].Shards >= price;
             if (ok)
             {

@@ -15,7 +15,6 @@ namespace GameServer
             On("entermenu", (s, p) =>
             {
                 if (s.Account == null) return;
-                s.Account.Status = 0;
                 foreach (var a in onEnterMenu) a(s);
             });
             On("continue", (s, p) => { if (s.Account != null) s.Account.UnfinishedMatch = false; });
@@ -82,11 +81,7 @@ namespace GameServer
         {
             var a = new Account { Id = (nextId++).ToString(), Name = name.Trim(), Gold = Settings.StartGold, Gem = Settings.StartGem };
             foreach (var d in new[] { a.Robos, a.Weapons })
-            {
-                var first = Account.Get(d, 0);
-                first.Unlocked = true;
-                first.Skins[0] = new string[0];
-            }
+                Account.Get(d, 0).Unlock();
             a.Avatars.Add(0);
             a.Emojis.Add(0);
             Accounts[a.Id] = a;

@@ -116,23 +116,13 @@ namespace GameServer
                 case "heroes": DailyItem(a.Robos, "robo", item[1]); break;
                 case "weapons": DailyItem(a.Weapons, "weapon", item[1]); break;
                 case "pets": DailyItem(a.Pets, "pet", item[1]); break;
-                case "gacha": Send(s, "buyshopcb", J(0, DailyChest(a, item[1]), 0, 0, 0, 0)); break;
+                case "gacha": Send(s, "buyshopcb", J(0, Chest(a, ShopRow(item[1], "gacha")), 0, 0, 0, 0)); break;
             }
         }
 
         void DailyItem(Dictionary<int, Account.Owned> owned, string list, string code)
         {
-            var o = Account.Get(owned, Catalog.Items(list).FindIndex(e => CodeOf(e) == code));
-            o.Unlocked = true;
-            if (!o.Skins.ContainsKey(0))
-                o.Skins[0] = new string[0];
-        }
-
-        /// <summary>A chest's drops, as many as the shop table's chest of that code holds.</summary>
-        string DailyChest(Account a, string chest)
-        {
-            int count = int.Parse(Shop("gacha").Select(i => i.Split('#')).First(f => f[0] == chest)[3].Split(';')[2]);
-            return string.Join("#", Enumerable.Range(0, count).Select(i => Roll(a)));
+            Account.Get(owned, Catalog.IndexOf(list, code)).Unlock();
         }
 
         // ---- missions (four a day, drawn from XML/mission), mission shop, mail and achievements, pushed to the menu ----
@@ -182,7 +172,7 @@ namespace GameServer
                 string[] r = reward.Split(';');
                 if (r[0] == "gold") a.Gold += int.Parse(r[1]);
                 else if (r[0] == "gem") a.Gem += int.Parse(r[1]);
-                else if (r[0].StartsWith("AV")) a.Avatars.Add(Catalog.Items("avatar").FindIndex(e => CodeOf(e) == r[0]));
+                else if (r[0].StartsWith("AV")) Grant(a, r[0], 1);
             }
             Send(s, "claimmailcb", J(0, m.Id));
         }

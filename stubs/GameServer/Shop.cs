@@ -23,6 +23,12 @@ namespace GameServer
             return shop.Where(r => r[0] == list).Select(r => r[1]);
         }
 
+        /// <summary>The shop row of an item code, split at '#', from the first of the lists that has it; null when none does.</summary>
+        string[] ShopRow(string code, params string[] lists)
+        {
+            return lists.SelectMany(Shop).Select(i => i.Split('#')).FirstOrDefault(f => f[0] == code);
+        }
+
         partial void RegisterShop()
         {
             On("getshop", (s, p) =>
@@ -84,7 +90,7 @@ namespace GameServer
                 Send(s, "buyshopcb", J(0, Grant(a, deal.Code, deal.Count), price, 0, 0, 1));
                 return;
             }
-            var item = Shop("gold").Concat(Shop("gacha")).Concat(Shop("mission")).Select(i => i.Split('#')).FirstOrDefault(f => f[0] == code);
+            var item = ShopRow(code, "gold", "gacha", "mission");
             if (item == null)
             {
                 Send(s, "buyshopcb", J(1, code, 0, 0, 0, 0));
@@ -106,10 +112,16 @@ namespace GameServer
             else if (content[0] == "gem")
                 a.Gem += int.Parse(content[1]);
             else if (content[0] == "gacha")
-                got = string.Join("#", Enumerable.Range(0, int.Parse(content[2])).Select(i => Roll(a)));
+                got = Chest(a, item);
             else
                 got = Grant(a, content[0], int.Parse(content[1]));
             Send(s, "buyshopcb", J(0, got, pgem, pgold, pcrystal, 0));
+        }
+
+        /// <summary>A chest's drops ('#' between them), as many as its shop row's content "gacha;tier;count" holds.</summary>
+        string Chest(Account a, string[] item)
+        {
+            return string.Join("#", Enumerable.Range(0, int.Parse(item[3].Split(';')[2])).Select(i => Roll(a)));
         }
 
         /// <summary>One chest drop: 35% fighter shards, 35% weapon shards, 20% pet shards, 10% an emote or avatar.</summary>
@@ -118,7 +130,7 @@ namespace GameServer
             int r = rng.Next(100);
             string list = r < 35 ? "robo" : r < 70 ? "weapon" : r < 90 ? "pet" : rng.Next(2) == 0 ? "emoji" : "avatar";
             var items = Catalog.Items(list);
-            return Grant(a, CodeOf(items[rng.Next(items.Count)]), list == "emoji" || list == "avatar" ? 1 : 1 + rng.Next(3));
+            return Grant(a, Catalog.CodeOf(items[rng.Next(items.Count)]), list == "emoji" || list == "avatar" ? 1 : 1 + rng.Next(3));
         }
 
         /// <summary>Gives count shards of an item (or the emote/avatar itself): "code;count;flag". Shards of an item already
@@ -128,13 +140,13 @@ namespace GameServer
             if (code.StartsWith("EM") || code.StartsWith("AV"))
             {
                 var list = code.StartsWith("EM") ? "emoji" : "avatar";
-                (list == "emoji" ? a.Emojis : a.Avatars).Add(Catalog.Items(list).FindIndex(e => CodeOf(e) == code));
+                (list == "emoji" ? a.Emojis : a.Avatars).Add(Catalog.IndexOf(list, code));
                 return code + ";" + count + ";0";
             }
             var (name, owned) = code[0] == 'R' ? ("robo", a.Robos) : code[0] == 'W' ? ("weapon", a.Weapons) : ("pet", a.Pets);
-            int idx = Catalog.Items(name).FindIndex(e => CodeOf(e) == code);
+            int idx = Catalog.IndexOf(name, code);
             var o = Account.Get(owned, idx);
-            if (o.Unlocked || o.Shards >= Price(name, idx))
+            if (o.Unlocked || o.Shards >= Catalog.Price(name, idx))
             {
                 a.Gold += GoldPerSpareShard * count;
                 return code + ";" + count + ";1";
@@ -153,7 +165,7 @@ namespace GameServer
                 for (int i = 0; i < SpecialSlots; i++)
                 {
                     var items = Catalog.Items(new[] { "robo", "weapon", "pet" }[rng.Next(3)]);
-                    a.Special.Add((CodeOf(items[rng.Next(items.Count)]), rng.Next(2) == 0 ? 1 : 5, false));
+                    a.Special.Add((Catalog.CodeOf(items[rng.Next(items.Count)]), rng.Next(2) == 0 ? 1 : 5, false));
                 }
             }
             return string.Join("|", a.Special.Select(d => d.Code + "#" + d.Count + ";" + (d.Sold ? 1 : 0)));
@@ -196,24 +208,15 @@ namespace GameServer
                 return;
             }
             var o = Account.Get(owned(a), idx);
-            int price = Price(list, idx);
+            int price = Catalog.Price(list, idx);
             if (o.Unlocked || o.Shards < price)
             {
                 Send(s, reply, J("failed", o.Unlocked ? 2 : 1));
                 return;
             }
             o.Shards -= price;
-            o.Unlocked = true;
-            if (!o.Skins.ContainsKey(0))
-                o.Skins[0] = new string[0];
+            o.Unlock();
             Send(s, reply, J("success", idx));
-        }
-
-        int Price(string list, int idx) { return (int)float.Parse(Catalog.Items(list)[idx].Element("price").Value, System.Globalization.CultureInfo.InvariantCulture); }
-
-        static string CodeOf(System.Xml.Linq.XElement e)
-        {
-            return (string)e.Attribute("code") ?? (string)e.Attribute("id") ?? (string)e.Element("code");
         }
     }
 }

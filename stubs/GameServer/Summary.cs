@@ -27,9 +27,8 @@ namespace GameServer
 
         /// <summary>The team with more kills wins a star for each of its players and the other loses one (a draw, none);
         /// gold for the kills as the game shows it, the win and MVP bonuses; experience for the match and the kills.</summary>
-        partial void OnMatchEnded(Match m, Fighter mvp)
+        partial void OnMatchEnded(Match m, Fighter mvp, int kills0, int kills1)
         {
-            int kills0 = m.Fighters.Where(f => f.Team == 0).Sum(f => f.Kills), kills1 = m.Fighters.Where(f => f.Team == 1).Sum(f => f.Kills);
             int winner = kills0 > kills1 ? 0 : kills1 > kills0 ? 1 : -1;
             foreach (var f in Humans(m))
             {
