@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // Issue jobs: the match, the map, fighters, HUD, moves, attacks, hits, deaths, buffs, power-ups, room chat and exit,
 // through BattleController and the server stand-in's match.
@@ -15,10 +16,7 @@ public class BattleTests
     {
         h.LoginGuest(name);
         h.TapToStart();
-        var match = h.Server.StartMatchFor(GameControl.myUserData.id);
-        h.StepUntil(() => BattleController.matchStart && B.canvasBattle.activeInHierarchy && B.players.Count == match.Fighters.Count);
-        h.Step(0.5f);
-        return match;
+        return h.StartMatch();
     }
 
     [Fact]
@@ -252,7 +250,7 @@ public class BattleTests
         h.StepUntil(() => BattleController.matchStart && B.canvasBattle.activeInHierarchy);
         h.Server.Push(id, "forcekick", "");
         h.Step(0.5f);
-        h.Game.noticePnl.okBtn.GetComponent<Button>().onClick.Invoke();
+        Tap(h.Game.noticePnl.okBtn);
         h.StepUntil(() => h.Game.pnlMain.activeSelf && !B.inGame && h.Server.Read(s => s.MatchOf(id)) == null);
     }
 }

@@ -3,45 +3,27 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // Issue jobs: character customisation, colours, skins, item detail, avatar and profile.
 public class CustomiseTests
 {
     static CharacterSelectControl Csc => CharacterSelectControl._current;
 
-    static void Tap(Component c) => c.GetComponent<Button>().onClick.Invoke();
-
     static InventoryCard Card(int tab, int i) => Csc.tabButtons[tab].contentList[i];
-
-    static string Alert(GameHarness h) => h.Game.noticePnl.gameObject.activeInHierarchy ? h.Game.noticePnl.noticeTxt.text : null;
 
     static Color BodyColor(GameObject dummy) => dummy.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1");
 
     static InventoryCard SkinCard(int i) => Csc.detailPnl.skinContainer.transform.GetChild(i).GetComponent<InventoryCard>();
-
-    static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
 
     /// <summary>A player whose account holds what grant gives it, at the main menu of a fresh start of the app.</summary>
     static GameHarness Player(Action<GameServer.Account> grant, params GameServer.Account[] others)
     {
         var first = new GameHarness();
         first.LoginGuest("Ann");
-        grant(Account(first));
+        grant(first.MyAccount());
         first.Server.Read(s => { foreach (var o in others) s.Accounts[o.Id] = o; return 0; });
-        return Restart(first);
-    }
-
-    /// <summary>The app started again on the data folder the last run left, with the accounts its server kept.</summary>
-    static GameHarness Restart(GameHarness h)
-    {
-        var accounts = h.Server.Read(s => s.Accounts.Values.ToList());
-        h.Dispose();
-        var server = GameHarness.StartServer();
-        server.Read(s => { foreach (var a in accounts) s.Accounts[a.Id] = a; return 0; });
-        var next = new GameHarness(server, h.DataDir);
-        next.StepUntil(() => GameControl.isLoggedIn);
-        next.TapToStart();
-        return next;
+        return first.Restart();
     }
 
     static void Own(System.Collections.Generic.Dictionary<int, GameServer.Account.Owned> d, int idx, int shards = 0)
@@ -81,21 +63,21 @@ public class CustomiseTests
         Assert.True(Csc.selectedPet.activeSelf);
         Assert.Same(Csc.petPreviewContainer.transform, Csc.poofFx.transform.parent);
         Tap(Csc.equipButton);
-        h.StepUntil(() => Account(h).Pet == 0);
+        h.StepUntil(() => h.MyAccount().Pet == 0);
         Tap(Csc.btnNoPet);
         Assert.Null(Csc.selectedPet);
         Csc.OnTabButtonClicked(4);
         Tap(Card(4, 2));
         Tap(Csc.equipButton);
-        h.StepUntil(() => Account(h).Emoji == 2);
-        var account = Account(h);
+        h.StepUntil(() => h.MyAccount().Emoji == 2);
+        var account = h.MyAccount();
         Assert.Equal((1, 1, -1), (account.Character, account.Weapon, account.Pet));
 
         Csc.ClosePanelAndSaveColor();
         h.Step(1f);
         Assert.True(h.Game.pnlMain.activeInHierarchy);
 
-        h = Restart(h);
+        h = h.Restart();
         var me = GameControl.myUserData;
         Assert.Equal((1, 1, -1, 2), (me.equippedCharacter, me.equippedWeapon, me.equippedPet, me.equippedEmoji));
         h.Dispose();
@@ -113,10 +95,10 @@ public class CustomiseTests
         Csc.OnColorSliderValueChangeBase(new Color(0.254f, 0.5f, 1f));
         Assert.Equal(new Color(0.25f, 0.5f, 1f), BodyColor(Csc.dummy));
         Csc.OnTabButtonClicked(0);
-        h.StepUntil(() => Account(h).Robos[0].Skins[0].Length == 3);
-        Assert.Equal(new[] { "0.25;0.50;1.00", "default", "default" }, Account(h).Robos[0].Skins[0]);
+        h.StepUntil(() => h.MyAccount().Robos[0].Skins[0].Length == 3);
+        Assert.Equal(new[] { "0.25;0.50;1.00", "default", "default" }, h.MyAccount().Robos[0].Skins[0]);
 
-        h = Restart(h);
+        h = h.Restart();
         Assert.Equal(new Color(0.25f, 0.5f, 1f), GameControl.myUserData.robos[0].skins[0].color1);
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
@@ -153,9 +135,9 @@ public class CustomiseTests
         Assert.Equal("10", detail.txtPrice.text);
         Tap(detail.actionButton);
         Tap(h.Game.noticePnl.okBtn);
-        h.StepUntil(() => Alert(h) == "Skin Unlocked!");
+        h.StepUntil(() => h.Alert() == "Skin Unlocked!");
         Assert.Equal(2, GameControl.myUserData.robos[1].shardCount);
-        Assert.Equal(2, Account(h).Robos[1].Shards);
+        Assert.Equal(2, h.MyAccount().Robos[1].Shards);
         Tap(h.Game.noticePnl.okBtn);
 
         Tap(SkinCard(1));
@@ -163,7 +145,7 @@ public class CustomiseTests
         Tap(detail.actionButton);
         Assert.Equal("SELECTED", detail.statusText.text);
         Assert.True(SkinCard(1).equippedMark.activeSelf);
-        h.StepUntil(() => Account(h).Robos[1].EquippedSkin == 1);
+        h.StepUntil(() => h.MyAccount().Robos[1].EquippedSkin == 1);
         h.Dispose();
     }
 
@@ -183,7 +165,7 @@ public class CustomiseTests
         Assert.True(picker.avatarCardList[2].GetComponent<Image>().enabled);
         Assert.False(picker.avatarCardList[0].GetComponent<Image>().enabled);
         Assert.Equal("AV003", h.Game.profileControl.imgAvatar.sprite.name);
-        Assert.Equal(2, Account(h).Avatar);
+        Assert.Equal(2, h.MyAccount().Avatar);
         h.Dispose();
     }
 
@@ -226,7 +208,7 @@ public class CustomiseTests
         {
             h.Game.usernamePnl.textInput.text = name;
             Tap(h.Game.usernamePnl.okBtn);
-            h.StepUntil(() => Alert(h) == alert);
+            h.StepUntil(() => h.Alert() == alert);
             Tap(h.Game.noticePnl.okBtn);
             h.Step(0.5f);
         }
@@ -234,7 +216,7 @@ public class CustomiseTests
         Tap(h.Game.usernamePnl.okBtn);
         h.StepUntil(() => profile.txtName.text == "Zed");
         Assert.Equal("Zed", GameControl.myUserData.username);
-        Assert.Equal("Zed", Account(h).Name);
+        Assert.Equal("Zed", h.MyAccount().Name);
         h.Dispose();
     }
 
@@ -258,9 +240,9 @@ public class CustomiseTests
         Assert.Equal("8", detail.txtPrice.text);
         Tap(detail.actionButton);
         Tap(h.Game.noticePnl.okBtn);
-        h.StepUntil(() => Alert(h) == "Not enough shards!");
+        h.StepUntil(() => h.Alert() == "Not enough shards!");
         Assert.Equal(3, GameControl.myUserData.weapons[0].shardCount);
-        Assert.False(Account(h).Weapons[0].Skins.ContainsKey(1));
+        Assert.False(h.MyAccount().Weapons[0].Skins.ContainsKey(1));
         h.Dispose();
     }
 

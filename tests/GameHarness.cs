@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -99,10 +100,10 @@ public sealed class GameHarness : IDisposable
         StepUntil(() => GameClient.isConnected && Game.loginBtns.activeInHierarchy);
         Game.LoginGuest();
         Step(0.5f);
-        Game.noticePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Tap(Game.noticePnl.okBtn);
         Step(1.5f);
         Game.usernamePnl.textInput.text = name;
-        Game.usernamePnl.okBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Tap(Game.usernamePnl.okBtn);
     }
 
     /// <summary>Taps the title screen and waits until the main menu is in front, with the news popup over it.</summary>
@@ -114,6 +115,57 @@ public sealed class GameHarness : IDisposable
         // the news the server serves come up over the menu once their images are in
         StepUntil(() => Server.News.Count == 0 || Game.newsControl.pnlNews.activeSelf);
     }
+
+    /// <summary>Closes the news and daily login popups the menu opens with, as the player taps them away.</summary>
+    public void ClosePopups()
+    {
+        Step(1);
+        for (int i = 0; i < 10 && Game.activePanels[0] != Game.pnlMain; i++)
+        {
+            if (Game.activePanels[0] == Game.newsControl.pnlNews) Game.newsControl.ClosePnlNews();
+            else Game.CloseDailyLogin();
+            Step(0.5f);
+        }
+    }
+
+    /// <summary>
+    /// The app started again on the data folder this run left, with the accounts this run's server kept: this harness
+    /// is disposed, and the new one (with a server of its own) is logged in and past the title.
+    /// </summary>
+    public GameHarness Restart()
+    {
+        var accounts = Server.Read(s => s.Accounts.Values.ToList());
+        Dispose();
+        var next = new GameHarness(dataDir: DataDir);
+        // the client sends nothing before a game step polls its connection, so the accounts are in before it logs in
+        next.Server.Read(s => { foreach (var a in accounts) s.Accounts[a.Id] = a; return 0; });
+        next.StepUntil(() => GameControl.isLoggedIn);
+        next.TapToStart();
+        return next;
+    }
+
+    /// <summary>A match for the player (as matchmaking would start it), until the fight begins with every fighter in.</summary>
+    public GameServer.Server.Match StartMatch()
+    {
+        var match = Server.StartMatchFor(GameControl.myUserData.id);
+        StepUntil(() => BattleController.matchStart && BattleController._current.canvasBattle.activeInHierarchy && BattleController._current.players.Count == match.Fighters.Count);
+        Step(0.5f);
+        return match;
+    }
+
+    /// <summary>The logged-in player's account on the server.</summary>
+    public GameServer.Account MyAccount() => Server.Read(s => s.Accounts[GameControl.myUserData.id]);
+
+    /// <summary>The alert's text while it shows, else null.</summary>
+    public string Alert() => Game.noticePnl.gameObject.activeInHierarchy ? Game.noticePnl.noticeTxt.text : null;
+
+    /// <summary>The amount a currency counter panel shows.</summary>
+    public static string Counter(GameObject pnl) => pnl.transform.GetChild(1).GetComponent<Text>().text;
+
+    /// <summary>Taps a button: the button itself, or the one on the component's object.</summary>
+    public static void Tap(Component c) => (c as Button ?? c.GetComponent<Button>()).onClick.Invoke();
+
+    public static void Tap(GameObject g) => g.GetComponent<Button>().onClick.Invoke();
 
     public void Dispose()
     {

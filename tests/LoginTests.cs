@@ -2,22 +2,17 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // The start, login and title-screen jobs, through GameControl and the server stand-in.
 public class LoginTests
 {
-    static string Counter(GameObject pnl) => pnl.transform.GetChild(1).GetComponent<Text>().text;
-
-    static void Tap(RectTransform button) => button.GetComponent<Button>().onClick.Invoke();
-
-    static string Alert(GameHarness h) => h.Game.noticePnl.gameObject.activeInHierarchy ? h.Game.noticePnl.noticeTxt.text : null;
-
     [Fact]
     public void GuestLoginMakesAnAccountAndOpensTheMainMenuWithTheServersBalances()
     {
         using var h = new GameHarness();
         h.LoginGuest("Bob");
-        var account = h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
+        var account = h.MyAccount();
         Assert.Equal("Bob", account.Name);
         h.TapToStart();
         Assert.True(h.Game.pnlMain.activeInHierarchy);
@@ -60,7 +55,7 @@ public class LoginTests
         {
             h.Game.usernamePnl.textInput.text = name;
             Tap(h.Game.usernamePnl.okBtn);
-            h.StepUntil(() => Alert(h) == alert);
+            h.StepUntil(() => h.Alert() == alert);
             Tap(h.Game.noticePnl.okBtn);
             h.Step(0.5f);
         }
@@ -74,7 +69,7 @@ public class LoginTests
         {
             h.StepUntil(() => GameClient.isConnected);
             h.Game.LoginGooglePlay();
-            h.StepUntil(() => Alert(h) == "CANNOT LOGIN TO GOOGLE PLAY");
+            h.StepUntil(() => h.Alert() == "CANNOT LOGIN TO GOOGLE PLAY");
         }
         using (var h = new GameHarness())
         {
@@ -98,7 +93,7 @@ public class LoginTests
         h.Server.Push(GameControl.myUserData.id, "continue", "");
         h.Step(0.5f);
         h.TapToStart();
-        Assert.Equal("CONTINUE SESSION?", Alert(h));
+        Assert.Equal("CONTINUE SESSION?", h.Alert());
         Tap(h.Game.noticePnl.noBtn);
         h.Step(0.5f);
         Assert.False(h.Server.Read(s => s.Accounts[GameControl.myUserData.id].UnfinishedMatch));
@@ -110,7 +105,7 @@ public class LoginTests
         using (var h = new GameHarness(configure: s => s.Version = "2.0"))
         {
             h.LoginGuestUntilKicked("Dan");
-            h.StepUntil(() => Alert(h) == "NEW VERSION IS AVAILABLE!");
+            h.StepUntil(() => h.Alert() == "NEW VERSION IS AVAILABLE!");
         }
         using (var h = new GameHarness(configure: s => s.Maintenance = true))
         {
@@ -125,9 +120,9 @@ public class LoginTests
             h.LoginGuest("Fay");
             h.TapToStart();
             h.Server.Push(GameControl.myUserData.id, "gameEnded", "");
-            h.StepUntil(() => Alert(h) == "GAME HAS ENDED");
+            h.StepUntil(() => h.Alert() == "GAME HAS ENDED");
             h.Server.Push(GameControl.myUserData.id, "forcekick", "");
-            h.StepUntil(() => Alert(h) == "UH OH! SOMETHING WENT WRONG");
+            h.StepUntil(() => h.Alert() == "UH OH! SOMETHING WENT WRONG");
         }
     }
 

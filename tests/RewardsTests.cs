@@ -4,18 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // Issue jobs: daily login, missions and the mission shop, mail, achievements and news.
 public class RewardsTests
 {
-    static void Tap(Component c) => c.GetComponent<Button>().onClick.Invoke();
-
-    static void Tap(GameObject g) => g.GetComponent<Button>().onClick.Invoke();
-
-    static string Counter(GameObject pnl) => pnl.transform.GetChild(1).GetComponent<Text>().text;
-
-    static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
-
     static int FlyingCoins(GameHarness h) => h.Game.GetComponentsInChildren<Transform>().Count(t => t.name == ResourceManager._current.coinImage.name || t.name == ResourceManager._current.crystalImage.name);
 
     static DailyCardControl Day(DailyloginControl daily, int i) => daily.container.transform.GetChild(i).GetComponent<DailyCardControl>();
@@ -27,15 +20,8 @@ public class RewardsTests
     {
         var first = new GameHarness();
         first.LoginGuest("Ann");
-        var account = Account(first);
-        first.Dispose();
-        prepare(account);
-        var server = GameHarness.StartServer();
-        server.Read(s => s.Accounts[account.Id] = account);
-        var h = new GameHarness(server, first.DataDir);
-        h.StepUntil(() => GameControl.isLoggedIn);
-        h.TapToStart();
-        return h;
+        first.Server.Read(s => { prepare(s.Accounts[GameControl.myUserData.id]); return 0; });
+        return first.Restart();
     }
 
     /// <summary>Logged in on day n of the calendar: the last login was yesterday, on day n-1.</summary>
@@ -56,7 +42,7 @@ public class RewardsTests
         Assert.Equal("GOLD", today.itemName.text);
         Assert.Equal("100", today.itemAmount.text);
         Assert.False(Greyed(Day(daily, 1)));
-        int gold = Account(h).Gold;
+        int gold = h.MyAccount().Gold;
 
         daily.CollectDailyLogin();
         h.Step(0.3f);
@@ -64,10 +50,10 @@ public class RewardsTests
         Assert.True(Greyed(today));
         Assert.False(h.Game.notifDailyLogin.activeSelf);
         h.StepUntil(() => Counter(h.Game.GoldPnl) == (gold + 100).ToString());
-        Assert.Equal(gold + 100, Account(h).Gold);
+        Assert.Equal(gold + 100, h.MyAccount().Gold);
         daily.CollectDailyLogin();
         h.Step(1.5f);
-        Assert.Equal(gold + 100, Account(h).Gold);
+        Assert.Equal(gold + 100, h.MyAccount().Gold);
         Assert.Equal(gold + 100, GameControl.myUserData.currency);
     }
 
@@ -88,7 +74,7 @@ public class RewardsTests
         Assert.True(GameControl.myUserData.robos[idx].isUnlocked);
         Assert.Equal(shards, GameControl.myUserData.robos[idx].shardCount);
         Assert.Equal(gold, GameControl.myUserData.currency);
-        Assert.True(h.Server.Read(s => Account(h).Robos[idx].Unlocked));
+        Assert.True(h.Server.Read(s => h.MyAccount().Robos[idx].Unlocked));
     }
 
     [Fact]
@@ -101,7 +87,7 @@ public class RewardsTests
         daily.CollectDailyLogin();
         h.StepUntil(() => h.Game.shopControl.ui.Get3ItemAnim.activeInHierarchy);
         Assert.False(h.Game.loadingOverlay.activeSelf);
-        Assert.True(h.Server.Read(s => Account(h).DailyCollected));
+        Assert.True(h.Server.Read(s => h.MyAccount().DailyCollected));
     }
 
     [Fact]
@@ -148,10 +134,10 @@ public class RewardsTests
         h.StepUntil(() => FlyingCoins(h) > 0); // the crystal flies once the server's answer is in
         h.StepUntil(() => Counter(h.Game.missionCrystalPnl) == "3");
         Assert.True(cards[0].imgCollected.activeSelf);
-        Assert.Equal((2, 3), h.Server.Read(s => (Account(h).Missions[0].Status, Account(h).Crystal)));
+        Assert.Equal((2, 3), h.Server.Read(s => (h.MyAccount().Missions[0].Status, h.MyAccount().Crystal)));
         Tap(cards[0].btnClaim);
         h.Step(1);
-        Assert.Equal(3, h.Server.Read(s => Account(h).Crystal));
+        Assert.Equal(3, h.Server.Read(s => h.MyAccount().Crystal));
 
         missions.OpenMissionShop();
         h.Step(0.5f);
@@ -161,7 +147,7 @@ public class RewardsTests
         Assert.False(missions.missionShopCards[2].activeSelf);
         Tap(card.btnBuy);
         h.StepUntil(() => GameControl.myUserData.crystal == 1);
-        Assert.Equal(1, h.Server.Read(s => Account(h).Crystal));
+        Assert.Equal(1, h.Server.Read(s => h.MyAccount().Crystal));
         Assert.Equal(2, GameControl.myUserData.pets.Find(p => p.code == "P001").shardCount);
     }
 
@@ -178,7 +164,7 @@ public class RewardsTests
         h.StepUntil(() => mail.mails != before);
         float fetched = Time.unscaledTime;
         h.Step(2);
-        var account = Account(h);
+        var account = h.MyAccount();
         int gold = account.Gold, gem = account.Gem;
 
         mail.OpenMail();
@@ -227,8 +213,8 @@ public class RewardsTests
         Tap(rookie.claimButton);
         h.StepUntil(() => FlyingCoins(h) > 0);
         h.StepUntil(() => Counter(h.Game.GoldPnl) == (gold + 50).ToString());
-        Assert.Equal(gold + 50, h.Server.Read(s => Account(h).Gold));
-        Assert.True(h.Server.Read(s => Account(h).Achievements[0].Collected));
+        Assert.Equal(gold + 50, h.Server.Read(s => h.MyAccount().Gold));
+        Assert.True(h.Server.Read(s => h.MyAccount().Achievements[0].Collected));
         Assert.False(rookie.claimButton.activeSelf);
         Assert.False(h.Game.notifAchievement.activeSelf);
     }
@@ -237,7 +223,7 @@ public class RewardsTests
     public void CollectingAnAchievementTheServerRefusesShowsItsAlert()
     {
         using var h = Returning(a => a.Achievements[4] = new GameServer.Account.Progress { Value = 10, Completed = true });
-        h.Server.Read(s => Account(h).Achievements[4].Collected = true); // collected meanwhile on another device
+        h.Server.Read(s => h.MyAccount().Achievements[4].Collected = true); // collected meanwhile on another device
         h.Game.OpenAchievement();
         h.Step(0.5f);
         var champion = h.Game.pnlAchievement.GetComponent<AchievementControl>().container.GetComponentsInChildren<AchievementCardControl>().Single(c => c.achievementTitle.text == "Champion");

@@ -3,14 +3,11 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // The shop jobs: lists, buying, chests, the special shop, the gold shop, gem packs, the reward ad and the unlock dialog.
 public class ShopTests
 {
-    static string Counter(GameObject pnl) => pnl.transform.GetChild(1).GetComponent<Text>().text;
-
-    static void Tap(GameObject button) => button.GetComponent<Button>().onClick.Invoke();
-
     static ShopUI UI(GameHarness h) => h.Game.shopControl.ui;
 
     static ShopCard Card(GameHarness h, int i) => UI(h).cards[i].GetComponent<ShopCard>();
@@ -22,12 +19,10 @@ public class ShopTests
         h.Game.noticePnl.noticeTitleTxt.text = ""; // so that the next alert is told from this one
     }
 
-    static GameServer.Account Account(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
-
     /// <summary>Logs in, opens the main menu and the Ninja Shop; the server account starts with the given gems.</summary>
     static GameHarness OpenShop(int gems = 20)
     {
-        var h = new GameHarness(GameHarness.StartServer(s => s.StartGem = gems));
+        var h = new GameHarness(configure: s => s.StartGem = gems);
         h.LoginGuest("Shopper");
         h.TapToStart();
         UI(h).OpenNinjaShop();
@@ -74,7 +69,7 @@ public class ShopTests
         Assert.Equal("Contain 8 random\nshard/item", Card(h, 2).txtDesc.text);
         shop.OpenShop(3);
         Assert.Equal("SPECIAL SHOP", UI(h).titleTxt.text);
-        var deal = Account(h).Special;
+        var deal = h.MyAccount().Special;
         for (int i = 0; i < deal.Count; i++)
         {
             int idx;
@@ -91,7 +86,7 @@ public class ShopTests
         using var h = OpenShop(gems: 25);
         h.Game.shopControl.OpenShop(0);
         Buy(h, 1); // Pouch of Gold: 5 gems for 500 gold
-        Assert.Equal((1000, 20), (Account(h).Gold, Account(h).Gem));
+        Assert.Equal((1000, 20), (h.MyAccount().Gold, h.MyAccount().Gem));
         Assert.Equal(("1000", "20"), (Counter(h.Game.GoldPnl), Counter(h.Game.greenCoinPnl)));
         Assert.Equal(1000, GameControl.myUserData.currency);
 
@@ -100,13 +95,13 @@ public class ShopTests
         h.Game.shopControl.BuyItem("m002", UI(h).cards[0]);
         h.StepUntil(() => GameControl.myUserData.crystal == 1);
         Assert.Equal(2, GameControl.myUserData.pets[0].shardCount);
-        Assert.Equal((1, 2), (Account(h).Crystal, Account(h).Pets[0].Shards));
+        Assert.Equal((1, 2), (h.MyAccount().Crystal, h.MyAccount().Pets[0].Shards));
 
         // a Gold Chest costs 30 gems: refused, nothing taken
         h.Game.shopControl.OpenShop(2);
         Buy(h, 2);
         Assert.Equal("Failed!\n\n", Alert(h, "Buy Gold Chest"));
-        Assert.Equal((1000, 20), (Account(h).Gold, Account(h).Gem));
+        Assert.Equal((1000, 20), (h.MyAccount().Gold, h.MyAccount().Gem));
         Assert.Equal(("1000", "20"), (Counter(h.Game.GoldPnl), Counter(h.Game.greenCoinPnl)));
         Assert.False(UI(h).Get8ItemAnim.activeSelf);
     }
@@ -128,7 +123,7 @@ public class ShopTests
             chest.CloseMenu();
             h.StepUntil(() => !panel.activeSelf);
         }
-        var account = Account(h);
+        var account = h.MyAccount();
         for (int i = 0; i < 3; i++)
             Assert.Equal(account.Robos.TryGetValue(i, out var o) ? o.Shards : 0, GameControl.myUserData.robos[i].shardCount);
 
@@ -150,8 +145,8 @@ public class ShopTests
         Assert.NotEmpty(complete);
         Assert.All(complete, c => Assert.Equal("+ " + 100 * c.fragmentsAdded + " gold", c.card.GetComponent<ChestCardAnimationScript>().txtName.text));
         Assert.Equal(gold + 100 * complete.Sum(c => c.fragmentsAdded), GameControl.myUserData.currency);
-        Assert.Equal(Account(h).Gold, GameControl.myUserData.currency);
-h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the counter counts up after the coins land
+        Assert.Equal(h.MyAccount().Gold, GameControl.myUserData.currency);
+        h.StepUntil(() => Counter(h.Game.GoldPnl) == h.MyAccount().Gold.ToString()); // the counter counts up after the coins land
     }
 
     [Fact]
@@ -170,18 +165,18 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
         Buy(h, 0);
         Assert.Equal("   SOLD OUT", Card(h, 0).txtPrice.text);
         Assert.True(h.Game.shopControl.specialShopItems[0].isSold);
-        Assert.Equal(20 - price, Account(h).Gem);
+        Assert.Equal(20 - price, h.MyAccount().Gem);
         Assert.Equal((20 - price).ToString(), Counter(h.Game.greenCoinPnl));
         Tap(Card(h, 0).btnBuy); // a sold card's button does nothing
         Assert.False(h.Game.loadingOverlay.activeSelf);
 
-        var before = Account(h).Special;
+        var before = h.MyAccount().Special;
         h.Game.shopControl.ResetSpecialShop();
         h.StepUntil(() => !h.Game.loadingOverlay.activeSelf);
         h.Step(1);
-        var after = Account(h).Special;
+        var after = h.MyAccount().Special;
         Assert.NotSame(before, after);
-        Assert.Equal(15 - price, Account(h).Gem);
+        Assert.Equal(15 - price, h.MyAccount().Gem);
         Assert.Equal((15 - price).ToString(), Counter(h.Game.greenCoinPnl));
         Assert.Equal(after.Select(d => d.Code + "#" + d.Count), h.Game.shopControl.specialShopItems.Select(i => i.content));
         Assert.NotEqual("   SOLD OUT", Card(h, 0).txtPrice.text);
@@ -191,11 +186,11 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
     public void ResetWithoutFiveGemsFails()
     {
         using var h = OpenShop(gems: 4);
-        var deal = Account(h).Special;
+        var deal = h.MyAccount().Special;
         h.Game.shopControl.ResetSpecialShop();
         Assert.Equal("Failed!\n\n", Alert(h, "Reset Special Shop"));
-        Assert.Same(deal, Account(h).Special);
-        Assert.Equal(4, Account(h).Gem);
+        Assert.Same(deal, h.MyAccount().Special);
+        Assert.Equal(4, h.MyAccount().Gem);
     }
 
     [Fact]
@@ -218,7 +213,7 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
         Tap(Card(h, 0).btnBuy);
         Assert.Equal("PaymentDeclined", Alert(h, "ERROR"));
         Assert.False(h.Game.loadingOverlay.activeSelf);
-        Assert.Equal(20, Account(h).Gem);
+        Assert.Equal(20, h.MyAccount().Gem);
         Dismiss(h);
 
         h.Game.shopControl.RemoveAdPurchase();
@@ -228,13 +223,13 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
         Tap(Card(h, 0).btnBuy);
         h.StepUntil(() => !h.Game.loadingOverlay.activeSelf && GameControl.myUserData.gem == 120);
         h.Step(2);
-        Assert.Equal(120, Account(h).Gem);
+        Assert.Equal(120, h.MyAccount().Gem);
         Assert.Equal("120", Counter(h.Game.greenCoinPnl));
 
         // the server pays only a receipt of the pack's own store product
         GameControl.client.Send("buygempackage", ", 0," + GameControl.myUserData.id + ",2,{\"Payload\":\"gem_pouch\"}");
         h.Step(1);
-        Assert.Equal(120, Account(h).Gem);
+        Assert.Equal(120, h.MyAccount().Gem);
     }
 
     [Fact]
@@ -245,7 +240,7 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
         Tap(Card(h, 0).btnWatchAds);
         h.StepUntil(() => GameControl.myUserData.currency == 525);
         h.Step(2);
-        Assert.Equal(525, Account(h).Gold);
+        Assert.Equal(525, h.MyAccount().Gold);
         Assert.Equal("525", Counter(h.Game.GoldPnl));
         Assert.False(AdManager._current.adStatus);
     }
@@ -262,7 +257,7 @@ h.StepUntil(() => Counter(h.Game.GoldPnl) == Account(h).Gold.ToString()); // the
         h.StepUntil(() => ui.txtBuyDialogSuccess.activeSelf);
         Assert.True(GameControl.myUserData.robos[1].isUnlocked);
         Assert.Equal(2, GameControl.myUserData.robos[1].shardCount);
-        Assert.Equal((true, 2), (Account(h).Robos[1].Unlocked, Account(h).Robos[1].Shards));
+        Assert.Equal((true, 2), (h.MyAccount().Robos[1].Unlocked, h.MyAccount().Robos[1].Shards));
         Assert.Equal(500, GameControl.myUserData.currency);
         Assert.Equal("500", Counter(h.Game.GoldPnl));
         h.Step(1.1f);

@@ -6,6 +6,7 @@ using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // Issue jobs: friends, chat, party lobby, invitations and matchmaking, through FriendListManager, FriendCard,
 // ChatControl, LobbyController, LobbyUI and the server stand-in; the other players are plain wire clients.
@@ -20,20 +21,8 @@ public class SocialTests
         var h = new GameHarness(server, dir);
         h.StepUntil(() => GameControl.isLoggedIn);
         h.TapToStart();
-        ClosePopups(h);
+        h.ClosePopups();
         return h;
-    }
-
-    /// <summary>Closes the news and daily login popups the menu opens with, as the player taps them away.</summary>
-    static void ClosePopups(GameHarness h)
-    {
-        h.Step(1);
-        for (int i = 0; i < 10 && h.Game.activePanels[0] != h.Game.pnlMain; i++)
-        {
-            if (h.Game.activePanels[0] == h.Game.newsControl.pnlNews) h.Game.newsControl.ClosePnlNews();
-            else h.Game.CloseDailyLogin();
-            h.Step(0.5f);
-        }
     }
 
     static WireClient Player(Server server, string name)
@@ -63,47 +52,52 @@ public class SocialTests
 
     static FriendListManager Friends => GameControl._current.friendControl;
 
-    static void Tap(Button b) => b.onClick.Invoke();
-
     [Fact]
     public void FriendListShowsFriendsBlockedAndRequestsFromTheServerAndFollowsStatusChanges()
     {
         var server = GameHarness.StartServer();
-        using var bea = Player(server, "Bea");
-        using var cid = Player(server, "Cid");
-        using var dan = Player(server, "Dan");
-        string ann;
-        using (var device = Player(server, "Ann"))
-            ann = device.Id;
-        Link(server, ann, bea.Id);
-        Link(server, ann, cid.Id, block: true);
-        dan.Send("addfriend", ann);
-        server.Read(s => s.Accounts[bea.Id].Experience = 250);
-        using var h = Returning(server, ann);
+        try
+        {
+            using var bea = Player(server, "Bea");
+            using var cid = Player(server, "Cid");
+            using var dan = Player(server, "Dan");
+            string ann;
+            using (var device = Player(server, "Ann"))
+                ann = device.Id;
+            Link(server, ann, bea.Id);
+            Link(server, ann, cid.Id, block: true);
+            dan.Send("addfriend", ann);
+            server.Read(s => s.Accounts[bea.Id].Experience = 250);
+            using var h = Returning(server, ann);
 
-        var card = Assert.Single(Shown(Friends.friendListRect));
-        Assert.Equal("Bea", card.usernameTxt.text);
-        Assert.Equal("level 3", card.levelTxt.text);
-        Assert.Equal("<color=green>online</color>", card.userStatusTxt.text);
-        Assert.Equal("Bea", Assert.Single(Shown(Friends.lobbyFriendRect)).usernameTxt.text);
-        Assert.Equal("Friend List (1 online)", Friends.txtFriendListTitle.text);
-        Assert.True(h.Game.notifFriend.activeSelf);
+            var card = Assert.Single(Shown(Friends.friendListRect));
+            Assert.Equal("Bea", card.usernameTxt.text);
+            Assert.Equal("level 3", card.levelTxt.text);
+            Assert.Equal("<color=green>online</color>", card.userStatusTxt.text);
+            Assert.Equal("Bea", Assert.Single(Shown(Friends.lobbyFriendRect)).usernameTxt.text);
+            Assert.Equal("Friend List (1 online)", Friends.txtFriendListTitle.text);
+            Assert.True(h.Game.notifFriend.activeSelf);
 
-        h.Game.OpenFriendPanel();
-        Friends.ChangeTab(1);
-        Assert.Equal("Cid", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
-        Friends.ChangeTab(2);
-        Assert.Equal("Dan", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
-        Assert.False(h.Game.notifFriend.activeSelf);
-        Friends.ChangeTab(3);
-        Assert.Empty(Shown(Friends.friendListRect));
-        Assert.True(Friends.txtSearch.activeSelf);
-        Friends.ChangeTab(0);
+            h.Game.OpenFriendPanel();
+            Friends.ChangeTab(1);
+            Assert.Equal("Cid", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
+            Friends.ChangeTab(2);
+            Assert.Equal("Dan", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
+            Assert.False(h.Game.notifFriend.activeSelf);
+            Friends.ChangeTab(3);
+            Assert.Empty(Shown(Friends.friendListRect));
+            Assert.True(Friends.txtSearch.activeSelf);
+            Friends.ChangeTab(0);
 
-        bea.Dispose();
-        h.StepUntil(() => Friends.txtFriendListTitle.text == "Friend List (0 online)");
-        Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.friendListRect)).userStatusTxt.text);
-        Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.lobbyFriendRect)).userStatusTxt.text);
+            bea.Dispose();
+            h.StepUntil(() => Friends.txtFriendListTitle.text == "Friend List (0 online)");
+            Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.friendListRect)).userStatusTxt.text);
+            Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.lobbyFriendRect)).userStatusTxt.text);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     [Fact]
@@ -154,7 +148,7 @@ public class SocialTests
         Tap(Shown(Friends.friendListRect).First(c => c.usernameTxt.text == "Bea").removeBtn);
         h.Step(0.5f);
         Assert.Equal("Are you sure you want to remove <i>Bea</i> from your friends list ?", h.Game.noticePnl.noticeTxt.text);
-        Tap(h.Game.noticePnl.okBtn.GetComponent<Button>());
+        Tap(h.Game.noticePnl.okBtn);
         Assert.Equal(ann, bea.WaitFor("autoremovefriend"));
         Assert.Equal("Cid", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
 
@@ -177,7 +171,7 @@ public class SocialTests
         using var h = new GameHarness();
         h.LoginGuest("Ann");
         h.TapToStart();
-        ClosePopups(h);
+        h.ClosePopups();
         string ann = GameControl.myUserData.id;
         using var bea = Player(h.Server, "Bea");
         var chat = h.Game.chatControl;
@@ -217,80 +211,87 @@ public class SocialTests
     public void PartyLobbyInvitesJoinsReadiesCustomisesMatchmakesAndLeaves()
     {
         var server = GameHarness.StartServer();
-        server.MatchWaitMs = 60000;
-        using var bea = Player(server, "Bea");
-        string ann;
-        using (var device = Player(server, "Ann"))
-            ann = device.Id;
-        Link(server, ann, bea.Id);
-        using var h = Returning(server, ann);
-        var lobby = h.Game.lobbyControl;
-        var ui = lobby.ui;
-
-        lobby.OpenLobby(0);
-        h.StepUntil(() => ui.gameObject.activeSelf);
-        Assert.Same(ui.gameObject, h.Game.activePanels[0]);
-        Assert.Equal("Ann", ui.users[0].usernameTxt.text);
-        Assert.True(ui.users[0].ownerMark.activeSelf && ui.users[0].readyMark.activeSelf);
-        Assert.False(ui.users[1].gameObject.activeSelf);
-
-        // invite Bea from her card in the lobby's friend list; she joins, not ready yet
-        Tap(Assert.Single(Shown(h.Game.friendControl.lobbyFriendRect)).inviteBtn);
-        Assert.Equal(ann, bea.WaitFor("invitelobby").Split(',')[0]);
-        bea.Send("JoinLobby", ann);
-        h.StepUntil(() => ui.users[1].gameObject.activeSelf);
-        Assert.Equal("Bea", ui.users[1].usernameTxt.text);
-        Assert.False(ui.users[1].readyMark.activeSelf || ui.startButton.interactable);
-        bea.Send("LobbyReady", "1");
-        h.StepUntil(() => ui.users[1].readyMark.activeSelf);
-        Assert.True(ui.startButton.interactable);
-
-        // Bea changes fighter and colours, then closes her character panel
-        server.Read(s =>
+        try
         {
-            var b = s.Accounts[bea.Id];
-            b.Character = 1;
-            Account.Get(b.Robos, 1).Skins[0] = new[] { "1;0.5;0", "default", "default" };
-            return 0;
-        });
-        bea.Send("customdone", "");
-        h.StepUntil(() => LobbyController.users[1].equippedCharacter == 1);
-        Assert.Equal(new Color(1, 0.5f, 0), LobbyController.users[1].robos[1].skins[0].color1);
+            server.MatchWaitMs = 60000;
+            using var bea = Player(server, "Bea");
+            string ann;
+            using (var device = Player(server, "Ann"))
+                ann = device.Id;
+            Link(server, ann, bea.Id);
+            using var h = Returning(server, ann);
+            var lobby = h.Game.lobbyControl;
+            var ui = lobby.ui;
 
-        // the owner starts matchmaking and cancels it
-        lobby.ButtonReady();
-        h.StepUntil(() => lobby.isFinding);
-        Assert.True(ui.findingMatchPnl.activeSelf);
-        Assert.Equal("1", bea.WaitFor("findingmatch"));
-        h.Step(2.1f);
-        Assert.Equal("00:02", lobby.timer.timerTxt.text);
-        lobby.ButtonReady();
-        h.StepUntil(() => !lobby.isFinding);
-        Assert.Equal("0", bea.WaitFor("findingmatch", 2));
+            lobby.OpenLobby(0);
+            h.StepUntil(() => ui.gameObject.activeSelf);
+            Assert.Same(ui.gameObject, h.Game.activePanels[0]);
+            Assert.Equal("Ann", ui.users[0].usernameTxt.text);
+            Assert.True(ui.users[0].ownerMark.activeSelf && ui.users[0].readyMark.activeSelf);
+            Assert.False(ui.users[1].gameObject.activeSelf);
 
-        // Ann leaves: Bea owns the lobby and invites her back; Ann joins from the invitation card
-        lobby.CloseLobby();
-        Assert.Equal(bea.Id, bea.WaitFor("lobbyowner"));
-        h.Step(1);
-        Assert.NotSame(ui.gameObject, h.Game.activePanels[0]);
-        bea.Send("InviteLobby", ann);
-        h.StepUntil(() => lobby.inviteBtn.activeSelf);
-        var invitation = lobby.invitationParent.GetChild(2).GetComponent<InvitationCard>();
-        Assert.Equal("Bea invited you", invitation.invitationText.text);
-        invitation.JoinLobby();
-        h.StepUntil(() => lobby.owner != null);
-        Assert.Equal(2, LobbyController.users.Count);
-        Assert.Same(LobbyController.users[0], lobby.owner);
-        Assert.Equal(1, LobbyController.users[0].equippedCharacter);
-        Assert.Equal("Ready", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
-        Assert.Equal(UserStatus.teaming, GameControl.myUserData.friend[bea.Id].status);
+            // invite Bea from her card in the lobby's friend list; she joins, not ready yet
+            Tap(Assert.Single(Shown(h.Game.friendControl.lobbyFriendRect)).inviteBtn);
+            Assert.Equal(ann, bea.WaitFor("invitelobby").Split(',')[0]);
+            bea.Send("JoinLobby", ann);
+            h.StepUntil(() => ui.users[1].gameObject.activeSelf);
+            Assert.Equal("Bea", ui.users[1].usernameTxt.text);
+            Assert.False(ui.users[1].readyMark.activeSelf || ui.startButton.interactable);
+            bea.Send("LobbyReady", "1");
+            h.StepUntil(() => ui.users[1].readyMark.activeSelf);
+            Assert.True(ui.startButton.interactable);
 
-        // Bea leaves: Ann owns the lobby
-        bea.Send("leaveLobby", "");
-        h.StepUntil(() => lobby.owner == GameControl.myUserData);
-        Assert.Single(LobbyController.users);
-        Assert.Equal("Start", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
-        Assert.True(ui.gameObject.activeSelf);
+            // Bea changes fighter and colours, then closes her character panel
+            server.Read(s =>
+            {
+                var b = s.Accounts[bea.Id];
+                b.Character = 1;
+                Account.Get(b.Robos, 1).Skins[0] = new[] { "1;0.5;0", "default", "default" };
+                return 0;
+            });
+            bea.Send("customdone", "");
+            h.StepUntil(() => LobbyController.users[1].equippedCharacter == 1);
+            Assert.Equal(new Color(1, 0.5f, 0), LobbyController.users[1].robos[1].skins[0].color1);
+
+            // the owner starts matchmaking and cancels it
+            lobby.ButtonReady();
+            h.StepUntil(() => lobby.isFinding);
+            Assert.True(ui.findingMatchPnl.activeSelf);
+            Assert.Equal("1", bea.WaitFor("findingmatch"));
+            h.Step(2.1f);
+            Assert.Equal("00:02", lobby.timer.timerTxt.text);
+            lobby.ButtonReady();
+            h.StepUntil(() => !lobby.isFinding);
+            Assert.Equal("0", bea.WaitFor("findingmatch", 2));
+
+            // Ann leaves: Bea owns the lobby and invites her back; Ann joins from the invitation card
+            lobby.CloseLobby();
+            Assert.Equal(bea.Id, bea.WaitFor("lobbyowner"));
+            h.Step(1);
+            Assert.NotSame(ui.gameObject, h.Game.activePanels[0]);
+            bea.Send("InviteLobby", ann);
+            h.StepUntil(() => lobby.inviteBtn.activeSelf);
+            var invitation = lobby.invitationParent.GetChild(2).GetComponent<InvitationCard>();
+            Assert.Equal("Bea invited you", invitation.invitationText.text);
+            invitation.JoinLobby();
+            h.StepUntil(() => lobby.owner != null);
+            Assert.Equal(2, LobbyController.users.Count);
+            Assert.Same(LobbyController.users[0], lobby.owner);
+            Assert.Equal(1, LobbyController.users[0].equippedCharacter);
+            Assert.Equal("Ready", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.Equal(UserStatus.teaming, GameControl.myUserData.friend[bea.Id].status);
+
+            // Bea leaves: Ann owns the lobby
+            bea.Send("leaveLobby", "");
+            h.StepUntil(() => lobby.owner == GameControl.myUserData);
+            Assert.Single(LobbyController.users);
+            Assert.Equal("Start", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.True(ui.gameObject.activeSelf);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     [Fact]
@@ -330,7 +331,7 @@ public class SocialTests
         h.Server.MatchWaitMs = 300;
         h.LoginGuest("Ann");
         h.TapToStart();
-        ClosePopups(h);
+        h.ClosePopups();
         string ann = GameControl.myUserData.id;
         using var bea = Player(h.Server, "Bea");
         var lobby = h.Game.lobbyControl;

@@ -4,6 +4,7 @@ using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 // Issue jobs: the match summary (result, scoreboard, MVP, pages), rank stars, experience, the doubled reward and the
 // match's achievements, through MatchSummaryControl, UserSummary, SummaryRank, RankBadgeControl, AdManager and the
@@ -21,9 +22,7 @@ public class SummaryTests
             h.TapToStart();
         }
         h.Server.MatchSeconds = 2;
-        var match = h.Server.StartMatchFor(GameControl.myUserData.id);
-        h.StepUntil(() => BattleController.matchStart && BattleController._current.canvasBattle.activeInHierarchy && BattleController._current.players.Count == match.Fighters.Count);
-        h.Step(0.5f);
+        var match = h.StartMatch();
         fight(match);
         h.StepUntil(() => S.pnlSummary.activeInHierarchy);
         h.Step(1);
@@ -31,8 +30,6 @@ public class SummaryTests
     }
 
     static void Kill(GameHarness h, Server.Match m, string by, string target) => h.Server.Strike(m, by, target, 100000);
-
-    static Account Me(GameHarness h) => h.Server.Read(s => s.Accounts[GameControl.myUserData.id]);
 
     [Fact]
     public void AWonMatchShowsTheResultScoreboardAndMvpThenPagesToTheBonusesAndTheBoard()
@@ -88,7 +85,7 @@ public class SummaryTests
             using (var h = new GameHarness(server))
             {
                 dir = h.DataDir;
-                Play(h, m => { h.Server.Read(s => Me(h).Stars = 3); Kill(h, m, "p1", "p2"); });
+                Play(h, m => { h.Server.Read(s => h.MyAccount().Stars = 3); Kill(h, m, "p1", "p2"); });
                 h.StepUntil(() => GameControl.myUserData.rank.GetTotalStar() == 4);
                 S.TeamViewNext();
                 // the old rank first: Bronze 1, its three stars lit
@@ -131,9 +128,9 @@ public class SummaryTests
         h.StepUntil(() => GameControl.myUserData.currency == 662);
         Assert.Equal(new[] { "WIN BONUS +50 +50", "MVP BONUS +30 +30" }, S.BonusTxt.Select(t => t.text));
         Assert.False(S.watchAds.activeSelf);
-        Assert.Equal(662, h.Server.Read(s => Me(h).Gold));
+        Assert.Equal(662, h.Server.Read(s => h.MyAccount().Gold));
         h.Step(2);
-        Assert.Equal("662", h.Game.GoldPnl.transform.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal("662", Counter(h.Game.GoldPnl));
     }
 
     [Fact]
@@ -142,17 +139,17 @@ public class SummaryTests
         using var h = new GameHarness();
         Play(h, m =>
         {
-            h.Server.Read(s => { var a = Me(h); for (int i = 0; i < 4; i++) a.Missions[i].MissionId = new[] { 1, 2, 3, 7 }[i]; return 0; });
+            h.Server.Read(s => { var a = h.MyAccount(); for (int i = 0; i < 4; i++) a.Missions[i].MissionId = new[] { 1, 2, 3, 7 }[i]; return 0; });
             Kill(h, m, "p1", "p2");
             Kill(h, m, "p1", "p4");
             Kill(h, m, "p6", "p1");
         });
         var mine = GameControl.myUserData.achievements;
         Assert.Equal(new[] { 1, 0, 2, 1 }, new[] { mine[0].progress, mine[1].progress, mine[2].progress, mine[7].progress });
-        var server = h.Server.Read(s => Me(h).Achievements.ToDictionary(a => a.Key, a => a.Value.Value));
+        var server = h.Server.Read(s => h.MyAccount().Achievements.ToDictionary(a => a.Key, a => a.Value.Value));
         Assert.Equal(new[] { 1, 1, 2, 2, 1, 1 }, new[] { 0, 1, 2, 3, 4, 7 }.Select(i => server[i]));
         // play 2 matches, defeat 5, score 500, finish first: the last one is done
-        var missions = h.Server.Read(s => Me(h).Missions.Select(x => (x.Progress, x.Status)).ToArray());
+        var missions = h.Server.Read(s => h.MyAccount().Missions.Select(x => (x.Progress, x.Status)).ToArray());
         Assert.Equal(new[] { (1, 0), (2, 0), (200, 0), (1, 1) }, missions);
     }
 
@@ -160,23 +157,23 @@ public class SummaryTests
     public void HomeLeavesTheSummaryForTheMenuWithTheCountersAndMissionsRefreshed()
     {
         using var h = new GameHarness();
-        Play(h, m => { h.Server.Read(s => Me(h).Missions[0].MissionId = 7); Kill(h, m, "p1", "p2"); });
+        Play(h, m => { h.Server.Read(s => h.MyAccount().Missions[0].MissionId = 7); Kill(h, m, "p1", "p2"); });
         S.TeamViewNext();
         S.SoloViewNext();
         Home(h);
         Assert.False(S.pnlSummary.activeInHierarchy);
         Assert.False(BattleController._current.canvasBattle.activeSelf);
         Assert.Empty(BattleController._current.players);
-        Assert.Equal("581", h.Game.GoldPnl.transform.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal("581", Counter(h.Game.GoldPnl));
         h.StepUntil(() => GameControl.myUserData.missions.Count == 4 && GameControl.myUserData.missions[0].status == 1);
-        Assert.Equal(0, h.Server.Read(s => Me(h).Status));
+        Assert.Equal(0, h.Server.Read(s => h.MyAccount().Status));
     }
 
     [Fact]
     public void ALostMatchAfterAnMvpOneTakesAStarDownATierWithoutTheMvpBonusAndTheAdGivesNothing()
     {
         using var h = new GameHarness();
-        Play(h, m => { h.Server.Read(s => Me(h).Stars = 3); Kill(h, m, "p1", "p2"); });
+        Play(h, m => { h.Server.Read(s => h.MyAccount().Stars = 3); Kill(h, m, "p1", "p2"); });
         S.TeamViewNext();
         Assert.True(S.BonusTxt[1].gameObject.activeSelf);
         S.SoloViewNext();
@@ -193,7 +190,7 @@ public class SummaryTests
         Assert.Equal("Bronze 1", S.rankBadge.txtTitle.text);
         Assert.True(Star(0).GetBool("loseStar"));
         Assert.True(S.rankBadge.rankBadgeAnim.GetBool("RankDown"));
-        Assert.Equal(3, h.Server.Read(s => Me(h).Stars));
+        Assert.Equal(3, h.Server.Read(s => h.MyAccount().Stars));
         // no gold in this match: the ad doubles nothing
         int gold = GameControl.myUserData.currency;
         S.WatchAds();
@@ -207,14 +204,14 @@ public class SummaryTests
     public void AMatchWithoutKillsIsADrawThatKeepsTheStars()
     {
         using var h = new GameHarness();
-        Play(h, m => h.Server.Read(s => Me(h).Stars = 7));
+        Play(h, m => h.Server.Read(s => h.MyAccount().Stars = 7));
         Assert.Equal("DRAW", S.winLoseTxt.text);
         S.TeamViewNext();
         Assert.False(S.BonusTxt[0].gameObject.activeSelf);
         h.Step(2);
         Assert.Equal(7, GameControl.myUserData.rank.GetTotalStar());
         Assert.Equal("Silver 2", S.rankBadge.txtTitle.text);
-        Assert.Equal(7, h.Server.Read(s => Me(h).Stars));
+        Assert.Equal(7, h.Server.Read(s => h.MyAccount().Stars));
     }
 
     [Fact]
@@ -225,13 +222,7 @@ public class SummaryTests
         h.Server.MatchSeconds = 2;
         h.LoginGuest("Kai");
         h.TapToStart();
-        h.Step(1);
-        for (int i = 0; i < 10 && h.Game.activePanels[0] != h.Game.pnlMain; i++)
-        {
-            if (h.Game.activePanels[0] == h.Game.newsControl.pnlNews) h.Game.newsControl.ClosePnlNews();
-            else h.Game.CloseDailyLogin();
-            h.Step(0.5f);
-        }
+        h.ClosePopups();
         // another player's party is searching first, so the match puts the player on the second team
         using var bea = new WireClient(h.Server.Port);
         bea.Login("Bea");
