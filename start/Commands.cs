@@ -21,7 +21,6 @@ public class Commands
     readonly GameServer.Server server;
     float resumeAt;
     readonly System.Collections.Generic.Queue<string> held = new System.Collections.Generic.Queue<string>();
-    public bool QuitRequested => Application.quitRequested;
 
     public Commands(GameServer.Server server) { this.server = server; }
 

@@ -33,7 +33,7 @@ public static class Program
         var commands = new Commands(server);
         Engine.BeforeFrame += () => { commands.Run(lines.TryDequeue(out var l) ? l : null); };
         SceneZero.Build(settings);
-        Engine.Run(() => !commands.QuitRequested);
+        Engine.Run();
         server?.Stop();
     }
 }

@@ -66,11 +66,12 @@ namespace UnityEngine
             EndOfFrame();
         }
 
-        public static void Run(Func<bool> keepRunning)
+        // Runs the loop in real time until Application.Quit.
+        public static void Run()
         {
             Stopwatch clock = Stopwatch.StartNew();
             double last = 0;
-            while (keepRunning() && !Application.quitRequested)
+            while (!Application.quitRequested)
             {
                 int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
                 double now = clock.Elapsed.TotalSeconds;
@@ -82,10 +83,7 @@ namespace UnityEngine
                     Thread.Sleep(TimeSpan.FromSeconds(wait));
                 }
             }
-            if (Application.quitRequested)
-            {
-                SendAll("OnApplicationQuit");
-            }
+            SendAll("OnApplicationQuit");
         }
 
         public static void Reset()
