@@ -31,7 +31,14 @@ public static partial class SceneZero
         ui.dashBtn.gameObject.SetActive(true);
         battle.leaderboardControl.rows = Parts<Text>(battle.leaderboardControl, "Row", 6);
         battle.pnlKillScreen.GetComponent<ContinueControl>().countdownTime = 3;
+        battle.pnlKillScreen.GetComponent<BackOperation>().actions.AddPersistentListener(battle.pnlKillScreen.GetComponent<ContinueControl>().OnContinueButtonClicked);
+        // the "Out of Chakra" line blinks twice, then hides
+        var warning = battle.pnlReloadText.transform.GetChild(0).GetComponent<BlinkControl>();
+        warning.maxBlink = 2;
+        warning.alphaMax = 1;
+        warning.blinkDelay = 0.2f;
         battle.bushContainer.gameObject.SetActive(true);
+        battle.bushContainer.gameObject.AddComponent<RotateChildrens>(); // the editor's tool turning the placed bushes
         battle.firstRankAura.gameObject.SetActive(false);
 
         // the battle log: three fixed lines; the kill, streak and chat line templates in hidden pools beside it

@@ -20,5 +20,10 @@ public static partial class SceneZero
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
         resources.rankTierIcons = Enumerable.Range(0, 5).Select(i => new Sprite { name = "RankTier" + i }).ToArray();
         RankStars(game.profileControl.rankBadge);
+        // the character panel, the item detail, the profile and the avatar picker
+        Popup(game.pnlChar, characters.ClosePanelAndSaveColor);
+        Popup(characters.characterDetailPanel, characters.characterDetailPanel.GetComponent<DetailPanel>().Close);
+        Popup(game.profileControl.pnlProfile, game.profileControl.CloseProfile);
+        Popup(game.avatarSelectControl.gameObject, game.avatarSelectControl.CloseAvatarSelect);
     }
 }

@@ -1,4 +1,5 @@
 // Scene data of the title screen and the main menu (see SceneZero.cs).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,8 +9,13 @@ public static partial class SceneZero
     {
         // the menu background: two parallax layers with an offset for each of the five screens
         game.BG.parallaxElements = new System.Collections.Generic.List<ParallaxElement>();
+        // each layer with a material of its own, its texture offset scrolled apart from the others
         for (int i = 0; i < 2; i++)
-            game.BG.parallaxElements.Add(new ParallaxElement { img = Parts<Image>(game.BG, "Layer", 1), screenCoordinates = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f }, speedRatio = 1 });
+        {
+            var layer = Parts<Image>(game.BG, "Layer", 1);
+            layer[0].material = new Material { name = "Layer" + i };
+            game.BG.parallaxElements.Add(new ParallaxElement { img = layer, screenCoordinates = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f }, speedRatio = 1 });
+        }
         game.BG.idleSpeed = 0.02f;
         game.BG.gameObject.SetActive(true);
         game.BG.fallingLeavesCoordinates = new[] { 0f, 100f, 200f, 300f, 400f };
@@ -20,6 +26,22 @@ public static partial class SceneZero
             resources.winPoses.Add(new AnimationClip { name = "win" + i });
             resources.losePoses.Add(new AnimationClip { name = "lose" + i });
         }
+        // the alert: OK and No close it, Escape answers No (or OK when alone); the name dialog: Escape closes it. Their
+        // window (child 0) fades out and hides the dialog with it
+        game.noticePnl.okBtn.GetComponent<Button>().onClick.AddPersistentListener(game.noticePnl.StartClosePanel);
+        game.noticePnl.noBtn.GetComponent<Button>().onClick.AddPersistentListener(game.noticePnl.StartClosePanel);
+        game.noticePnl.GetComponent<BackOperation>().actions.AddPersistentListener(game.NoticeConfirmation);
+        game.usernamePnl.GetComponent<BackOperation>().actions.AddPersistentListener(game.usernamePnl.StartClosePanel);
+        FadeOut(game.noticePnl.transform.GetChild(0).gameObject).disableParentInstead = true;
+        FadeOut(game.usernamePnl.transform.GetChild(0).gameObject).disableParentInstead = true;
+        // the main menu: Escape asks to quit; it fades out when a full screen (characters, shop, missions, lobby) opens
+        Popup(game.pnlMain, game.ExitGameConfirmation);
+        // the menu's banner, changing every 5 s
+        var banner = new GameObject("Banner").AddComponent<BannerControl>();
+        banner.transform.SetParent(game.pnlMain.transform, false);
+        banner.imgBanner = banner.gameObject.AddComponent<Image>();
+        banner.banners = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Banner" + i }).ToList();
+        banner.imgBanner.sprite = banner.banners[0];
         // the chat tabs: global, lobby, room, private
         game.chatControl.chatSelectionButtons = Parts<Image>(game.chatControl, "ChatTab", 4);
         // the character panel's tabs: fighters, colours, weapons, pets, emotes

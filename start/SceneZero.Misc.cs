@@ -21,10 +21,8 @@ public static partial class SceneZero
         game.slider.wholeNumbers = true;
         game.slider.maxValue = 20;
         game.slider.onValueChanged.AddListener(v => game.SliderValueChanged());
-        // the room id popup fades out when closed
-        var close = game.pnlIdInput.GetComponent<ImageCloseAnimation>();
-        close.animationType = ImageAnimationType.fadein;
-        close.animationTime = 0.3f;
+        // the room id popup
+        Popup(game.pnlIdInput, game.CloseIDRoomInput);
         // the hit effects (the pool's prefabs, indexed up to 20), each ending itself through ParticleControl
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
         for (int i = 0; i <= 20; i++)

@@ -15,13 +15,19 @@ public static partial class SceneZero
         // the news and mission controls sit on live objects; their popups are their panels
         game.newsControl.gameObject.SetActive(true);
         game.missionControl.gameObject.SetActive(true);
-        // the popups' back actions (Escape, CloseToMain)
+        // the popups; the mission panel's list, shop and shop button close in turn
         var mail = (MailControl)SceneRules.SceneInstance(typeof(MailControl));
-        game.newsControl.pnlNews.GetComponent<BackOperation>().actions.AddListener(game.newsControl.ClosePnlNews);
-        game.pnlDailyLogin.GetComponent<BackOperation>().actions.AddListener(game.CloseDailyLogin);
-        game.pnlAchievement.GetComponent<BackOperation>().actions.AddListener(game.CloseAchievement);
-        game.missionControl.pnlMission.GetComponent<BackOperation>().actions.AddListener(game.missionControl.CloseMission);
-        mail.pnlMail.GetComponent<BackOperation>().actions.AddListener(mail.CloseMail);
+        Popup(game.newsControl.pnlNews, game.newsControl.ClosePnlNews);
+        Popup(game.pnlDailyLogin, game.CloseDailyLogin);
+        Popup(game.pnlAchievement, game.CloseAchievement);
+        Popup(game.missionControl.pnlMission, game.missionControl.CloseMission);
+        Popup(mail.pnlMail, mail.CloseMail);
+        foreach (var part in new[] { game.missionControl.missionListPnl, game.missionControl.missionShopPnl, game.missionControl.missionShopButton })
+            FadeOut(part);
+        // the badges: the mail's wiggles, the achievements' and the daily login's blink
+        Badge(mail.notifMail, NotificationType.wiggle);
+        Badge(game.notifAchievement, NotificationType.blink);
+        Badge(game.notifDailyLogin, NotificationType.blink);
         // the achievement list's content
         game.pnlAchievement.GetComponent<AchievementControl>().container.SetActive(true);
         // the mission panel's four mission cards and its shop's cards

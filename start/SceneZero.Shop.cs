@@ -20,5 +20,10 @@ public static partial class SceneZero
         }
         // the gold shop's pack icons
         game.imgGoldShopIcons = new[] { "g001", "g002", "g003" }.Select(n => new Sprite { name = n }).ToArray();
+        // the shop's panels; the gold shop's back action lowers its blur and closes it
+        Popup(ui.pnlList, ui.ClosePnlList);
+        Popup(ui.buyDialog, ui.DismissBuyDialog);
+        Popup(game.pnlNinjaShop, ui.DismissNinjaShop);
+        Popup(game.pnlGoldShop, () => BlurImageEffectScript._current.ClosePopUp(game.pnlGoldShop), () => game.ClosePanel(game.pnlGoldShop));
     }
 }

@@ -25,5 +25,11 @@ public static partial class SceneZero
         lobby.ui.viewDetailButton.transform.SetParent(Parts<RectTransform>(lobby.ui, "MemberDetail", 1)[0], false);
         lobby.inviteBtn.transform.SetParent(lobby.invitationParent, false);
         lobby.oGInvitationCard.transform.SetParent(lobby.invitationParent, false);
+        // the popups and the lobby; the friend request badge wiggles; the in-game chat fades out when closed
+        Popup(friends.pnlFriendList, friends.CloseFriendList);
+        Popup(lobby.ui.gameObject, lobby.CloseLobby);
+        Popup(chat.chatPnl, chat.CloseChat);
+        FadeOut(chat.inGameChatPnl);
+        Badge(game.notifFriend, NotificationType.wiggle);
     }
 }

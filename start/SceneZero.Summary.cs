@@ -22,8 +22,11 @@ public static partial class SceneZero
                 RankStars(rows.GetChild(i).GetComponent<UserSummary>().rankBadge);
             }
         }
+        // the team view's three pedestals with their names (the MVP header goes under the MVP's name), shown
         summary.playersName = Parts<Text>(summary.pnlTeamView.transform, "PlayerName", 3);
         summary.teamPadestal = Parts<Transform>(summary.pnlTeamView.transform, "Pedestal", 3);
+        foreach (Component part in summary.playersName.Concat<Component>(summary.teamPadestal).Append(summary.soloPadestal))
+            part.gameObject.SetActive(true);
         // the win and MVP bonus labels, with the gold the server gives for them
         summary.BonusTxt = Parts<Text>(summary.pnlSoloView.transform, "Bonus", 2).ToList();
         summary.BonusTxt[0].text = "WIN BONUS +50";

@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class StartSettings
 {
@@ -71,6 +72,36 @@ public static partial class SceneZero
         for (int i = 0; i < n; i++)
             parts[i] = SceneRules.BlankChild(owner.gameObject, name + i).GetComponent<T>();
         return parts;
+    }
+
+    /// <summary>
+    /// Scene data helper: a panel the game puts first in activePanels gets its back action (the inspector's calls on
+    /// its BackOperation, run by Escape, the back button and CloseToMain) and the fade that hides it when it closes.
+    /// </summary>
+    static void Popup(GameObject panel, params UnityAction[] back)
+    {
+        foreach (UnityAction call in back)
+            panel.GetComponent<BackOperation>().actions.AddPersistentListener(call);
+        FadeOut(panel);
+    }
+
+    /// <summary>Scene data helper: the close animation of a part the game closes: a fade, then hidden.</summary>
+    static ImageCloseAnimation FadeOut(GameObject part)
+    {
+        var close = part.GetComponent<ImageCloseAnimation>();
+        close.animationType = ImageAnimationType.fadein;
+        close.animationTime = 0.3f;
+        return close;
+    }
+
+    /// <summary>Scene data helper: a badge's attention loop (wiggle, or blink between alpha 0.3 and 1).</summary>
+    static void Badge(GameObject badge, NotificationType type)
+    {
+        var loop = badge.GetComponent<NotificationControl>();
+        loop.type = type;
+        loop.image = badge;
+        loop.alphaMin = 0.3f;
+        loop.blinkDelay = 0.3f;
     }
 
     /// <summary>Scene data helper: a rank badge's seven stars on an arc.</summary>

@@ -137,6 +137,10 @@ public class BattleTests
         // and a dash without its 30 stamina is refused with the stamina text
         ui.dashBtn.button.onClick.Invoke();
         Assert.Equal("Out of Chakra", Reload.text);
+        // the warning blinks, then hides
+        h.StepUntil(() => Reload.color.a < 0.5f);
+        h.StepUntil(() => !Reload.gameObject.activeSelf);
+        Assert.Equal(1, Reload.color.a);
     }
 
     [Fact]
@@ -169,8 +173,9 @@ public class BattleTests
         Assert.Equal("Ninja 2", B.pnlKillScreen.GetComponent<ContinueControl>().killerName.text);
         Assert.True(B.revengeMarker.activeSelf);
         Assert.Same(B.pnlKillScreen, h.Game.activePanels[0]);
-        // continue: an ad, then the player is back
-        B.pnlKillScreen.GetComponent<ContinueControl>().OnContinueButtonClicked();
+        // continue (the back key's action too): an ad, then the player is back
+        Input.PressKey(KeyCode.Escape);
+        h.Step(0.1f);
         Assert.DoesNotContain(B.pnlKillScreen, h.Game.activePanels);
         h.StepUntil(() => me.gameObject.activeSelf && me.health == 1);
         Assert.False(B.pnlKillScreen.activeSelf);

@@ -146,6 +146,17 @@ public class CustomiseTests
         Assert.Equal("SELECTED", detail.statusText.text);
         Assert.True(SkinCard(1).equippedMark.activeSelf);
         h.StepUntil(() => h.MyAccount().Robos[1].EquippedSkin == 1);
+        // Escape closes the detail, then the character panel
+        h.Step(1.5f);
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
+        Assert.False(detail.gameObject.activeSelf);
+        Assert.Same(h.Game.pnlChar, h.Game.activePanels[0]);
+        Assert.True(h.Game.pnlChar.activeSelf);
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
+        Assert.False(h.Game.pnlChar.activeSelf);
+        Assert.DoesNotContain(h.Game.pnlChar, h.Game.activePanels);
         h.Dispose();
     }
 
@@ -261,6 +272,13 @@ public class CustomiseTests
         h.Step(1f);
         Assert.True(h.Game.pnlNinjaShop.activeInHierarchy);
         Assert.Same(h.Game.pnlNinjaShop, h.Game.activePanels[0]);
+        Assert.False(h.Game.pnlChar.activeSelf);
+        // Escape leaves the shop for the character panel again
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1.5f);
+        Assert.False(h.Game.pnlNinjaShop.activeSelf);
+        Assert.Same(h.Game.pnlChar, h.Game.activePanels[0]);
+        Assert.True(h.Game.pnlChar.activeSelf);
         h.Dispose();
     }
 

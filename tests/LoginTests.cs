@@ -58,8 +58,17 @@ public class LoginTests
             h.StepUntil(() => h.Alert() == alert);
             Tap(h.Game.noticePnl.okBtn);
             h.Step(0.5f);
+            Assert.Null(h.Alert());
+            Assert.Same(h.Game.usernamePnl.gameObject, h.Game.activePanels[0]);
         }
         Assert.False(GameControl.isLoggedIn);
+        // a free name closes the dialog itself, not an alert in its place
+        h.Game.usernamePnl.textInput.text = "Free";
+        Tap(h.Game.usernamePnl.okBtn);
+        h.StepUntil(() => GameControl.isLoggedIn);
+        h.Step(0.5f);
+        Assert.False(h.Game.usernamePnl.gameObject.activeSelf);
+        Assert.Empty(h.Game.activePanels);
     }
 
     [Fact]
@@ -112,6 +121,7 @@ public class LoginTests
             h.LoginGuestUntilKicked("Eve");
             h.StepUntil(() => h.Game.noticePnl.gameObject.activeInHierarchy && h.Game.noticePnl.noticeTxt.text.Contains("under maintenance"));
             var before = h.Game;
+            h.Step(0.5f); // the name dialog has faded out
             Tap(h.Game.noticePnl.okBtn);
             h.StepUntil(() => h.Game != before && h.Game.loginBtns.activeInHierarchy); // scene 0 again
         }
@@ -127,22 +137,56 @@ public class LoginTests
     }
 
     [Fact]
-    public void PanelStackAndEscapeRunTheFrontPanelsBackAction()
+    public void AlertButtonsEscapeAndTheBackButtonCloseTheFrontPanelThroughTheScenesCalls()
     {
         using var h = new GameHarness();
         h.LoginGuest("Gus");
-        h.TapToStart();
-        bool back = false;
-        h.Game.pnlIdInput.GetComponent<BackOperation>().actions.AddListener(() => back = true);
-        var front = h.Game.activePanels[0];
-        h.Game.OpenPanel(h.Game.pnlIdInput);
-        Assert.Same(h.Game.pnlIdInput, h.Game.activePanels[0]);
         h.Step(0.5f);
-        Input.PressKey(KeyCode.Escape);
-        h.Step(0.1f);
-        Assert.True(back);
-        h.Game.ClosePanel(h.Game.pnlIdInput);
-        Assert.Same(front, h.Game.activePanels[0]);
+        // the guest warning closed on its OK, the name dialog on the accepted name
+        Assert.Null(h.Alert());
+        Assert.False(h.Game.usernamePnl.gameObject.activeSelf);
+        h.TapToStart();
+        h.ClosePopups();
+        var popups = new (Action open, GameObject panel)[]
+        {
+            (h.Game.OpenIDRoomInput, h.Game.pnlIdInput), (h.Game.OpenFriendPanel, h.Game.friendControl.pnlFriendList),
+            (h.Game.chatControl.OpenChat, h.Game.chatControl.chatPnl), (h.Game.OpenMyProfile, h.Game.profileControl.pnlProfile),
+            (h.Game.OpenAvatarSelect, h.Game.avatarSelectControl.gameObject), (h.Game.shopControl.ui.OpenGoldShop, h.Game.pnlGoldShop),
+            (h.Game.missionControl.OpenMission, h.Game.missionControl.pnlMission), (MailControl._current.OpenMail, MailControl._current.pnlMail),
+            (h.Game.OpenAchievement, h.Game.pnlAchievement), (h.Game.OpenDailyLogin, h.Game.pnlDailyLogin),
+        };
+        foreach (var (open, panel) in popups)
+        {
+            open();
+            h.Step(1);
+            Assert.Same(panel, h.Game.activePanels[0]);
+            Input.PressKey(KeyCode.Escape);
+            h.Step(1);
+            Assert.False(panel.activeInHierarchy, panel.name);
+            Assert.Same(h.Game.pnlMain, h.Game.activePanels[0]);
+            Assert.True(h.Game.pnlMain.activeInHierarchy);
+        }
+        // the top back button runs the front panel's back action too
+        h.Game.missionControl.OpenMission();
+        h.Step(1);
+        Tap(h.Game.backPanel.transform.GetChild(0));
+        h.Step(1);
+        Assert.Same(h.Game.pnlMain, h.Game.activePanels[0]);
+        Assert.False(h.Game.missionControl.pnlMission.activeInHierarchy);
+
+        // Escape on the menu asks to quit; Escape or No declines, and the alert closes
+        foreach (var decline in new Action[] { () => Input.PressKey(KeyCode.Escape), () => Tap(h.Game.noticePnl.noBtn) })
+        {
+            Input.PressKey(KeyCode.Escape);
+            h.Step(0.5f);
+            Assert.Equal("QUIT THIS GAME?", h.Game.noticePnl.noticeTitleTxt.text);
+            Assert.Same(h.Game.noticePnl.gameObject, h.Game.activePanels[0]);
+            decline();
+            h.Step(1.5f); // input waits a second after a popup has closed
+            Assert.Null(h.Alert());
+            Assert.Same(h.Game.pnlMain, h.Game.activePanels[0]);
+            Assert.False(Application.quitRequested);
+        }
         h.Game.ExitGameConfirmation();
         h.Step(0.5f);
         Tap(h.Game.noticePnl.okBtn);

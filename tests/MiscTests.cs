@@ -81,7 +81,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void MenuBackgroundScrollsIdleAgainAfterAPanelMove()
+    public void MenuBackgroundScrollsItsIdleLayersAfterAPanelMoveAndTheBannerTurnsEveryFiveSeconds()
     {
         using var h = new GameHarness();
         h.LoginGuest("Jo");
@@ -89,7 +89,18 @@ public class MiscTests
         h.Step(3);
         var layer = h.Game.BG.parallaxElements[1];
         float before = layer.offset;
+        var still = h.Game.BG.parallaxElements[0].img[0].material.GetTextureOffset("_MainTex");
         h.Step(1);
         Assert.NotEqual(before, layer.offset);
+        Assert.Equal(still, h.Game.BG.parallaxElements[0].img[0].material.GetTextureOffset("_MainTex"));
+        // the banner on the menu
+        var banner = h.Game.pnlMain.GetComponentInChildren<BannerControl>();
+        var shown = banner.imgBanner.sprite;
+        h.StepUntil(() => banner.imgBanner.sprite != shown);
+        float turned = Time.time;
+        shown = banner.imgBanner.sprite;
+        h.StepUntil(() => banner.imgBanner.sprite != shown);
+        Assert.InRange(Time.time - turned, 4.9f, 5.2f);
+        Assert.True(banner.imgBanner.gameObject.activeInHierarchy);
     }
 }

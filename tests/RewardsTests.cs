@@ -149,6 +149,15 @@ public class RewardsTests
         h.StepUntil(() => GameControl.myUserData.crystal == 1);
         Assert.Equal(1, h.Server.Read(s => h.MyAccount().Crystal));
         Assert.Equal(2, GameControl.myUserData.pets.Find(p => p.code == "P001").shardCount);
+        // Escape goes back from the shop to the missions, then closes the panel
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
+        Assert.True(missions.missionListPnl.activeSelf && missions.missionShopButton.activeSelf);
+        Assert.False(missions.missionShopPnl.activeSelf);
+        Assert.Same(missions.pnlMission, h.Game.activePanels[0]);
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
+        Assert.False(missions.pnlMission.activeSelf);
     }
 
     [Fact]
@@ -261,7 +270,9 @@ public class RewardsTests
             Console.SetOut(console);
         }
         Assert.Equal("OpenURL: https://example.com/news/season\nOpenURL: https://example.com/news/event\n", printed.ToString().Replace("\r", ""));
-        news.ClosePnlNews();
+        Input.PressKey(KeyCode.Escape);
+        h.Step(0.5f);
         Assert.DoesNotContain(news.pnlNews, h.Game.activePanels);
+        Assert.False(news.pnlNews.activeInHierarchy);
     }
 }

@@ -14,7 +14,7 @@ public class ShopTests
 
     static void Dismiss(GameHarness h)
     {
-        h.Game.noticePnl.StartClosePanel();
+        Tap(h.Game.noticePnl.okBtn);
         h.Step(1);
         h.Game.noticePnl.noticeTitleTxt.text = ""; // so that the next alert is told from this one
     }
@@ -243,6 +243,14 @@ public class ShopTests
         Assert.Equal(525, h.MyAccount().Gold);
         Assert.Equal("525", Counter(h.Game.GoldPnl));
         Assert.False(AdManager._current.adStatus);
+        // once the list is closed, a reward ad (the match's double reward) is no shop gold
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
+        Assert.False(UI(h).pnlList.activeInHierarchy);
+        Assert.Same(h.Game.pnlNinjaShop, h.Game.activePanels[0]);
+        AdManager._current.ShowAd(AdType.reward);
+        h.Step(1);
+        Assert.Equal(525, h.MyAccount().Gold);
     }
 
     [Fact]
@@ -251,6 +259,11 @@ public class ShopTests
         using var h = OpenShop();
         var ui = UI(h);
         h.Server.Read(s => GameServer.Account.Get(s.Accounts[GameControl.myUserData.id].Robos, 1).Shards = GameControl.myUserData.robos[1].shardCount = 27);
+        ui.ShowBuyDialog(0, 1);
+        h.Step(0.5f);
+        Input.PressKey(KeyCode.Escape); // declined
+        h.Step(1.5f);
+        Assert.False(ui.buyDialog.activeSelf);
         ui.ShowBuyDialog(0, 1);
         Assert.Equal(("Iwa", "25"), (ui.txtBuyDialogItemName.GetComponent<Text>().text, ui.txtBuyDialogPrice.GetComponent<Text>().text));
         Tap(ui.btnBuyDialogOk);

@@ -77,6 +77,10 @@ public class SocialTests
             Assert.Equal("Bea", Assert.Single(Shown(Friends.lobbyFriendRect)).usernameTxt.text);
             Assert.Equal("Friend List (1 online)", Friends.txtFriendListTitle.text);
             Assert.True(h.Game.notifFriend.activeSelf);
+            bool wiggled = false;
+            for (int i = 0; i < 60 && !wiggled; i++, h.Step(0.05f))
+                wiggled = h.Game.notifFriend.transform.localEulerAngles.z != 0;
+            Assert.True(wiggled);
 
             h.Game.OpenFriendPanel();
             Friends.ChangeTab(1);
@@ -264,8 +268,11 @@ public class SocialTests
             h.StepUntil(() => !lobby.isFinding);
             Assert.Equal("0", bea.WaitFor("findingmatch", 2));
 
-            // Ann leaves: Bea owns the lobby and invites her back; Ann joins from the invitation card
-            lobby.CloseLobby();
+            // Ann leaves (Escape): Bea owns the lobby and invites her back; Ann, in her friend list, joins from the
+            // invitation card, and the friend list closes for the lobby
+            h.Step(1.5f);
+            Input.PressKey(KeyCode.Escape);
+            h.Step(0.1f);
             Assert.Equal(bea.Id, bea.WaitFor("lobbyowner"));
             h.Step(1);
             Assert.NotSame(ui.gameObject, h.Game.activePanels[0]);
@@ -273,8 +280,13 @@ public class SocialTests
             h.StepUntil(() => lobby.inviteBtn.activeSelf);
             var invitation = lobby.invitationParent.GetChild(2).GetComponent<InvitationCard>();
             Assert.Equal("Bea invited you", invitation.invitationText.text);
+            h.Game.OpenFriendPanel();
             invitation.JoinLobby();
             h.StepUntil(() => lobby.owner != null);
+            h.Step(0.5f);
+            Assert.False(h.Game.friendControl.pnlFriendList.activeSelf);
+            Assert.Same(ui.gameObject, h.Game.activePanels[0]);
+            Assert.Same(h.Game.pnlMain, h.Game.activePanels[1]);
             Assert.Equal(2, LobbyController.users.Count);
             Assert.Same(LobbyController.users[0], lobby.owner);
             Assert.Equal(1, LobbyController.users[0].equippedCharacter);

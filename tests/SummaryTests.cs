@@ -44,7 +44,9 @@ public class SummaryTests
         // the team on the pedestals with their names, the MVP header over the player's
         Assert.Equal(new[] { "Kai", "Ninja 3", "Ninja 5" }, S.playersName.Select(t => t.text));
         Assert.Same(BattleController._current.myRobo.transform.parent, S.teamPadestal[0]);
-        Assert.True(S.MvpHeader.activeSelf);
+        Assert.All(S.playersName, t => Assert.True(t.gameObject.activeInHierarchy));
+        Assert.True(BattleController._current.myRobo.gameObject.activeInHierarchy);
+        Assert.True(S.MvpHeader.activeInHierarchy);
         Assert.Same(S.playersName[0].transform, S.MvpHeader.transform.parent);
         // the board: the player's row and the fallen enemy's
         var mine = S.teamSummary[0];

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): runtime listeners only, no inspector calls.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): the calls set in the inspector (which the start's
+// scene data sets) and the listeners added by code.
 using System;
 using System.Collections.Generic;
 
@@ -10,12 +11,13 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // Listeners added by code. Calls set up in the inspector live in scene files, which are absent.
+        // Listeners added by code, and the calls set up in the inspector (persistent: RemoveAllListeners leaves them).
         private readonly List<Delegate> listeners = new List<Delegate>();
+        private readonly List<Delegate> persistentCalls = new List<Delegate>();
 
         public int GetPersistentEventCount()
         {
-            return 0;
+            return persistentCalls.Count;
         }
 
         public void RemoveAllListeners()
@@ -23,17 +25,21 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        protected void Add(Delegate call)
+        protected void Add(Delegate call, bool persistent = false)
         {
             if (call != null) {
-                listeners.Add(call);
+                (persistent ? persistentCalls : listeners).Add(call);
             }
         }
 
-        // A snapshot, so listeners added or removed while invoking take effect from the next Invoke.
+        // A snapshot, so listeners added or removed while invoking take effect from the next Invoke. As in Unity, the
+        // inspector's calls run first.
         protected Delegate[] Calls()
         {
-            return listeners.ToArray();
+            Delegate[] calls = new Delegate[persistentCalls.Count + listeners.Count];
+            persistentCalls.CopyTo(calls);
+            listeners.CopyTo(calls, persistentCalls.Count);
+            return calls;
         }
     }
 
@@ -41,6 +47,9 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
+
+        /// <summary>A call set in the inspector (scene data), as the editor's UnityEventTools.AddPersistentListener.</summary>
+        public void AddPersistentListener(UnityAction call) { Add(call, true); }
 
         public void Invoke()
         {
