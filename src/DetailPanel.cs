@@ -233,9 +233,11 @@ public class DetailPanel : MonoBehaviour {
 				});
 			}
 
-			// ChangeCharacterSkin returns at once when the index equals previewSkinIdx, which is
-			// already set to the same value above, so this call does not redraw the preview.
-			ChangeCharacterSkin(card.index, previewSkinIdx);
+			// ChangeCharacterSkin returns at once for the skin already previewed, so the preview is
+			// cleared first and the skin set above is drawn.
+			int skinToPreview = previewSkinIdx;
+			previewSkinIdx = -1;
+			ChangeCharacterSkin(card.index, skinToPreview);
 
 		}
 

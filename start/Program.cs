@@ -25,7 +25,8 @@ public static class Program
         GameServer.Server server = null;
         if (hostServer)
         {
-            server = new GameServer.Server(new GameServer.Settings { Port = settings.Port, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources") });
+            server = new GameServer.Server(new GameServer.Settings { Port = settings.Port, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources"),
+                AccountsFile = Path.Combine(Application.persistentDataPath, "accounts.json") });
             server.Start();
         }
         var lines = new ConcurrentQueue<string>();

@@ -42,6 +42,10 @@ public static partial class SceneZero
         banner.imgBanner = banner.gameObject.AddComponent<Image>();
         banner.banners = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Banner" + i }).ToList();
         banner.imgBanner.sprite = banner.banners[0];
+        // the top profile panel's avatar, name, level and experience bar
+        var top = game.ProfilePnl.GetComponent<TopProfilePanelControl>();
+        foreach (var part in new Component[] { top.imgAvatar, top.txtName, top.txtLevel, top.imgProgressLevel })
+            part.gameObject.SetActive(true);
         // the chat tabs: global, lobby, room, private
         game.chatControl.chatSelectionButtons = Parts<Image>(game.chatControl, "ChatTab", 4);
         // the character panel's tabs: fighters, colours, weapons, pets, emotes

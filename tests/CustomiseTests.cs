@@ -254,6 +254,21 @@ public class CustomiseTests
         h.StepUntil(() => h.Alert() == "Not enough shards!");
         Assert.Equal(3, GameControl.myUserData.weapons[0].shardCount);
         Assert.False(h.MyAccount().Weapons[0].Skins.ContainsKey(1));
+        // a refused fighter skin: the detail comes back on the equipped skin, worn by the dummy
+        Tap(h.Game.noticePnl.okBtn);
+        h.Step(0.5f);
+        detail.Close();
+        Csc.OnTabButtonClicked(0);
+        Tap(Card(0, 0));
+        Tap(Csc.detailBtn);
+        Tap(SkinCard(1));
+        Assert.Equal("R001_1 dummy", Csc.dummy.name.Replace("(Clone)", ""));
+        Tap(detail.actionButton);
+        Tap(h.Game.noticePnl.okBtn);
+        h.StepUntil(() => h.Alert() == "Not enough shards!");
+        Assert.Equal(("Kaze", "SELECTED", "R001 dummy"), (detail.itemName.text, detail.statusText.text, Csc.dummy.name.Replace("(Clone)", "")));
+        detail.Close();
+        Assert.Equal("R001 dummy", Csc.dummy.name.Replace("(Clone)", ""));
         h.Dispose();
     }
 

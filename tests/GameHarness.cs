@@ -25,8 +25,8 @@ public sealed class GameHarness : IDisposable
     public GameHarness(GameServer.Server server = null, string dataDir = null, Action<GameServer.Settings> configure = null)
     {
         ownsServer = server == null;
-        Server = server ?? StartServer(configure);
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
+        Server = server ?? StartServer(configure, Path.Combine(DataDir, "accounts.json"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("GAME_SOCIAL_ID", null);
         Engine.Reset();
@@ -36,9 +36,9 @@ public sealed class GameHarness : IDisposable
         SceneZero.Build(new StartSettings { Port = Server.Port });
     }
 
-    public static GameServer.Server StartServer(Action<GameServer.Settings> configure = null)
+    public static GameServer.Server StartServer(Action<GameServer.Settings> configure = null, string accountsFile = null)
     {
-        var settings = new GameServer.Settings { Port = 0, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources") };
+        var settings = new GameServer.Settings { Port = 0, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources"), AccountsFile = accountsFile };
         configure?.Invoke(settings);
         var server = new GameServer.Server(settings);
         server.Start();
@@ -129,16 +129,13 @@ public sealed class GameHarness : IDisposable
     }
 
     /// <summary>
-    /// The app started again on the data folder this run left, with the accounts this run's server kept: this harness
-    /// is disposed, and the new one (with a server of its own) is logged in and past the title.
+    /// The app started again on the data folder this run left, as the start does it: this harness is disposed (its
+    /// server keeps the accounts in the folder), and the new one (with a server of its own) is logged in and past the title.
     /// </summary>
     public GameHarness Restart()
     {
-        var accounts = Server.Read(s => s.Accounts.Values.ToList());
         Dispose();
         var next = new GameHarness(dataDir: DataDir);
-        // the client sends nothing before a game step polls its connection, so the accounts are in before it logs in
-        next.Server.Read(s => { foreach (var a in accounts) s.Accounts[a.Id] = a; return 0; });
         next.StepUntil(() => GameControl.isLoggedIn);
         next.TapToStart();
         return next;

@@ -19,26 +19,29 @@ public class LoginTests
         Assert.Equal(account.Gold.ToString(), Counter(h.Game.GoldPnl));
         Assert.Equal(account.Gem.ToString(), Counter(h.Game.greenCoinPnl));
         Assert.Equal(account.Crystal.ToString(), Counter(h.Game.missionCrystalPnl));
+        h.ClosePopups();
+        var profile = h.Game.ProfilePnl.GetComponent<TopProfilePanelControl>();
+        Assert.True(profile.txtName.gameObject.activeInHierarchy);
+        Assert.Equal("Bob", profile.txtName.text);
     }
 
     [Fact]
     public void SecondStartLogsInWithTheSavedIdWithoutAskingAName()
     {
-        var server = GameHarness.StartServer();
+        // two starts on one data folder, each hosting its own server as the README's start does
         string data;
-        using (var first = new GameHarness(server))
+        using (var first = new GameHarness())
         {
             first.LoginGuest("Ann");
             data = first.DataDir;
         }
-        using (var h = new GameHarness(server, data))
+        using (var h = new GameHarness(dataDir: data))
         {
             h.StepUntil(() => GameControl.isLoggedIn);
             Assert.True(h.Game.txtTapToStart.activeInHierarchy);
             Assert.False(h.Game.loginBtns.activeInHierarchy);
             Assert.Equal("Ann", GameControl.myUserData.username);
         }
-        server.Stop();
     }
 
     [Fact]

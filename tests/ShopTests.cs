@@ -90,12 +90,12 @@ public class ShopTests
         Assert.Equal(("1000", "20"), (Counter(h.Game.GoldPnl), Counter(h.Game.greenCoinPnl)));
         Assert.Equal(1000, GameControl.myUserData.currency);
 
-        // the mission shop's Fox shards, paid in crystals
+        // the mission shop's Kaze shards, paid in crystals: the fighter is owned, and they are kept for its locked skin
         h.Server.Read(s => s.Accounts[GameControl.myUserData.id].Crystal = GameControl.myUserData.crystal = 3);
-        h.Game.shopControl.BuyItem("m002", UI(h).cards[0]);
+        h.Game.shopControl.BuyItem("m001", UI(h).cards[0]);
         h.StepUntil(() => GameControl.myUserData.crystal == 1);
-        Assert.Equal(2, GameControl.myUserData.pets[0].shardCount);
-        Assert.Equal((1, 2), (h.MyAccount().Crystal, h.MyAccount().Pets[0].Shards));
+        Assert.Equal(2, GameControl.myUserData.robos[0].shardCount);
+        Assert.Equal((1, 2, 1000), (h.MyAccount().Crystal, h.MyAccount().Robos[0].Shards, h.MyAccount().Gold));
 
         // a Gold Chest costs 30 gems: refused, nothing taken
         h.Game.shopControl.OpenShop(2);
@@ -127,12 +127,15 @@ public class ShopTests
         for (int i = 0; i < 3; i++)
             Assert.Equal(account.Robos.TryGetValue(i, out var o) ? o.Shards : 0, GameControl.myUserData.robos[i].shardCount);
 
-        // with every fighter, weapon and pet unlocked, the Gold Chest's shards come as 100 gold each
+        // with every fighter, weapon and pet unlocked with all its skins, the Gold Chest's shards come as 100 gold each
         h.Server.Read(s =>
         {
             foreach (var d in new[] { account.Robos, account.Weapons, account.Pets })
                 for (int i = 0; i < 3; i++)
-                    GameServer.Account.Get(d, i).Unlocked = true;
+                    for (int skin = 0; skin < 4; skin++)
+                        GameServer.Account.Get(d, i).Skins[skin] = new string[0];
+            foreach (var o in new[] { account.Robos, account.Weapons, account.Pets }.SelectMany(d => d.Values))
+                o.Unlocked = true;
             return 0;
         });
         int gold = GameControl.myUserData.currency;
@@ -152,7 +155,7 @@ public class ShopTests
     [Fact]
     public void SpecialShopCountsDownSellsOutAndResetsForFiveGems()
     {
-        using var h = OpenShop();
+        using var h = OpenShop(gems: 30);
         h.Game.shopControl.OpenShop(3);
         var timer = UI(h).specialShopTimer;
         h.StepUntil(() => timer.gameObject.activeSelf);
@@ -161,12 +164,17 @@ public class ShopTests
         h.Step(2.1f);
         Assert.Equal(start - System.TimeSpan.FromSeconds(2), System.TimeSpan.Parse(timer.timerTxt.text));
 
-        int price = h.Game.shopControl.specialShopItems[0].pgem;
-        Buy(h, 0);
-        Assert.Equal("   SOLD OUT", Card(h, 0).txtPrice.text);
-        Assert.True(h.Game.shopControl.specialShopItems[0].isSold);
-        Assert.Equal(20 - price, h.MyAccount().Gem);
-        Assert.Equal((20 - price).ToString(), Counter(h.Game.greenCoinPnl));
+        // each of the four offers sells out on its own card
+        int price = h.Game.shopControl.specialShopItems.Sum(i => i.pgem);
+        for (int i = 0; i < 4; i++)
+        {
+            Buy(h, i);
+            Dismiss(h);
+            Assert.Equal("   SOLD OUT", Card(h, i).txtPrice.text);
+            Assert.True(h.Game.shopControl.specialShopItems[i].isSold);
+        }
+        Assert.Equal(30 - price, h.MyAccount().Gem);
+        Assert.Equal((30 - price).ToString(), Counter(h.Game.greenCoinPnl));
         Tap(Card(h, 0).btnBuy); // a sold card's button does nothing
         Assert.False(h.Game.loadingOverlay.activeSelf);
 
@@ -176,10 +184,11 @@ public class ShopTests
         h.Step(1);
         var after = h.MyAccount().Special;
         Assert.NotSame(before, after);
-        Assert.Equal(15 - price, h.MyAccount().Gem);
-        Assert.Equal((15 - price).ToString(), Counter(h.Game.greenCoinPnl));
+        Assert.Equal(25 - price, h.MyAccount().Gem);
+        Assert.Equal((25 - price).ToString(), Counter(h.Game.greenCoinPnl));
         Assert.Equal(after.Select(d => d.Code + "#" + d.Count), h.Game.shopControl.specialShopItems.Select(i => i.content));
         Assert.NotEqual("   SOLD OUT", Card(h, 0).txtPrice.text);
+        Assert.Equal(4, Enumerable.Range(0, 4).Select(i => Card(h, i).txtName.text).Distinct().Count()); // four offers, four items
     }
 
     [Fact]

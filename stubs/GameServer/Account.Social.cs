@@ -10,7 +10,7 @@ namespace GameServer
         /// <summary>Players who asked to be this player's friend; Pending: the players this one asked.</summary>
         public readonly HashSet<string> Requests = new HashSet<string>();
         public readonly HashSet<string> Pending = new HashSet<string>();
-        public Lobby Lobby;
+        [System.Text.Json.Serialization.JsonIgnore] public Lobby Lobby;
 
         public int Level => 1 + Experience / 100;
     }

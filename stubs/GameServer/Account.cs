@@ -10,7 +10,7 @@ namespace GameServer
         public int Character, Weapon, Pet = -1, Avatar, Emoji;
         public int DailyDay;
         public bool UnfinishedMatch;
-        public int Status = 2; // UserStatus: 0 online, 1 in battle, 2 offline, 3 teaming
+        [System.Text.Json.Serialization.JsonIgnore] public int Status = 2; // UserStatus: 0 online, 1 in battle, 2 offline, 3 teaming
         /// <summary>Per fighter: owned skins with their colours ("default" or the game's colour text), shards, stats.</summary>
         public readonly Dictionary<int, Owned> Robos = new Dictionary<int, Owned>();
         public readonly Dictionary<int, Owned> Weapons = new Dictionary<int, Owned>();

@@ -1,12 +1,16 @@
 // Stand-in for the game's server (not available): a plain LiteNetLib 2.1.5 server on loopback that speaks the
-// game's wire format, UTF-8 text "event::payload[::serverTimeMs]", and keeps its state in memory.
+// game's wire format, UTF-8 text "event::payload[::serverTimeMs]", and keeps its state in memory (the accounts also in
+// Settings.AccountsFile, when one is set, from start to start).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using LiteNetLib;
 
@@ -18,6 +22,7 @@ namespace GameServer
         public string Version = "1.0";
         public bool Maintenance;
         public string DataDir;              // the game's Resources folder (XML catalogues)
+        public string AccountsFile;         // where the accounts are kept between starts (none: in memory only)
         public string ConnectionKey = "shinobi";
         public int StartGold = 500, StartGem = 20;
         public string[] ForbiddenWords = { "admin", "moderator" };
@@ -47,7 +52,7 @@ namespace GameServer
         readonly Dictionary<int, Session> sessions = new Dictionary<int, Session>();
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
         readonly object gate = new object();
-        readonly DateTime started = DateTime.UtcNow;
+        DateTime started = DateTime.UtcNow;
         Thread pump;
         volatile bool running;
 
@@ -64,7 +69,20 @@ namespace GameServer
             RegisterBattle();
             RegisterSummary();
             RegisterMisc();
+            if (File.Exists(settings.AccountsFile ?? ""))
+            {
+                var saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(settings.AccountsFile), SaveOptions);
+                started = saved.Started;
+                foreach (var a in saved.Accounts)
+                    Accounts[a.Key] = a.Value;
+                nextId = Accounts.Keys.Select(int.Parse).DefaultIfEmpty(0).Max() + 1;
+            }
         }
+
+        /// <summary>The accounts file: the server's clock (times in accounts are server times) and the accounts.</summary>
+        class Saved { public DateTime Started; public Dictionary<string, Account> Accounts; }
+
+        static readonly JsonSerializerOptions SaveOptions = new JsonSerializerOptions { IncludeFields = true, PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate };
 
         // Each area registers its messages in its own file (Customise.cs, Shop.cs, ...).
         partial void RegisterCustomise();
@@ -103,6 +121,8 @@ namespace GameServer
             pump?.Join();
             net.Stop();
             foreach (var a in onStop) a();
+            if (Settings.AccountsFile != null)
+                File.WriteAllText(Settings.AccountsFile, JsonSerializer.Serialize(new Saved { Started = started, Accounts = Accounts }, SaveOptions));
         }
 
         void Tick() { foreach (var t in onTick) t(); }

@@ -133,8 +133,8 @@ namespace GameServer
             return Grant(a, Catalog.CodeOf(items[rng.Next(items.Count)]), list == "emoji" || list == "avatar" ? 1 : 1 + rng.Next(3));
         }
 
-        /// <summary>Gives count shards of an item (or the emote/avatar itself): "code;count;flag". Shards of an item already
-        /// unlocked or complete are paid as gold instead (flag 1).</summary>
+        /// <summary>Gives count shards of an item (or the emote/avatar itself): "code;count;flag". An item keeps shards until it
+        /// holds its unlock price or, once unlocked, the price of its locked skins; beyond that they are paid as gold (flag 1).</summary>
         string Grant(Account a, string code, int count)
         {
             if (code.StartsWith("EM") || code.StartsWith("AV"))
@@ -146,7 +146,9 @@ namespace GameServer
             var (name, owned) = code[0] == 'R' ? ("robo", a.Robos) : code[0] == 'W' ? ("weapon", a.Weapons) : ("pet", a.Pets);
             int idx = Catalog.IndexOf(name, code);
             var o = Account.Get(owned, idx);
-            if (o.Unlocked || o.Shards >= Catalog.Price(name, idx))
+            var skins = Catalog.Items(name)[idx].Element("skins").Elements("skin").ToList();
+            int need = o.Unlocked ? Enumerable.Range(0, skins.Count).Where(k => !o.Skins.ContainsKey(k)).Sum(k => Catalog.Price(skins[k])) : Catalog.Price(name, idx);
+            if (o.Shards >= need)
             {
                 a.Gold += GoldPerSpareShard * count;
                 return code + ";" + count + ";1";
@@ -162,10 +164,12 @@ namespace GameServer
             {
                 a.Special = new List<(string, int, bool)>();
                 a.SpecialDealtAt = Now;
-                for (int i = 0; i < SpecialSlots; i++)
+                while (a.Special.Count < SpecialSlots)
                 {
                     var items = Catalog.Items(new[] { "robo", "weapon", "pet" }[rng.Next(3)]);
-                    a.Special.Add((Catalog.CodeOf(items[rng.Next(items.Count)]), rng.Next(2) == 0 ? 1 : 5, false));
+                    string code = Catalog.CodeOf(items[rng.Next(items.Count)]);
+                    if (a.Special.All(d => d.Code != code)) // distinct offers: the game marks the first offer of a code sold
+                        a.Special.Add((code, rng.Next(2) == 0 ? 1 : 5, false));
                 }
             }
             return string.Join("|", a.Special.Select(d => d.Code + "#" + d.Count + ";" + (d.Sold ? 1 : 0)));
