@@ -611,6 +611,7 @@ public class BattleController : MonoBehaviour
         revengeMarker.SetActive(false);
         pnlKillScreen.SetActive(false);
         GameControl._current.activePanels.Remove(pnlKillScreen);
+        GameControl._current.CloseToMain(); // the party's lobby, which the match broke up, closes too
         GameControl._current.State = GameState.MAINMENU;
         CharacterSelectControl._current.EnablingObject();
         GameControl.client.Send("entermenu", string.Empty);

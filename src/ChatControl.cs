@@ -92,7 +92,13 @@ public class ChatControl : MonoBehaviour {
         int code = Data.GetInt(data, 1);
         string un = Data.GetString(data, 2);
         string text = Data.GetString(data, 3);
-
+        // a reply on the private tab goes to the sender
+        currentPrivateChatID = targetId;
+        RectTransform tempChatCard = Instantiate(chatCard).GetComponent<RectTransform>();
+        tempChatCard.transform.SetParent(chatContainer[(int)ChatTab.privat]);
+        tempChatCard.transform.localScale = Vector3.one;
+        tempChatCard.GetComponent<ChatContent>().SetChat(data, (int)ChatTab.privat);
+        StartCoroutine(ScrollToBottom((int)ChatTab.privat));
     }
 
     #region Send Chat

@@ -205,6 +205,7 @@ public class LobbyController : MonoBehaviour {
 		if (owner == GameControl.myUserData) {
 			ui.startButton.transform.GetChild(0).GetComponent<Text>().text = "Start";
 		}
+		ui.RefreshUserPreview();
 	}
 
 	/// <summary>

@@ -43,5 +43,6 @@ public class SaveData
         {
             friendRequests.Add(f.id);
         }
+        SaveLoad.Save();
     }
 }

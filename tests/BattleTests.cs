@@ -20,10 +20,22 @@ public class BattleTests
     }
 
     [Fact]
-    public void MatchStartOpensTheBattleWithEveryFighterTheMapAndTheTimer()
+    public void MatchStartOpensTheBattleWithEveryFighterTheMapAndTheTimerAndAfterItThePartyLobbyOpensAgain()
     {
         using var h = new GameHarness();
-        var match = Fight(h);
+        h.Server.MatchWaitMs = 300;
+        h.Server.MatchSeconds = 5;
+        h.LoginGuest("Kai");
+        h.TapToStart();
+        h.ClosePopups();
+        // the party lobby, ready, start: matchmaking starts the match
+        var lobby = h.Game.lobbyControl;
+        lobby.OpenLobby(0);
+        h.StepUntil(() => lobby.owner != null);
+        lobby.ButtonReady();
+        h.StepUntil(() => BattleController.matchStart && B.canvasBattle.activeInHierarchy && B.players.Count == h.Server.MatchSize);
+        h.Step(0.5f);
+        var match = h.Server.MatchOf(GameControl.myUserData.id);
         Assert.False(h.Game.pnlMain.activeSelf);
         Assert.Equal(h.Server.MatchSize, B.players.Count);
         Assert.Equal(10, TembokList.tembokData.tembok.Count);
@@ -49,7 +61,24 @@ public class BattleTests
         string start = B.timer.timerTxt.text;
         h.Step(2);
         Assert.NotEqual(start, B.timer.timerTxt.text);
-        Assert.StartsWith("02:5", B.timer.timerTxt.text);
+        Assert.StartsWith("00:0", B.timer.timerTxt.text);
+        // the match ends: through the summary to the menu, and Play opens the lobby again
+        var summary = h.Game.matchSummaryControl;
+        h.StepUntil(() => summary.pnlSummary.activeInHierarchy);
+        h.Step(1);
+        summary.TeamViewNext();
+        h.Step(1);
+        summary.SoloViewNext();
+        h.Step(1);
+        summary.pnlScore.transform.GetComponentsInChildren<Button>(true).First(b => b.name == "Home0").onClick.Invoke();
+        h.StepUntil(() => h.Game.pnlMain.activeInHierarchy);
+        h.Step(2);
+        lobby.OpenLobby(0);
+        h.StepUntil(() => lobby.owner == GameControl.myUserData && lobby.ui.gameObject.activeInHierarchy);
+        h.Step(1);
+        Assert.Same(lobby.ui.gameObject, h.Game.activePanels[0]);
+        Assert.False(lobby.isFinding);
+        Assert.NotNull(h.MyAccount().Lobby);
     }
 
     static PointerEventData Touch(float x, float y) => new PointerEventData(null) { position = new Vector2(x, y) };

@@ -97,6 +97,19 @@ public class SocialTests
             h.StepUntil(() => Friends.txtFriendListTitle.text == "Friend List (0 online)");
             Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.friendListRect)).userStatusTxt.text);
             Assert.Equal("<color=grey>offline</color>", Assert.Single(Shown(Friends.lobbyFriendRect)).userStatusTxt.text);
+
+            // Eve asks while Ann plays, and Ann sees it: on the next start it lights no badge
+            using var eve = Player(server, "Eve");
+            eve.Send("addfriend", ann);
+            h.StepUntil(() => h.Game.notifFriend.activeSelf);
+            Friends.ChangeTab(2);
+            Assert.False(h.Game.notifFriend.activeSelf);
+            h.Dispose();
+            using var again = new GameHarness(server, h.DataDir);
+            again.StepUntil(() => GameControl.isLoggedIn);
+            again.TapToStart();
+            again.ClosePopups();
+            Assert.False(again.Game.notifFriend.activeSelf);
         }
         finally
         {
@@ -204,11 +217,15 @@ public class SocialTests
         Assert.Equal("yes", chat.lobbyChatCards[1].GetComponent<ChatContent>().chatText.text);
         Assert.Equal("<color=#FFED00FF>[Bea]</color> : yes", chat.bottomChatText.text);
 
-        chat.currentPrivateChatID = bea.Id;
+        // a private message shows on the private tab, and the reply there goes to its sender
+        bea.Send("privchat", ann + ",psst");
+        var privat = chat.chatContainer[3];
+        h.StepUntil(() => privat.childCount == 1);
+        Assert.Equal(("Bea", "psst"), (privat.GetChild(0).GetComponent<ChatContent>().userName.text, privat.GetChild(0).GetComponent<ChatContent>().chatText.text));
         chat.ChangeTab(3);
-        chat.isiChat.text = "psst";
+        chat.isiChat.text = "hush";
         chat.SendChat();
-        Assert.Equal(ann + ",0,Ann,psst", bea.WaitFor("privchat"));
+        Assert.Equal(ann + ",0,Ann,hush", bea.WaitFor("privchat"));
     }
 
     [Fact]
@@ -298,6 +315,7 @@ public class SocialTests
             h.StepUntil(() => lobby.owner == GameControl.myUserData);
             Assert.Single(LobbyController.users);
             Assert.Equal("Start", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.True(ui.users[0].ownerMark.activeSelf && ui.users[0].readyMark.activeSelf);
             Assert.True(ui.gameObject.activeSelf);
         }
         finally
@@ -360,5 +378,8 @@ public class SocialTests
         h.StepUntil(() => lobby.isFinding);
         h.StepUntil(() => h.Server.Read(s => s.Accounts[ann].Lobby == null));
         Assert.Equal(new[] { 1, 1 }, h.Server.Read(s => new[] { s.Accounts[ann].Status, s.Accounts[bea.Id].Status }));
+        // the party plays on one team
+        h.StepUntil(() => BattleController.matchStart && BattleController._current.players.Values.Any(r => r.nama == "Bea"));
+        Assert.Equal(BattleController._current.myRobo.teamIdx, BattleController._current.players.Values.First(r => r.nama == "Bea").teamIdx);
     }
 }

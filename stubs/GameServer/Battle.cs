@@ -1,5 +1,5 @@
-// Part of the game server stand-in: the match. Plain rules: the lobby's players filled up with idle fighters, two
-// teams; positions kept from msPk/msSp; attacks, dashes and skills confirmed to everyone; an attack hits the enemies
+// Part of the game server stand-in: the match. Plain rules: the lobbies' players filled up with idle fighters, two
+// teams, a party on one; positions kept from msPk/msSp; attacks, dashes and skills confirmed to everyone; an attack hits the enemies
 // within its distance and radius from the data files; deaths, scores, respawns, power-ups, a buff or debuff now and
 // then, room chat; the match ends after its duration with each team's result.
 using System;
@@ -68,7 +68,7 @@ namespace GameServer
         {
             lock (gate)
             {
-                StartMatch(new List<Session> { SessionOf(userId) });
+                StartMatch(new List<List<Session>> { new List<Session> { SessionOf(userId) } });
                 return Matches.Last();
             }
         }
@@ -82,18 +82,23 @@ namespace GameServer
 
         public Match MatchOf(string userId) => Matches.FirstOrDefault(m => m.Fighters.Any(f => f.Account?.Id == userId));
 
-        partial void StartMatch(List<Session> players)
+        partial void StartMatch(List<List<Session>> parties)
         {
             var m = new Match { Id = "room" + nextMatch++ };
             var robos = Catalog.Items("robo");
             var weapons = Catalog.Items("weapon");
-            for (int i = 0; i < Math.Max(MatchSize, players.Count); i++)
+            // a party plays on one team, the larger parties first, each on the team with fewer players
+            var teams = new[] { new List<Session>(), new List<Session>() };
+            foreach (var party in parties.OrderByDescending(p => p.Count))
+                teams[teams[0].Count <= teams[1].Count ? 0 : 1].AddRange(party);
+            int teamSize = Math.Max(MatchSize / 2, teams.Max(t => t.Count));
+            for (int i = 0; i < 2 * teamSize; i++)
             {
                 var f = new Fighter { Id = "p" + (i + 1), Team = i % 2, Slot = i / 2 };
-                if (i < players.Count)
+                if (f.Slot < teams[f.Team].Count)
                 {
-                    var a = players[i].Account;
-                    f.Session = players[i];
+                    var a = teams[f.Team][f.Slot].Account;
+                    f.Session = teams[f.Team][f.Slot];
                     f.Account = a;
                     f.Name = a.Name;
                     f.Robo = a.Character;

@@ -92,8 +92,8 @@ namespace GameServer
         partial void RegisterBattle();
         partial void RegisterSummary();
         partial void RegisterMisc();
-        /// <summary>Starts a match for the players matchmaking put together (the battle area's).</summary>
-        partial void StartMatch(List<Session> players);
+        /// <summary>Starts a match for the parties matchmaking put together (the battle area's).</summary>
+        partial void StartMatch(List<List<Session>> parties);
 
         // What the areas add to the common moments: the user data pushed at login (before setalluserdatasuccess),
         // entering the menu, a client leaving, and the server's periodic tick.

@@ -277,21 +277,19 @@ namespace GameServer
                     group.Add(l);
                     count += l.Members.Count;
                 }
-            var players = new List<Session>();
+            var parties = new List<List<Session>>();
             foreach (var l in group)
             {
-                queue.Remove(l);
-                l.FindingSince = -1;
+                StopFinding(l); // the match's start ends the party's search
+                parties.Add(Members(l));
                 foreach (var m in l.Members)
                 {
                     m.Lobby = null;
                     m.Status = 1;
                     Notify(m);
-                    var session = SessionOf(m.Id);
-                    if (session != null) players.Add(session);
                 }
             }
-            StartMatch(players);
+            StartMatch(parties);
         }
     }
 }
