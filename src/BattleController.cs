@@ -157,6 +157,7 @@ public class BattleController : MonoBehaviour
         HPBarControl hp = ResourceManager._current.CreateHPBar(master).GetComponent<HPBarControl>();
         hp.transform.SetParent(canvasBattle.transform, false);
         hp.InitHPBar(id, r.nama, ResourceManager._current.CreateNamePlate(), r.emoji, master);
+        hp.nameControl.gameObject.SetActive(true); // the plate is a clone of the hidden template
         hp.SetTeaming();
         playerHP[id] = hp;
 
@@ -172,8 +173,16 @@ public class BattleController : MonoBehaviour
             myPlayer = go;
             battleUI.InitButtons();
             playerIcon.SetIcon(ResourceManager._current.GetItemCardIcon(0, r.roboIdx, r.skinIdx));
+            // the teammates who joined before the player
+            foreach (RoboControl o in players.Values)
+            {
+                if (o != r && o.teamIdx == r.teamIdx)
+                {
+                    Instantiate(indicatorTemplate.gameObject, indicatorTemplate.transform.parent).GetComponent<IconIndicatorControl>().InitIndicator(o.id);
+                }
+            }
         }
-        else if (myRobo != null && r.teamIdx == myRobo.teamIdx)
+        else if (players.ContainsKey(myId) && r.teamIdx == myRobo.teamIdx)
         {
             Instantiate(indicatorTemplate.gameObject, indicatorTemplate.transform.parent).GetComponent<IconIndicatorControl>().InitIndicator(id);
         }
@@ -283,7 +292,7 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// id, hp, the hitting weapon's type.
+    /// id, hp, the hitting weapon's type; for a hit, the attacker's id and skill charge with what the hit earned.
     /// </summary>
     void OnHealth(string e)
     {
@@ -291,6 +300,10 @@ public class BattleController : MonoBehaviour
         if (r != null)
         {
             r.UpdateHealth(Data.GetFloat(e, 1), (WeaponType)Data.GetInt(e, 2));
+        }
+        if (players.ContainsKey(Data.GetString(e, 3)))
+        {
+            players[Data.GetString(e, 3)].AddCharSkillCharge(Data.GetFloat(e, 4));
         }
     }
 

@@ -12,6 +12,8 @@ public static class Program
     {
         var settings = new StartSettings();
         bool hostServer = true;
+        float matchSeconds = 0;
+        int matchSize = 0;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -20,6 +22,8 @@ public static class Program
                 case "--port": settings.Port = int.Parse(args[++i]); break;
                 case "--data": Environment.SetEnvironmentVariable("GAME_DATA_DIR", args[++i]); break;
                 case "--no-server": hostServer = false; break;
+                case "--match-seconds": matchSeconds = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
+                case "--match-size": matchSize = int.Parse(args[++i]); break;
             }
         }
         GameServer.Server server = null;
@@ -27,6 +31,8 @@ public static class Program
         {
             server = new GameServer.Server(new GameServer.Settings { Port = settings.Port, DataDir = Path.Combine(AppContext.BaseDirectory, "Resources"),
                 AccountsFile = Path.Combine(Application.persistentDataPath, "accounts.json") });
+            if (matchSeconds > 0) server.MatchSeconds = matchSeconds;
+            if (matchSize > 0) server.MatchSize = matchSize;
             server.Start();
         }
         var lines = new ConcurrentQueue<string>();

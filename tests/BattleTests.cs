@@ -51,6 +51,7 @@ public class BattleTests
             Assert.Equal(1f, r.health);
             Assert.Equal(new Vector3(f.X, 0, f.Z), r.transform.position);
             Assert.Equal(f.Name, B.playerHP[f.Id].nameControl.nameTxt.text);
+            Assert.True(B.playerHP[f.Id].nameControl.gameObject.activeInHierarchy);
             Assert.True(B.playerHP[f.Id].gameObject.activeInHierarchy);
         }
         Assert.Same(B.players["p1"], B.myRobo);
@@ -131,6 +132,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void OnTheSecondPlayersScreenOnlyTeammatesAreMarkedAndAFighterWhoStopsInABushHides()
+    {
+        using var h = new GameHarness();
+        h.LoginGuest("Kai");
+        h.TapToStart();
+        h.ClosePopups();
+        using var bea = h.MatchAfter("Bea");
+        var match = h.Server.MatchOf(GameControl.myUserData.id);
+        Assert.Equal(1, B.myRobo.teamIdx);
+        Assert.Equal(match.Fighters.Count(f => f.Team == 1) - 1, B.canvasBattle.GetComponentsInChildren<IconIndicatorControl>().Length);
+        // Bea (p1, at -3, 0) walks seven packets left into the bush at x -48..-42 and stops: the stop repeats the last packet
+        var other = B.players["p1"];
+        for (int i = 0; i < 8; i++)
+            bea.Send("msPk", "3.1416,2," + i);
+        h.StepUntil(() => other.isBushHide);
+        h.Step(3);
+        Assert.True(other.isBushHide);
+        Assert.InRange(other.transform.position.x, -48f, -42f);
+        Assert.Equal(0, B.playerHP["p1"].canvasGroup.alpha);
+    }
+
+    [Fact]
     public void ButtonsDashAttackAndSkillWithStaminaAndChargeRefusals()
     {
         using var h = new GameHarness();
@@ -147,6 +170,7 @@ public class BattleTests
         ui.actionButtons[0].ControllerUp(Touch(0, 0));
         h.StepUntil(() => enemy.health < 1);
         Assert.Equal((1300f - 100) / 1300, enemy.health, 3);
+        Assert.InRange(ui.actionButtons[1].cooldown.cd, 10f, 20f); // the hit earned 10% skill charge
         h.StepUntil(() => ResourceManager._current.projs["WS001"].Any(p => p.activeInHierarchy));
         Assert.Contains(enemy.transform.Cast<Transform>(), c => c.name.StartsWith("HitEffect") && c.gameObject.activeSelf);
         h.Step(0.6f);

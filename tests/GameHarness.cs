@@ -150,6 +150,29 @@ public sealed class GameHarness : IDisposable
         return match;
     }
 
+    /// <summary>
+    /// A match the logged-in player joins second, through the lobby: another player's party (a wire client, returned)
+    /// searches first, so the match lists it first and puts the player on the second team.
+    /// </summary>
+    public GameServer.WireClient MatchAfter(string other)
+    {
+        Server.MatchWaitMs = 100000;
+        var client = new GameServer.WireClient(Server.Port);
+        client.Login(other);
+        client.Send("startLobby", "0");
+        client.Send("LobbyReady", "1");
+        client.WaitFor("findingmatch");
+        var lobby = Game.lobbyControl;
+        lobby.OpenLobby(0);
+        StepUntil(() => lobby.owner != null);
+        lobby.ButtonReady();
+        StepUntil(() => lobby.isFinding);
+        Server.MatchWaitMs = 0;
+        StepUntil(() => BattleController.matchStart && BattleController._current.canvasBattle.activeInHierarchy);
+        Step(0.5f);
+        return client;
+    }
+
     /// <summary>The logged-in player's account on the server.</summary>
     public GameServer.Account MyAccount() => Server.Read(s => s.Accounts[GameControl.myUserData.id]);
 

@@ -220,25 +220,11 @@ public class SummaryTests
     public void OnTheSecondTeamThePlayerSeesTheirOwnTeamsScoreAndRows()
     {
         using var h = new GameHarness();
-        h.Server.MatchWaitMs = 100000;
         h.Server.MatchSeconds = 2;
         h.LoginGuest("Kai");
         h.TapToStart();
         h.ClosePopups();
-        // another player's party is searching first, so the match puts the player on the second team
-        using var bea = new WireClient(h.Server.Port);
-        bea.Login("Bea");
-        bea.Send("startLobby", "0");
-        bea.Send("LobbyReady", "1");
-        bea.WaitFor("findingmatch");
-        var lobby = h.Game.lobbyControl;
-        lobby.OpenLobby(0);
-        h.StepUntil(() => lobby.owner != null);
-        lobby.ButtonReady();
-        h.StepUntil(() => lobby.isFinding);
-        h.Server.MatchWaitMs = 0;
-        h.StepUntil(() => BattleController.matchStart && BattleController._current.canvasBattle.activeInHierarchy);
-        h.Step(0.5f);
+        using var bea = h.MatchAfter("Bea");
         var match = h.Server.MatchOf(GameControl.myUserData.id);
         Assert.Equal(1, BattleController._current.myRobo.teamIdx);
         Kill(h, match, BattleController._current.myId, "p1");

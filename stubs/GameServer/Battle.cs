@@ -15,7 +15,7 @@ namespace GameServer
         // Match settings.
         // (MatchSize, the number of fighters, is matchmaking's setting: Social.cs)
         public float MatchSeconds = 180, RespawnSeconds = 3, InvulSeconds = 3, PowerUpSeconds = 10, BuffSeconds = 15, BuffMs = 3000;
-        public int KillScore = 100, PointScore = 50, MaxPowerUps = 3;
+        public int KillScore = 100, PointScore = 50, MaxPowerUps = 3, ChargePerHit = 10;
         public readonly float[] SpawnX = { -3, 21 };
         const float SlotGap = 12, PickRange = 5, StepTime = 0.02f;
 
@@ -32,7 +32,9 @@ namespace GameServer
             public float X, Z, Rot, Hp, MaxHp, SyncX, SyncZ;
             public bool HasDir;
             public int Score, Kills, Deaths, LastPacket = -1, Stamina, MaxStamina, Proj, Bullets = 1;
-            public long StaminaAt, InvulUntil, SyncAt, UpgradeAt;
+            public long StaminaAt, InvulUntil, SyncAt, UpgradeAt, ChargeAt, HeldAt;
+            public float Charge;  // the fighter's skill charge in percent
+            public string Held;   // the last move relayed to no one yet
             public XElement RoboData, WeaponData;
             public bool Alive => Hp > 0;
         }
@@ -77,7 +79,7 @@ namespace GameServer
         public void Strike(Match m, string byId, string targetId, float damage)
         {
             lock (gate)
-                Damage(m, m.Fighters.First(f => f.Id == byId), m.Fighters.First(f => f.Id == targetId), damage, 0, null);
+                Damage(m, m.Fighters.First(f => f.Id == byId), m.Fighters.First(f => f.Id == targetId), damage, 0, null, 0);
         }
 
         public Match MatchOf(string userId) => Matches.FirstOrDefault(m => m.Fighters.Any(f => f.Account?.Id == userId));
@@ -91,8 +93,8 @@ namespace GameServer
             var teams = new[] { new List<Session>(), new List<Session>() };
             foreach (var party in parties.OrderByDescending(p => p.Count))
                 teams[teams[0].Count <= teams[1].Count ? 0 : 1].AddRange(party);
-            int teamSize = Math.Max(MatchSize / 2, teams.Max(t => t.Count));
-            for (int i = 0; i < 2 * teamSize; i++)
+            // the fighters alternate teams: team 0's players take the even places, team 1's the odd ones
+            for (int i = 0; i < Math.Max(MatchSize, Math.Max(2 * teams[0].Count - 1, 2 * teams[1].Count)); i++)
             {
                 var f = new Fighter { Id = "p" + (i + 1), Team = i % 2, Slot = i / 2 };
                 if (f.Slot < teams[f.Team].Count)
@@ -126,6 +128,7 @@ namespace GameServer
                 f.MaxHp = f.Hp = Val(f.RoboData, "HP");
                 f.MaxStamina = f.Stamina = (int)Val(f.RoboData, "stamina");
                 Spawn(f);
+                f.ChargeAt = Now;
                 m.Fighters.Add(f);
             }
             m.EndsAt = Now + (long)(MatchSeconds * 1000);
@@ -193,8 +196,13 @@ namespace GameServer
             f.Rot = 90 - rot * 180 / MathF.PI;
             f.HasDir = true;
             Move(f, MathF.Cos(rot), MathF.Sin(rot), Speed(f) * StepTime * mult * 10);
-            foreach (var o in Humans(m).Where(o => o != f))
-                SendT(o.Session, "mv", J(f.Id, F(p, 0), F(p, 1)));
+            // a walking fighter sends a packet every ten steps, and its stop repeats the last one: a move is relayed
+            // when the next packet follows it, and the last one, that nothing followed in time, was the stop
+            if (f.Held != null)
+                foreach (var o in Humans(m).Where(o => o != f))
+                    SendT(o.Session, "mv", f.Held);
+            f.Held = J(f.Id, F(p, 0), F(p, 1));
+            f.HeldAt = Now;
         }
 
         void Move(Fighter f, float dx, float dz, float length)
@@ -232,6 +240,14 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>The skill charge (percent) fills one a second, as the game shows it.</summary>
+        float ChargeOf(Fighter f)
+        {
+            f.Charge = Math.Min(f.Charge + (Now - f.ChargeAt) / 1000f, 100);
+            f.ChargeAt = Now;
+            return f.Charge;
+        }
+
         /// <summary>The data of attack slot 0 (weapon), 1 (fighter's skill) or 2 (weapon's skill).</summary>
         static XElement SlotData(Fighter f, int index) => index == 0 ? f.WeaponData : index == 1 ? f.RoboData.Element("activeskill") : f.WeaponData.Element("activeskill");
 
@@ -247,6 +263,8 @@ namespace GameServer
             var angles = Enumerable.Range(0, Math.Max(shots, 1)).Select(k => angle + (k % 2 == 1 ? 1 : -1) * ((k + 1) / 2) * 0.2f).ToList();
             if (!confirm)
             {
+                f.Charge = 0;
+                f.ChargeAt = Now;
                 Broadcast(m, "charskill", J(f.Id, angle, setDir, f.X, f.Z));
             }
             else
@@ -286,7 +304,7 @@ namespace GameServer
                     });
                 }
                 if (hit)
-                    Damage(m, f, t, damage, index == 0 ? (int)Enum.Parse<WeaponKind>(type) : 0, data.Element("nbuff"));
+                    Damage(m, f, t, damage, index == 0 ? (int)Enum.Parse<WeaponKind>(type) : 0, data.Element("nbuff"), index == 1 ? 0 : ChargePerHit);
             }
         }
 
@@ -294,10 +312,12 @@ namespace GameServer
 
         enum DebuffKind { none, stun, slow, poison, burn }
 
-        void Damage(Match m, Fighter by, Fighter t, float damage, int weaponType, XElement nbuff)
+        /// <summary>A hit: the target's hp, and the attacker's skill charge with what the hit earned.</summary>
+        void Damage(Match m, Fighter by, Fighter t, float damage, int weaponType, XElement nbuff, float earned)
         {
             t.Hp = Math.Max(0, t.Hp - damage);
-            Broadcast(m, "hp", J(t.Id, t.Hp, weaponType));
+            by.Charge = Math.Min(ChargeOf(by) + earned, 100);
+            Broadcast(m, "hp", J(t.Id, t.Hp, weaponType, by.Id, by.Charge));
             if (t.Alive)
             {
                 if (nbuff != null && Enum.TryParse<DebuffKind>(nbuff.Attribute("type")?.Value, out var kind))
@@ -343,6 +363,8 @@ namespace GameServer
         {
             foreach (var m in Matches.ToList())
             {
+                foreach (var f in m.Fighters.Where(f => f.Held != null && Now - f.HeldAt > 2 * StepTime * 10 * 1000))
+                    f.Held = null; // the stop
                 foreach (var t in m.Timers.Where(t => t.at <= Now).ToList())
                 {
                     m.Timers.Remove(t);

@@ -1,4 +1,5 @@
-// The game server stand-in's console: settings from arguments, then one command a line:
+// The game server stand-in's console: settings from arguments (--port, --version, --maintenance, --data, and the
+// match's --match-seconds and --match-size, the number of fighters that idle ones fill up), then one command a line:
 //   send <userId|all> <event> [payload]   sends any event to a player (force-kick, game-ended, ...)
 //   continue <userId>                      marks the account as having left a match unfinished
 //   quit
@@ -12,6 +13,8 @@ namespace GameServer
         public static void Main(string[] args)
         {
             var settings = new Settings { DataDir = Path.Combine(AppContext.BaseDirectory, "Resources") };
+            float matchSeconds = 0;
+            int matchSize = 0;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -20,9 +23,13 @@ namespace GameServer
                     case "--version": settings.Version = args[i + 1]; break;
                     case "--maintenance": settings.Maintenance = args[i + 1] == "1"; break;
                     case "--data": settings.DataDir = args[i + 1]; break;
+                    case "--match-seconds": matchSeconds = float.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
+                    case "--match-size": matchSize = int.Parse(args[i + 1]); break;
                 }
             }
             var server = new Server(settings);
+            if (matchSeconds > 0) server.MatchSeconds = matchSeconds;
+            if (matchSize > 0) server.MatchSize = matchSize;
             server.Start();
             Console.WriteLine("[server] listening on 127.0.0.1:" + server.Port);
             while (true)
