@@ -16,7 +16,6 @@ public class BattleController : MonoBehaviour
     public RoboControl myRobo;
     public GameObject myPlayer;
     public string myId;
-    public string roomId;
     public string lastKiller;
     public int goldCount;
 
@@ -87,11 +86,10 @@ public class BattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// roomId, my battle player id: the menu closes and the battle canvas opens on the map.
+    /// room id, my battle player id: the menu closes and the battle canvas opens on the map.
     /// </summary>
     void OnMatchFound(string e)
     {
-        roomId = Data.GetString(e, 0);
         myId = Data.GetString(e, 1);
         inGame = true;
         matchStart = false;

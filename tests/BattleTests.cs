@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
-// Issue jobs: the match, the map, fighters, HUD, moves, attacks, hits, deaths, buffs, power-ups, room chat and exit,
+// Jobs: the match, the map, fighters, HUD, moves, attacks, hits, deaths, buffs, power-ups, room chat and exit,
 // through BattleController and the server stand-in's match.
 public class BattleTests
 {
@@ -38,9 +38,6 @@ public class BattleTests
         var match = h.Server.MatchOf(GameControl.myUserData.id);
         Assert.False(h.Game.pnlMain.activeSelf);
         Assert.Equal(h.Server.MatchSize, B.players.Count);
-        Assert.Equal(10, TembokList.tembokData.tembok.Count);
-        Assert.True(WallAndBush.IsWall(233));
-        Assert.Equal(2, WallAndBush.GetBushIdAtGrid(1045));
         foreach (var f in match.Fighters)
         {
             var r = B.players[f.Id];

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
-// Issue jobs: character customisation, colours, skins, item detail, avatar and profile.
+// Jobs: character customisation, colours, skins, item detail, avatar and profile.
 public class CustomiseTests
 {
     static CharacterSelectControl Csc => CharacterSelectControl._current;
@@ -15,16 +15,6 @@ public class CustomiseTests
     static Color BodyColor(GameObject dummy) => dummy.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1");
 
     static InventoryCard SkinCard(int i) => Csc.detailPnl.skinContainer.transform.GetChild(i).GetComponent<InventoryCard>();
-
-    /// <summary>A player whose account holds what grant gives it, at the main menu of a fresh start of the app.</summary>
-    static GameHarness Player(Action<GameServer.Account> grant, params GameServer.Account[] others)
-    {
-        var first = new GameHarness();
-        first.LoginGuest("Ann");
-        grant(first.MyAccount());
-        first.Server.Read(s => { foreach (var o in others) s.Accounts[o.Id] = o; return 0; });
-        return first.Restart();
-    }
 
     static void Own(System.Collections.Generic.Dictionary<int, GameServer.Account.Owned> d, int idx, int shards = 0)
     {
@@ -37,7 +27,7 @@ public class CustomiseTests
     [Fact]
     public void CustomiseSelectsFighterWeaponPetAndEmoteAndTheyComeBackNextLogin()
     {
-        var h = Player(a => { Own(a.Robos, 1); Own(a.Weapons, 1); Own(a.Pets, 0); a.Emojis.Add(2); });
+        var h = Returning(a => { Own(a.Robos, 1); Own(a.Weapons, 1); Own(a.Pets, 0); a.Emojis.Add(2); });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
         Assert.Equal(3, Csc.tabButtons[0].contentList.Count(c => c.gameObject.activeSelf));
@@ -86,7 +76,7 @@ public class CustomiseTests
     [Fact]
     public void ColourTabRecoloursTheFighterAndTheServerKeepsItForTheSkin()
     {
-        var h = Player(a => { });
+        var h = Returning(a => { });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
         Csc.OnTabButtonClicked(1);
@@ -110,7 +100,7 @@ public class CustomiseTests
     [Fact]
     public void DetailPanelBrowsesItemsUnlocksASkinWithShardsAndEquipsIt()
     {
-        var h = Player(a => { Own(a.Robos, 1, 12); a.Character = 1; });
+        var h = Returning(a => { Own(a.Robos, 1, 12); a.Character = 1; });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
         Tap(Csc.detailBtn);
@@ -163,7 +153,7 @@ public class CustomiseTests
     [Fact]
     public void AvatarPickerSelectsAnOwnedAvatarAndLocksTheOthers()
     {
-        var h = Player(a => a.Avatars.Add(2));
+        var h = Returning(a => a.Avatars.Add(2));
         var picker = h.Game.avatarSelectControl;
         h.Game.OpenMyProfile();
         h.Game.OpenAvatarSelect();
@@ -183,7 +173,7 @@ public class CustomiseTests
     [Fact]
     public void ProfileShowsTheOwnAndAFriendsCard()
     {
-        var h = Player(a => { a.Experience = 150; a.PlayCount = 7; a.Stars = 4; a.Friends.Add("77"); },
+        var h = Returning(a => { a.Experience = 150; a.PlayCount = 7; a.Stars = 4; a.Friends.Add("77"); },
             new GameServer.Account { Id = "77", Name = "Bob", Avatar = 3, Experience = 420, PlayCount = 9 });
         var profile = h.Game.profileControl;
         h.Game.OpenMyProfile();
@@ -209,7 +199,7 @@ public class CustomiseTests
     [Fact]
     public void EditUsernameAnswersEachResult()
     {
-        var h = Player(a => { });
+        var h = Returning(a => { });
         h.Server.Read(s => s.Accounts["77"] = new GameServer.Account { Id = "77", Name = "Bob" });
         var profile = h.Game.profileControl;
         h.Game.OpenMyProfile();
@@ -234,7 +224,7 @@ public class CustomiseTests
     [Fact]
     public void SkinUnlockWithTooFewShardsIsRefusedAndDetailsShowTheirOwnItem()
     {
-        var h = Player(a => { Own(a.Weapons, 0, 3); Own(a.Pets, 0, 6); });
+        var h = Returning(a => { Own(a.Weapons, 0, 3); Own(a.Pets, 0, 6); });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
         Csc.OnTabButtonClicked(3);
@@ -275,7 +265,7 @@ public class CustomiseTests
     [Fact]
     public void ALockedItemShowsItsShardsAndLeadsToTheShop()
     {
-        var h = Player(a => a.Robos[2] = new GameServer.Account.Owned { Shards = 5 });
+        var h = Returning(a => a.Robos[2] = new GameServer.Account.Owned { Shards = 5 });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
         Tap(Card(0, 2));
@@ -300,7 +290,7 @@ public class CustomiseTests
     [Fact]
     public void AnotherPlayersProfileShowsBlockOrUnblock()
     {
-        var h = Player(a => a.Blocked.Add("88"),
+        var h = Returning(a => a.Blocked.Add("88"),
             new GameServer.Account { Id = "77", Name = "Bob" }, new GameServer.Account { Id = "88", Name = "Cid" });
         var profile = h.Game.profileControl;
         h.Game.GetPlayerProfile("88");
@@ -318,7 +308,7 @@ public class CustomiseTests
     [Fact]
     public void AnAvatarUnlockedLaterCanBePicked()
     {
-        var h = Player(a => { });
+        var h = Returning(a => { });
         var picker = h.Game.avatarSelectControl;
         Button Pick(int i) => picker.avatarCardList[i].transform.GetChild(0).GetComponent<Button>();
         h.Game.OpenMyProfile();

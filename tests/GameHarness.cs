@@ -141,6 +141,23 @@ public sealed class GameHarness : IDisposable
         return next;
     }
 
+    /// <summary>
+    /// A returning player: Ann's guest account as prepare leaves it, with the other accounts added, and the app started
+    /// again on its saved data, past the title.
+    /// </summary>
+    public static GameHarness Returning(Action<GameServer.Account> prepare, params GameServer.Account[] others)
+    {
+        var first = new GameHarness();
+        first.LoginGuest("Ann");
+        first.Server.Read(s =>
+        {
+            prepare(s.Accounts[GameControl.myUserData.id]);
+            foreach (var o in others) s.Accounts[o.Id] = o;
+            return 0;
+        });
+        return first.Restart();
+    }
+
     /// <summary>A match for the player (as matchmaking would start it), until the fight begins with every fighter in.</summary>
     public GameServer.Server.Match StartMatch()
     {
@@ -154,10 +171,10 @@ public sealed class GameHarness : IDisposable
     /// A match the logged-in player joins second, through the lobby: another player's party (a wire client, returned)
     /// searches first, so the match lists it first and puts the player on the second team.
     /// </summary>
-    public GameServer.WireClient MatchAfter(string other)
+    public WireClient MatchAfter(string other)
     {
         Server.MatchWaitMs = 100000;
-        var client = new GameServer.WireClient(Server.Port);
+        var client = new WireClient(Server.Port);
         client.Login(other);
         client.Send("startLobby", "0");
         client.Send("LobbyReady", "1");

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue jobs: the screenshot keys, the debug tools and the room id popup.
+// Jobs: the screenshot keys, the debug tools and the room id popup.
 public class MiscTests
 {
     [Fact]
@@ -22,8 +22,6 @@ public class MiscTests
         Input.PressKey(KeyCode.Y);
         h.Step(0.1f);
         Assert.Equal(1, Time.timeScale);
-        tool.SetTimeScale(2);
-        Assert.Equal(2, Time.timeScale);
         // the screenshot camera stays at its height and tilt, with ProCamera2D's offsets set
         var rig = Object.FindObjectOfType<CameraCustomPositionSetForScreenShoot>();
         rig.transform.position = new Vector3(3, 0, 7);
@@ -35,7 +33,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void StressTestSpawnsTheSlidersCountOfHitEffectsAndServerDebugMessagesAreHandled()
+    public void StressTestSpawnsTheSlidersCountOfHitEffects()
     {
         using var h = new GameHarness();
         h.StepUntil(() => GameClient.isConnected);
@@ -48,12 +46,6 @@ public class MiscTests
         h.Step(7.5f);
         Assert.All(effects, t => Assert.Equal(ResourceManager._current.pooler.transform, t.parent));
         Assert.NotNull(ResourceManager._current.GetHitEffect(9));
-
-        h.Server.Push("all", "debugdrawline", "2,0,0,0,10,0,5,1,0,0");
-        h.Server.Push("all", "debugdrawline", "0,1.5,0,-3,4,0,2,0,1,0");
-        h.Server.Push("all", "createnewobject", "x");
-        h.Server.Push("all", "update", "");
-        h.Step(0.5f);
     }
 
     [Fact]

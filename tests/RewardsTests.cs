@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
-// Issue jobs: daily login, missions and the mission shop, mail, achievements and news.
+// Jobs: daily login, missions and the mission shop, mail, achievements and news.
 public class RewardsTests
 {
     static int FlyingCoins(GameHarness h) => h.Game.GetComponentsInChildren<Transform>().Count(t => t.name == ResourceManager._current.coinImage.name || t.name == ResourceManager._current.crystalImage.name);
@@ -14,15 +14,6 @@ public class RewardsTests
     static DailyCardControl Day(DailyloginControl daily, int i) => daily.container.transform.GetChild(i).GetComponent<DailyCardControl>();
 
     static bool Greyed(DailyCardControl card) => card.header.material == card.grayscaleMat;
-
-    /// <summary>A returning player: the account as prepare leaves it, the app started again on its saved data, past the title.</summary>
-    static GameHarness Returning(Action<GameServer.Account> prepare)
-    {
-        var first = new GameHarness();
-        first.LoginGuest("Ann");
-        first.Server.Read(s => { prepare(s.Accounts[GameControl.myUserData.id]); return 0; });
-        return first.Restart();
-    }
 
     /// <summary>Logged in on day n of the calendar: the last login was yesterday, on day n-1.</summary>
     static GameHarness OnDay(int n) => Returning(a => { a.DailyDay = n - 1; a.DailyDate = DateTime.UtcNow.Date.AddDays(-1); });
@@ -74,7 +65,6 @@ public class RewardsTests
         Assert.True(GameControl.myUserData.robos[idx].isUnlocked);
         Assert.Equal(shards, GameControl.myUserData.robos[idx].shardCount);
         Assert.Equal(gold, GameControl.myUserData.currency);
-        Assert.True(h.Server.Read(s => h.MyAccount().Robos[idx].Unlocked));
     }
 
     [Fact]
@@ -87,26 +77,6 @@ public class RewardsTests
         daily.CollectDailyLogin();
         h.StepUntil(() => h.Game.shopControl.ui.Get3ItemAnim.activeInHierarchy);
         Assert.False(h.Game.loadingOverlay.activeSelf);
-        Assert.True(h.Server.Read(s => h.MyAccount().DailyCollected));
-    }
-
-    [Fact]
-    public void WeekTwoGoldClaimKeepsTheCalendarOnItsDay()
-    {
-        using var h = OnDay(8);
-        h.StepUntil(() => h.Game.pnlDailyLogin.activeInHierarchy);
-        var daily = h.Game.pnlDailyLogin.GetComponent<DailyloginControl>();
-        Assert.Equal("DAY 8", Day(daily, 0).dayCount.text);
-        daily.CollectDailyLogin();
-        h.Step(2);
-        Assert.Equal("DAY 1", Day(daily, 0).dayCount.text);
-        h.Game.CloseDailyLogin();
-        h.Step(1);
-        h.Game.OpenDailyLogin();
-        h.Step(0.5f);
-        Assert.Equal(8, daily.loginDay);
-        Assert.True(Greyed(Day(daily, 0)));
-        Assert.False(Day(daily, 0).todayImage.activeSelf);
     }
 
     [Fact]

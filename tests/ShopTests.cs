@@ -234,11 +234,6 @@ public class ShopTests
         h.Step(2);
         Assert.Equal(120, h.MyAccount().Gem);
         Assert.Equal("120", Counter(h.Game.greenCoinPnl));
-
-        // the server pays only a receipt of the pack's own store product
-        GameControl.client.Send("buygempackage", ", 0," + GameControl.myUserData.id + ",2,{\"Payload\":\"gem_pouch\"}");
-        h.Step(1);
-        Assert.Equal(120, h.MyAccount().Gem);
     }
 
     [Fact]

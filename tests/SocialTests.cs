@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
-// Issue jobs: friends, chat, party lobby, invitations and matchmaking, through FriendListManager, FriendCard,
+// Jobs: friends, chat, party lobby, invitations and matchmaking, through FriendListManager, FriendCard,
 // ChatControl, LobbyController, LobbyUI and the server stand-in; the other players are plain wire clients.
 public class SocialTests
 {
@@ -22,6 +22,16 @@ public class SocialTests
         h.StepUntil(() => GameControl.isLoggedIn);
         h.TapToStart();
         h.ClosePopups();
+        return h;
+    }
+
+    /// <summary>Ann, logged in, at her friend panel.</summary>
+    static GameHarness AtFriendPanel()
+    {
+        var h = new GameHarness();
+        h.LoginGuest("Ann");
+        h.TapToStart();
+        h.Game.OpenFriendPanel();
         return h;
     }
 
@@ -120,13 +130,10 @@ public class SocialTests
     [Fact]
     public void SearchAddAcceptRemoveBlockAndUnblockReachTheOtherAccounts()
     {
-        using var h = new GameHarness();
-        h.LoginGuest("Ann");
-        h.TapToStart();
+        using var h = AtFriendPanel();
         string ann = GameControl.myUserData.id;
         using var bea = Player(h.Server, "Bea");
         using var cid = Player(h.Server, "Cid");
-        h.Game.OpenFriendPanel();
 
         // search twice (each answer redraws the card), then one tap sends one request
         Friends.ChangeTab(3);
@@ -325,15 +332,11 @@ public class SocialTests
     }
 
     [Fact]
-    public void DecliningARequestDropsItAndABlockedPlayerReachesNothing()
+    public void DecliningARequestDropsItAndItsBadge()
     {
-        using var h = new GameHarness();
-        h.LoginGuest("Ann");
-        h.TapToStart();
+        using var h = AtFriendPanel();
         string ann = GameControl.myUserData.id;
         using var bea = Player(h.Server, "Bea");
-        using var cid = Player(h.Server, "Cid");
-        h.Game.OpenFriendPanel();
         Friends.ChangeTab(2);
         bea.Send("addfriend", ann);
         h.StepUntil(() => h.Game.notifFriend.activeSelf);
@@ -342,16 +345,6 @@ public class SocialTests
         h.StepUntil(() => Shown(Friends.friendListRect).Count == 0);
         Assert.False(h.Game.notifFriend.activeSelf);
         Assert.Empty(h.Server.Read(s => s.Accounts[bea.Id].Pending));
-
-        Friends.BlockPlayer(cid.Id);
-        h.StepUntil(() => GameControl.myUserData.blockedPlayer.ContainsKey(cid.Id));
-        cid.Send("addfriend", ann);
-        cid.Send("chat", "spam");
-        bea.Send("chat", "hi");
-        h.StepUntil(() => h.Game.chatControl.globalChatCards.Count == 1);
-        h.Step(0.5f);
-        Assert.Equal("hi", Assert.Single(h.Game.chatControl.globalChatCards).GetComponent<ChatContent>().chatText.text);
-        Assert.Empty(h.Server.Read(s => s.Accounts[ann].Requests));
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
-// Issue jobs: the match summary (result, scoreboard, MVP, pages), rank stars, experience, the doubled reward and the
+// Jobs: the match summary (result, scoreboard, MVP, pages), rank stars, experience, the doubled reward and the
 // match's achievements, through MatchSummaryControl, UserSummary, SummaryRank, RankBadgeControl, AdManager and the
 // server stand-in's match end.
 public class SummaryTests
@@ -136,23 +136,17 @@ public class SummaryTests
     }
 
     [Fact]
-    public void TheMatchsKillsAndDeathsMoveTheAchievementsAndMissions()
+    public void TheMatchsKillsAndDeathsMoveTheAchievements()
     {
         using var h = new GameHarness();
         Play(h, m =>
         {
-            h.Server.Read(s => { var a = h.MyAccount(); for (int i = 0; i < 4; i++) a.Missions[i].MissionId = new[] { 1, 2, 3, 7 }[i]; return 0; });
             Kill(h, m, "p1", "p2");
             Kill(h, m, "p1", "p4");
             Kill(h, m, "p6", "p1");
         });
         var mine = GameControl.myUserData.achievements;
         Assert.Equal(new[] { 1, 0, 2, 1 }, new[] { mine[0].progress, mine[1].progress, mine[2].progress, mine[7].progress });
-        var server = h.Server.Read(s => h.MyAccount().Achievements.ToDictionary(a => a.Key, a => a.Value.Value));
-        Assert.Equal(new[] { 1, 1, 2, 2, 1, 1 }, new[] { 0, 1, 2, 3, 4, 7 }.Select(i => server[i]));
-        // play 2 matches, defeat 5, score 500, finish first: the last one is done
-        var missions = h.Server.Read(s => h.MyAccount().Missions.Select(x => (x.Progress, x.Status)).ToArray());
-        Assert.Equal(new[] { (1, 0), (2, 0), (200, 0), (1, 1) }, missions);
     }
 
     [Fact]

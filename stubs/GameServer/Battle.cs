@@ -65,7 +65,7 @@ namespace GameServer
             onTick.Add(BattleTick);
         }
 
-        /// <summary>Starts a match for a logged-in player alone (the console and tests; matchmaking calls StartMatch).</summary>
+        /// <summary>Starts a match for a logged-in player alone (for tests; matchmaking calls StartMatch).</summary>
         public Match StartMatchFor(string userId)
         {
             lock (gate)
@@ -75,7 +75,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>One fighter hits another for the damage given (the console and tests: idle fighters never attack).</summary>
+        /// <summary>One fighter hits another for the damage given (for tests: idle fighters never attack).</summary>
         public void Strike(Match m, string byId, string targetId, float damage)
         {
             lock (gate)
