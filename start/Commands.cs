@@ -8,7 +8,8 @@
 //   wait <seconds>                         holds the lines that follow for that long
 //   server <userId|all> <event> [payload]  makes the server stand-in send an event
 //   quit
-// A path starts with a type of the game; its static members are read directly, else its scene instance's.
+// A path starts with a type of the game; its static members are read directly, else its scene instance's. A name that
+// is no member of a scene object names the part of it that bears that name (a button only the inspector knows: MatchSummaryControl.pnlScore.Home0).
 using System;
 using System.Collections;
 using System.Linq;
@@ -103,7 +104,16 @@ public class Commands
             string name = names[i], index = null;
             int b = name.IndexOf('[');
             if (b >= 0) { index = name.Substring(b + 1, name.Length - b - 2); name = name.Substring(0, b); }
-            var member = (MemberInfo)type.GetField(name) ?? type.GetProperty(name) ?? throw new ArgumentException("no member " + name);
+            var member = (MemberInfo)type.GetField(name) ?? type.GetProperty(name);
+            if (member == null && (value is GameObject || value is Component))
+            {
+                value = ((value as GameObject)?.transform ?? ((Component)value).transform).GetComponentsInChildren<Transform>(true)
+                    .FirstOrDefault(t => t.name == name)?.gameObject ?? throw new ArgumentException("no child " + name);
+                type = typeof(GameObject);
+                continue;
+            }
+            if (member == null)
+                throw new ArgumentException("no member " + name);
             bool isStatic = member is FieldInfo f ? f.IsStatic : ((PropertyInfo)member).GetMethod.IsStatic;
             if (value == null && !isStatic)
                 value = SceneRules.SceneInstance(type);
