@@ -176,14 +176,19 @@ public class BattleController : MonoBehaviour
             {
                 if (o != r && o.teamIdx == r.teamIdx)
                 {
-                    Instantiate(indicatorTemplate.gameObject, indicatorTemplate.transform.parent).GetComponent<IconIndicatorControl>().InitIndicator(o.id);
+                    AddTeammateIndicator(o.id);
                 }
             }
         }
         else if (players.ContainsKey(myId) && r.teamIdx == myRobo.teamIdx)
         {
-            Instantiate(indicatorTemplate.gameObject, indicatorTemplate.transform.parent).GetComponent<IconIndicatorControl>().InitIndicator(id);
+            AddTeammateIndicator(id);
         }
+    }
+
+    void AddTeammateIndicator(string id)
+    {
+        Instantiate(indicatorTemplate.gameObject, indicatorTemplate.transform.parent).GetComponent<IconIndicatorControl>().InitIndicator(id);
     }
 
     void OnPlayerLeft(string e)
@@ -299,9 +304,10 @@ public class BattleController : MonoBehaviour
         {
             r.UpdateHealth(Data.GetFloat(e, 1), (WeaponType)Data.GetInt(e, 2));
         }
-        if (players.ContainsKey(Data.GetString(e, 3)))
+        RoboControl attacker;
+        if (players.TryGetValue(Data.GetString(e, 3), out attacker))
         {
-            players[Data.GetString(e, 3)].AddCharSkillCharge(Data.GetFloat(e, 4));
+            attacker.AddCharSkillCharge(Data.GetFloat(e, 4));
         }
     }
 

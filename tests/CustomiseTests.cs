@@ -199,8 +199,7 @@ public class CustomiseTests
     [Fact]
     public void EditUsernameAnswersEachResult()
     {
-        var h = Returning(a => { });
-        h.Server.Read(s => s.Accounts["77"] = new GameServer.Account { Id = "77", Name = "Bob" });
+        var h = Returning(a => { }, new GameServer.Account { Id = "77", Name = "Bob" });
         var profile = h.Game.profileControl;
         h.Game.OpenMyProfile();
         profile.OpenUsernameChange();

@@ -45,5 +45,8 @@ namespace GameServer
         public static int Price(XElement e) { return (int)float.Parse((string)e.Element("price"), CultureInfo.InvariantCulture); }
 
         public int Price(string name, int idx) { return Price(Items(name)[idx]); }
+
+        /// <summary>The skins of a fighter, weapon or pet entry, in their order.</summary>
+        public static List<XElement> Skins(XElement item) { return item.Element("skins").Elements("skin").ToList(); }
     }
 }

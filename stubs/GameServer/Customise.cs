@@ -72,7 +72,7 @@ namespace GameServer
             var d = type == 0 ? a.Robos : type == 1 ? a.Weapons : a.Pets;
             var items = Catalog.Items(skinLists[type]);
             if (!Owns(d, idx) || idx >= items.Count || d[idx].Skins.ContainsKey(skin)) return;
-            var skins = items[idx].Element("skins").Elements("skin").ToList();
+            var skins = Catalog.Skins(items[idx]);
             if (skin < 0 || skin >= skins.Count) return;
             int price = Catalog.Price(skins[skin]);
             bool ok = d[idx].Shards >= price;

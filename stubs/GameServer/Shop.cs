@@ -146,7 +146,7 @@ namespace GameServer
             var (name, owned) = code[0] == 'R' ? ("robo", a.Robos) : code[0] == 'W' ? ("weapon", a.Weapons) : ("pet", a.Pets);
             int idx = Catalog.IndexOf(name, code);
             var o = Account.Get(owned, idx);
-            var skins = Catalog.Items(name)[idx].Element("skins").Elements("skin").ToList();
+            var skins = Catalog.Skins(Catalog.Items(name)[idx]);
             int need = o.Unlocked ? Enumerable.Range(0, skins.Count).Where(k => !o.Skins.ContainsKey(k)).Sum(k => Catalog.Price(skins[k])) : Catalog.Price(name, idx);
             if (o.Shards >= need)
             {
