@@ -37,6 +37,7 @@ public static class Program
         }
         var lines = new ConcurrentQueue<string>();
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l); lines.Enqueue("quit"); }) { IsBackground = true }.Start();
+        Console.CancelKeyPress += (sender, e) => { e.Cancel = true; lines.Enqueue("quit"); }; // Ctrl+C quits as `quit` does
         var commands = new Commands(server);
         Engine.BeforeFrame += () => { commands.Run(lines.TryDequeue(out var l) ? l : null); };
         SceneZero.Build(settings);
