@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.UI;
@@ -139,15 +141,41 @@ public class BattleTests
         var match = h.Server.MatchOf(GameControl.myUserData.id);
         Assert.Equal(1, B.myRobo.teamIdx);
         Assert.Equal(match.Fighters.Count(f => f.Team == 1) - 1, B.canvasBattle.GetComponentsInChildren<IconIndicatorControl>().Length);
-        // Bea (p1, at -3, 0) walks seven packets left into the bush at x -48..-42 and stops: the stop repeats the last packet
+        // Bea (p1, at -3, 0) walks as her app's MovementSystem does, in turns of ten fixed steps: a packet each turn the stick
+        // is held ('1'), the stop repeating the last, her position every five turns (a second); into the bush at x -48..-42
+        // in seven taps 0.6 s apart, out in one walk, in again in one walk of 1.3 s: Kai sees her where she stops, in the
+        // bush hidden with her bar
         var other = B.players["p1"];
-        for (int i = 0; i < 8; i++)
-            bea.Send("msPk", "3.1416,2," + i);
-        h.StepUntil(() => other.isBushHide);
-        h.Step(3);
-        Assert.True(other.isBushHide);
-        Assert.InRange(other.transform.position.x, -48f, -42f);
-        Assert.Equal(0, B.playerHP["p1"].canvasGroup.alpha);
+        float turn = Time.fixedDeltaTime * 10, mult = GameControl.speedNormalMultiplier, x = -3;
+        float step = other.roboObj.speed * turn * mult * GameControl.movementSpd;
+        int sent = 0, turns = 0;
+        void Walk(string stick, float dirX, bool hides)
+        {
+            float rot = MovementSystem.DirToRot(new Vector2(dirX, 0));
+            stick += "0000000000"; // then she stands two syncs long
+            var app = Task.Run(() =>
+            {
+                for (int i = 0; i < stick.Length; i++)
+                {
+                    if (stick[i] == '1' || i > 0 && stick[i - 1] == '1')
+                        bea.Send("msPk", $"{rot},{mult},{sent++}");
+                    if (turns++ % 5 == 0)
+                        bea.Send("msSp", $"{x},0,{sent - 1}");
+                    if (stick[i] == '1')
+                        x += MovementSystem.RotToDir(rot).x * step;
+                    Thread.Sleep((int)(turn * 1000));
+                }
+            });
+            h.StepUntil(() => app.IsCompleted, 30);
+            h.Step(0.5f);
+            Assert.Equal(hides, other.isBushHide);
+            Assert.Equal(hides ? 0 : 1, B.playerHP["p1"].canvasGroup.alpha);
+            Assert.Equal(x, other.transform.position.x, 1);
+            Assert.Equal(0, other.transform.position.z, 1);
+        }
+        Walk("100100100100100100100", -1, true);
+        Walk("1111111", 1, false);
+        Walk("1111111", -1, true);
     }
 
     [Fact]

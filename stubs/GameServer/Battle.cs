@@ -31,10 +31,10 @@ namespace GameServer
             public string[] Colors = { "1;1;1", "1;1;1", "1;1;1" };
             public float X, Z, Rot, Hp, MaxHp, SyncX, SyncZ;
             public bool HasDir;
-            public int Score, Kills, Deaths, LastPacket = -1, Stamina, MaxStamina, Proj, Bullets = 1;
+            public int Score, Kills, Deaths, LastPacket = -1, SyncPacket = -1, Stamina, MaxStamina, Proj, Bullets = 1;
             public long StaminaAt, InvulUntil, SyncAt, UpgradeAt, ChargeAt, HeldAt;
             public float Charge;  // the fighter's skill charge in percent
-            public string Held;   // the last move relayed to no one yet
+            public string Held;   // the last packet (rot, speed multiplier, index), relayed once the next one shows it was a move
             public XElement RoboData, WeaponData;
             public bool Alive => Hp > 0;
         }
@@ -52,7 +52,7 @@ namespace GameServer
 
         partial void RegisterBattle()
         {
-            On("msR", (s, p) => Act(s, (m, f) => { f.LastPacket = -1; Send(s, "msRd", ""); }));
+            On("msR", (s, p) => Act(s, (m, f) => { f.LastPacket = f.SyncPacket = -1; Send(s, "msRd", ""); }));
             On("msPk", (s, p) => Act(s, (m, f) => MovePacket(m, f, p)));
             On("msSp", (s, p) => Act(s, (m, f) => SyncPosition(m, f, p)));
             On("roboDirAtk", (s, p) => Act(s, (m, f) => Attack(m, f, Fl(p, 0), I(p, 1), Fl(p, 2), I(p, 3), true)));
@@ -192,16 +192,21 @@ namespace GameServer
                 Send(f.Session, "msRp", k.ToString());
             f.LastPacket = Math.Max(f.LastPacket, idx);
             if (!f.Alive) return;
-            float rot = Fl(p, 0), mult = Fl(p, 1);
-            f.Rot = 90 - rot * 180 / MathF.PI;
+            f.Rot = 90 - Fl(p, 0) * 180 / MathF.PI;
             f.HasDir = true;
-            Move(f, MathF.Cos(rot), MathF.Sin(rot), Speed(f) * StepTime * mult * 10);
-            // a walking fighter sends a packet every ten steps, and its stop repeats the last one: a move is relayed
-            // when the next packet follows it, and the last one, that nothing followed in time, was the stop
-            if (f.Held != null)
+            // a walker sends a packet every ten steps (0.2 s) and walks it; his stop repeats the last one and walks nothing,
+            // and no field tells the two apart: a packet the next one follows within one and a half of those was a move,
+            // relayed (the others walk it ten steps) and walked here unless a sync naming it already put him there; one
+            // that nothing followed in time was the stop
+            if (f.Held != null && Now - f.HeldAt < 1.5f * StepTime * 10 * 1000)
+            {
+                float rot = Fl(f.Held, 0);
+                if (I(f.Held, 2) > f.SyncPacket)
+                    Move(f, MathF.Cos(rot), MathF.Sin(rot), Speed(f) * StepTime * Fl(f.Held, 1) * 10);
                 foreach (var o in Humans(m).Where(o => o != f))
-                    SendT(o.Session, "mv", f.Held);
-            f.Held = J(f.Id, F(p, 0), F(p, 1));
+                    SendT(o.Session, "mv", J(f.Id, F(f.Held, 0), F(f.Held, 1)));
+            }
+            f.Held = p;
             f.HeldAt = Now;
         }
 
@@ -212,7 +217,11 @@ namespace GameServer
             f.Z = Math.Clamp(f.Z + dz * length, -v.MaxBorderZ, v.MaxBorderZ);
         }
 
-        /// <summary>msSp: x, z, last packet: taken when the fighter could have got there since the last sync (a second at least), else corrected.</summary>
+        /// <summary>
+        /// msSp: x, z, last packet: taken when the fighter could have got there since the last sync (a second at least), else
+        /// corrected; relayed only when he has sent no packet since the last one taken (SyncPacket), when the others have
+        /// walked his moves too (a sync relayed while moves are still queued for them would have them walk those again).
+        /// </summary>
         void SyncPosition(Match m, Fighter f, string p)
         {
             float x = Fl(p, 0), z = Fl(p, 1);
@@ -220,11 +229,13 @@ namespace GameServer
             bool ok = f.Alive && MathF.Sqrt((x - f.SyncX) * (x - f.SyncX) + (z - f.SyncZ) * (z - f.SyncZ)) <= reach;
             if (ok)
             {
+                if (I(p, 2) == f.SyncPacket)
+                    foreach (var o in Humans(m).Where(o => o != f))
+                        SendT(o.Session, "mvsync", J(f.Id, x, z));
                 f.X = f.SyncX = x;
                 f.Z = f.SyncZ = z;
                 f.SyncAt = Now;
-                foreach (var o in Humans(m).Where(o => o != f))
-                    SendT(o.Session, "mvsync", J(f.Id, x, z));
+                f.SyncPacket = I(p, 2);
             }
             Send(f.Session, "msSd", J(f.X, f.Z, ok ? 1 : 0));
             PickUp(m, f);
@@ -363,8 +374,6 @@ namespace GameServer
         {
             foreach (var m in Matches.ToList())
             {
-                foreach (var f in m.Fighters.Where(f => f.Held != null && Now - f.HeldAt > 2 * StepTime * 10 * 1000))
-                    f.Held = null; // the stop
                 foreach (var t in m.Timers.Where(t => t.at <= Now).ToList())
                 {
                     m.Timers.Remove(t);
