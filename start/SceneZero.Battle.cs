@@ -7,28 +7,41 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of the battle and the fighters that the game shows and hides itself, its templates and prefabs: they
+    // start hidden
+    static readonly string[] battleHidden =
+    {
+        "BattleController.canvasBattle", "BattleController.pnlKillScreen", "BattleController.indicatorTemplate",
+        "BattleController.firstRankAura", "BattleController.revengeMarker", "BattlePlayerIconControl.cooldown",
+        "AttackButtonControlJoystick.CancelAttack", "AttackButtonControlJoystick.joyStickChild",
+        "AttackButtonControlJoystick.targetingBullet", "SkillButtonControlJoystick.joyStickChild",
+        "SkillButtonControlJoystick.targetingBullet", "JoystickControl.rotationArrow", "KillStreakController.prefab",
+        "HPBarControl.emojiHolder", "HPBarControl.nameControl", "HPBarControl.statusDisplayHolder",
+        "NameControl.nameTxt", "ParticleControl.endPs", "PetController.anim", "RoboControl.buffFXContainer",
+        "RoboControl.pet", "RoboControl.weaponPrefab", "RoboObjectControl.charSkillFx", "RoboObjectControl.slashFx",
+        "RoboObjectControl.stepEffect", "RoboObjectControl.wpSkillFx", "ResourceManager.PUPrefab",
+        "ResourceManager.enemyHPPrefab", "ResourceManager.playerHPPrefab", "ResourceManager.playerNamePrefab",
+        "ResourceManager.pointPrefab", "ResourceManager.targetingPrefab", "ResourceManager.revengeMarker",
+        "ResourceManager.addStarEffect", "ResourceManager.removeStarEffect", "ResourceManager.coinImage",
+        "ResourceManager.crystalImage", "ResourceManager.gemImage", "ResourceManager.goldTxt",
+        "ResourceManager.pointTxt", "ResourceManager.defaultDashEffect", "BattleController.myRobo",
+        "FirstRankAuraControl.user", "RoboControl.moveSystem", "RoboControl.roboObj", "RoboObjectControl.roboCtrl"
+    };
+
     static partial void BattleData(GameControl game)
     {
         var battle = (BattleController)SceneRules.SceneInstance(typeof(BattleController));
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
         Transform canvas = battle.canvasBattle.transform;
-        // the HUD lives on the battle canvas, shown with it
+        // the HUD lives on the battle canvas
         foreach (Component part in new Component[] { battle.battleUI, battle.timer, battle.pnlBullet.transform, battle.pnlReloadText.transform,
             battle.logTxtMgr, battle.infoTimer, battle.playerIcon, battle.firstRankIndicator, battle.bloodHitScreen, battle.leaderboardControl,
             battle.pnlKillScreen.transform, battle.indicatorTemplate })
-        {
             part.transform.SetParent(canvas, false);
-            part.gameObject.SetActive(part != battle.pnlKillScreen.transform && part != battle.indicatorTemplate);
-        }
         var ui = battle.battleUI;
         ui.actionButtons = Parts<AttackButtonControlJoystick>(ui, "ActionButton", 3);
         for (int i = 0; i < 3; i++)
-        {
             ui.actionButtons[i].index = i;
-            ui.actionButtons[i].gameObject.SetActive(true);
-        }
-        ui.movementJoystick.gameObject.SetActive(true);
-        ui.dashBtn.gameObject.SetActive(true);
         battle.leaderboardControl.rows = Parts<Text>(battle.leaderboardControl, "Row", 6);
         battle.pnlKillScreen.GetComponent<ContinueControl>().countdownTime = 3;
         battle.pnlKillScreen.GetComponent<BackOperation>().actions.AddPersistentListener(battle.pnlKillScreen.GetComponent<ContinueControl>().OnContinueButtonClicked);
@@ -37,9 +50,7 @@ public static partial class SceneZero
         warning.maxBlink = 2;
         warning.alphaMax = 1;
         warning.blinkDelay = 0.2f;
-        battle.bushContainer.gameObject.SetActive(true);
         battle.bushContainer.gameObject.AddComponent<RotateChildrens>(); // the editor's tool turning the placed bushes
-        battle.firstRankAura.gameObject.SetActive(false);
 
         // the battle log: three fixed lines; the kill, streak and chat line templates in hidden pools beside it
         var log = battle.logTxtMgr;
@@ -51,7 +62,6 @@ public static partial class SceneZero
             Transform pool = line.transform.parent;
             pool.gameObject.SetActive(false);
             pool.SetParent(canvas, false);
-            line.SetActive(true);
         }
         game.chatControl.roomChatControl = log;
 
@@ -80,6 +90,7 @@ public static partial class SceneZero
         resources.PUPool = Holder("PUPool");
         resources.PointPool = Holder("PointPool");
         resources.trailPool = Holder("TrailPool");
+        resources.pooler = Holder("Pooler").gameObject.AddComponent<ObjectPool>();
         // the aim markers and the fighters' buff and debuff effects, by name
         resources.targeting = new[] { "body", "head", "small", "circle", "sweep", "circleBomb" }
             .Select(n => new GameObject(n) { blank = true, isAsset = true }).ToArray();
@@ -98,7 +109,8 @@ public static partial class SceneZero
                 continue; // the loaded prefab lasts the process: it is given its parts once, not at each scene load
             robo.pucukPos = new Vector3[3];
             robo.weapon = Parts<Transform>(robo, "Weapon", 3).Select(t => t.gameObject).ToArray();
-            robo.weapon[0].SetActive(true);
+            robo.weapon[1].SetActive(false);
+            robo.weapon[2].SetActive(false);
             robo.trails = new[] { new GameObject("DefaultTrail") { blank = true, isAsset = true } };
         }
         // the projectiles: no child projectiles, no skill trails; the shooter and trail are handed over when fired
@@ -114,7 +126,6 @@ public static partial class SceneZero
         // project settings: one layer per bush, named after its id; the main camera
         for (int i = 0; i < 4; i++)
             LayerMask.SetLayerName(8 + i, i.ToString());
-        game.mainCamera.gameObject.SetActive(true);
         game.mainCamera.gameObject.tag = "MainCamera";
     }
 }

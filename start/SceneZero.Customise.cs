@@ -5,6 +5,27 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of the character panel, the item detail, the avatar picker and the profile that the game shows and hides itself,
+    // its templates and prefabs: they start hidden
+    static readonly string[] customiseHidden =
+    {
+        "GameControl.pnlChar", "GameControl.avatarSelectControl", "SelectAvatarControl.template",
+        "CharacterSelectControl.characterDetailPanel", "CharacterSelectControl.detailBtn",
+        "CharacterSelectControl.dummy", "CharacterSelectControl.equipButton", "CharacterSelectControl.fragmentBar",
+        "CharacterSelectControl.myCam", "CharacterSelectControl.petPreviewContainer",
+        "CharacterSelectControl.roboPreviewContainer", "CharacterSelectControl.selectedPet",
+        "CharacterSelectControl.selectedRotater", "CharacterSelectControl.weaponPrefabContainer",
+        "CharacterSelectControl.charCardTemplate", "CharacterSelectControl.weaponCardTemplate",
+        "DetailPanel.actionButton", "DetailPanel.pnlBio", "DetailPanel.pnlPassive", "DetailPanel.pnlSkin",
+        "DetailPanel.pnlStatusAttack", "DetailPanel.pnlStatusDesc", "DetailPanel.pnlStatusHealth",
+        "DetailPanel.pnlStatusSpeed", "DetailPanel.pnlStatusStamina", "DetailPanel.pnlUlti", "DetailPanel.statusText",
+        "DetailPanel.txtPrice", "InventoryCard.equippedMark", "InventoryCard.lockedMark",
+        "InventoryCard.selectedFrame", "TabButton.content", "TabButton.panel", "ProfileScreenControl.pnlProfile",
+        "ProfileScreenControl.addButton", "ProfileScreenControl.blockButton", "ProfileScreenControl.btnEditAvatar",
+        "ProfileScreenControl.btnEditUsername", "ProfileScreenControl.buttons", "ProfileScreenControl.progressLevel",
+        "ProfileScreenControl.removeButton", "ProfileScreenControl.unblockButton"
+    };
+
     static partial void CustomiseData(GameControl game)
     {
         var characters = game.pnlCharSelect.GetComponent<CharacterSelectControl>();
@@ -13,8 +34,6 @@ public static partial class SceneZero
         characters.colorTabButtons = Parts<TabButton>(characters, "ColorTab", 3);
         // the "no pet" card's tap
         characters.btnNoPet.GetComponent<Button>().onClick.AddListener(characters.RemovePet);
-        // the profile controller's object is a live part of the canvas (its panel opens and closes)
-        game.profileControl.gameObject.SetActive(true);
         // the five rank tier icons (bronze, silver, gold, diamond, ultimate) the profile and the friend cards show;
         // the profile's rank badge
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));

@@ -5,6 +5,18 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of the title, the menu, the alert and the name dialog that the game shows and hides itself,
+    // its templates and prefabs: they start hidden
+    static readonly string[] menuHidden =
+    {
+        "GameControl.ProfilePnl", "GameControl.backPanel", "GameControl.statPanel",
+        "GameControl.imgLoadingTapToStart", "GameControl.loadingOverlay", "GameControl.loginBtns",
+        "GameControl.txtTapToStart", "GameControl.noticePnl", "GameControl.usernamePnl", "GameControl.pnlConnecting",
+        "GameControl.pnlMain", "GameControl.blockEverythingPnl", "GameControl.pnlSetting", "NoticeControl.noBtn",
+        "LoadingControl.left", "LoadingControl.right", "BlurImageEffectScript.blackBG",
+        "BlurImageEffectScript.secondCam", "BlurImageEffectScript.spotlightBG"
+    };
+
     static partial void MenuData(GameControl game)
     {
         // the menu background: two parallax layers with an offset for each of the five screens
@@ -17,7 +29,6 @@ public static partial class SceneZero
             game.BG.parallaxElements.Add(new ParallaxElement { img = layer, screenCoordinates = new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f }, speedRatio = 1 });
         }
         game.BG.idleSpeed = 0.02f;
-        game.BG.gameObject.SetActive(true);
         game.BG.fallingLeavesCoordinates = new[] { 0f, 100f, 200f, 300f, 400f };
         // the fighters' three win and three lose poses
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
@@ -42,10 +53,6 @@ public static partial class SceneZero
         banner.imgBanner = banner.gameObject.AddComponent<Image>();
         banner.banners = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Banner" + i }).ToList();
         banner.imgBanner.sprite = banner.banners[0];
-        // the top profile panel's avatar, name, level and experience bar
-        var top = game.ProfilePnl.GetComponent<TopProfilePanelControl>();
-        foreach (var part in new Component[] { top.imgAvatar, top.txtName, top.txtLevel, top.imgProgressLevel })
-            part.gameObject.SetActive(true);
         // the chat tabs: global, lobby, room, private
         game.chatControl.chatSelectionButtons = Parts<Image>(game.chatControl, "ChatTab", 4);
         // the character panel's tabs: fighters, colours, weapons, pets, emotes

@@ -5,6 +5,20 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of the daily login, missions, mail, achievements and news that the game shows and hides itself,
+    // its templates and prefabs: they start hidden
+    static readonly string[] rewardsHidden =
+    {
+        "GameControl.pnlDailyLogin", "GameControl.notifDailyLogin", "GameControl.pnlAchievement",
+        "GameControl.notifAchievement", "DailyCardControl.itemCenter", "DailyCardControl.itemName",
+        "DailyCardControl.itemWithNum", "DailyCardControl.shardFrame", "DailyCardControl.todayImage",
+        "MissionControl.pnlMission", "MissionControl.missionShopButton", "MissionControl.missionShopPnl",
+        "MissionCard.btnClaim", "MissionCard.imgCollected", "MissionCard.imgPrize", "MailControl.pnlMail",
+        "MailControl.pnlDetail", "MailControl.btnClaim", "MailControl.notifMail", "MailControl.mailListTemplate",
+        "MailControl.rewardTemplate", "AchievementControl.cardTemplate", "AchievementCardControl.claimButton",
+        "NewsControl.pnlNews"
+    };
+
     static partial void RewardsData(GameControl game)
     {
         // the coin fly's timings
@@ -12,9 +26,6 @@ public static partial class SceneZero
         coins.moveTime = 0.5f;
         coins.totalSpawnTime = 0.5f;
         coins.stretchScaleTime = 0.2f;
-        // the news and mission controls sit on live objects; their popups are their panels
-        game.newsControl.gameObject.SetActive(true);
-        game.missionControl.gameObject.SetActive(true);
         // the popups; the mission panel's list, shop and shop button close in turn
         var mail = (MailControl)SceneRules.SceneInstance(typeof(MailControl));
         Popup(game.newsControl.pnlNews, game.newsControl.ClosePnlNews);
@@ -28,8 +39,6 @@ public static partial class SceneZero
         Badge(mail.notifMail, NotificationType.wiggle);
         Badge(game.notifAchievement, NotificationType.blink);
         Badge(game.notifDailyLogin, NotificationType.blink);
-        // the achievement list's content
-        game.pnlAchievement.GetComponent<AchievementControl>().container.SetActive(true);
         // the mission panel's four mission cards and its shop's cards
         game.missionControl.missionCards = Parts<MissionCard>(game.missionControl, "MissionCard", 4);
         foreach (var card in game.missionControl.missionCards)

@@ -4,11 +4,21 @@ using UnityEngine;
 
 public static partial class SceneZero
 {
+    // the parts of the shop that the game shows and hides itself, its templates and prefabs: they start hidden
+    static readonly string[] shopHidden =
+    {
+        "GameControl.pnlGoldShop", "GameControl.pnlNinjaShop", "ShopUI.pnlList", "ShopUI.cardTemplate",
+        "ShopUI.specialShopTimer", "ShopUI.tipsTxt", "ShopUI.buyDialog", "ShopUI.btnBuyDialogCancel",
+        "ShopUI.btnBuyDialogOk", "ShopUI.buyDialogAuraLocked", "ShopUI.buyDialogAuraUnLocked",
+        "ShopUI.buyDialogVfxUnlock", "ShopUI.pnlBuyDialogSuccessDismiss", "ShopUI.txtBuyDialogSuccess",
+        "ShopUI.txtBuyDialogWarning", "ShopUI.Get1ItemAnim", "ShopUI.Get3ItemAnim", "ShopUI.Get8ItemAnim",
+        "ShopCard.btnBuy", "ShopCard.btnWatchAds", "ShopCard.imgCrystal", "ShopCard.imgFragmentFrame",
+        "ShopCard.imgGem", "ShopCard.imgGold", "ShopCard.txtShardAmount", "OpenChestAnimationScript.closeButton",
+        "ChestCardAnimationScript.fragmentAmountText", "ChestCardAnimationScript.fragmentFrame"
+    };
+
     static partial void ShopData(GameControl game)
     {
-        // the shop's manager objects are live in the scene
-        game.shopControl.gameObject.SetActive(true);
-        game.shopControl.ui.gameObject.SetActive(true);
         // the chest reveal panels with their 1, 3 and 8 result cards and the inspector's timings
         var ui = game.shopControl.ui;
         foreach (var (panel, n) in new[] { (ui.Get1ItemAnim, 1), (ui.Get3ItemAnim, 3), (ui.Get8ItemAnim, 8) })

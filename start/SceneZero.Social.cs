@@ -5,6 +5,20 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of friends, chat and the lobby that the game shows and hides itself,
+    // its templates and prefabs: they start hidden
+    static readonly string[] socialHidden =
+    {
+        "GameControl.notifFriend", "FriendListManager.pnlFriendList", "FriendListManager.txtNoData",
+        "FriendListManager.txtSearch", "FriendListManager.standardFriendCard", "FriendListManager.lobbyFriendCard",
+        "FriendCard.accFriendBtn", "FriendCard.addFriendBtn", "FriendCard.inviteBtn", "FriendCard.removeBtn",
+        "FriendCard.unblockBtn", "ChatControl.chatPnl", "ChatControl.chatBottom", "ChatControl.inGameChatPnl",
+        "ChatControl.chatCard", "LobbyController.ui", "LobbyController.timer", "LobbyController.invitationParent",
+        "LobbyController.inviteBtn", "LobbyController.oGInvitationCard", "LobbyUI.customizeBtn",
+        "LobbyUI.findingMatchPnl", "LobbyUI.startButton", "LobbyUserCard.ownerMark", "LobbyUserCard.petImg",
+        "LobbyUserCard.readyMark"
+    };
+
     static partial void SocialData(GameControl game)
     {
         // the friend panel's tabs (friends, blocked, requests, search); each card template is the first child of its
@@ -15,7 +29,6 @@ public static partial class SceneZero
         friends.lobbyFriendCard.transform.SetParent(friends.lobbyFriendRect.transform.GetChild(0), false);
         // the chat lists (global, lobby, room, private), each the content of a scroll view
         var chat = game.chatControl;
-        chat.gameObject.SetActive(true); // it runs the scroll coroutines
         chat.chatContainer = Parts<ScrollRect>(chat.chatPnl.GetComponent<Transform>(), "ChatScroll", 4)
             .Select(s => s.transform.GetChild(0).GetChild(0)).ToArray();
         // the lobby panel with its three member slots; the invitation list starts with its toggle and card template

@@ -6,27 +6,28 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
+    // the parts of the match summary that the game shows and hides itself, its templates and prefabs: they start hidden
+    static readonly string[] summaryHidden =
+    {
+        "MatchSummaryControl.pnlSummary", "MatchSummaryControl.pnlScore", "MatchSummaryControl.pnlSoloView",
+        "MatchSummaryControl.pnlTeamView", "MatchSummaryControl.MvpHeader", "MatchSummaryControl.watchAds",
+        "UserSummary.addFriendBtn", "UserSummary.petIcon", "UserSummary.viewBtn"
+    };
+
     static partial void SummaryData(GameControl game)
     {
         var summary = game.matchSummaryControl;
         var battle = (BattleController)SceneRules.SceneInstance(typeof(BattleController));
-        // a live part of the canvas (it caches its rows at Start); three fighters a team
-        summary.gameObject.SetActive(true);
+        // three fighters a team
         foreach (var rows in new[] { summary.teamSummaryParent, summary.opponentSummaryParent })
         {
             rows.SetParent(summary.pnlScore.transform, false);
-            rows.gameObject.SetActive(true);
             for (int i = 0; i < 3; i++)
-            {
-                rows.GetChild(i).gameObject.SetActive(true);
                 RankStars(rows.GetChild(i).GetComponent<UserSummary>().rankBadge);
-            }
         }
-        // the team view's three pedestals with their names (the MVP header goes under the MVP's name), shown
+        // the team view's three pedestals with their names (the MVP header goes under the MVP's name)
         summary.playersName = Parts<Text>(summary.pnlTeamView.transform, "PlayerName", 3);
         summary.teamPadestal = Parts<Transform>(summary.pnlTeamView.transform, "Pedestal", 3);
-        foreach (Component part in summary.playersName.Concat<Component>(summary.teamPadestal).Append(summary.soloPadestal))
-            part.gameObject.SetActive(true);
         // the win and MVP bonus labels, with the gold the server gives for them
         summary.BonusTxt = Parts<Text>(summary.pnlSoloView.transform, "Bonus", 2).ToList();
         summary.BonusTxt[0].text = "WIN BONUS +50";
@@ -34,7 +35,6 @@ public static partial class SceneZero
         summary.rankBadge.Stars = Parts<RankStar>(summary.rankBadge, "Star", 7).Select(s => s.gameObject).ToArray();
         // the scoreboard's home button
         var home = Parts<Button>(summary.pnlScore.transform, "Home", 1)[0];
-        home.gameObject.SetActive(true);
         home.onClick.AddListener(summary.ClearPadestal);
         home.onClick.AddListener(() => battle.ExitGame(true));
         home.onClick.AddListener(() => summary.pnlSummary.SetActive(false));

@@ -15,7 +15,8 @@ public class StartSettings
 public static partial class SceneZero
 {
     // Scene data by area, each in its own file (SceneZero.<Area>.cs): the values the inspector held that the rules
-    // can't size, as little as the jobs need. They run after the fill, before the scene is activated.
+    // can't size, as little as the jobs need. They run after the fill, before the scene is activated; each area's list
+    // of the parts that start hidden is read before the fill.
     static partial void MenuData(GameControl game);
     static partial void CustomiseData(GameControl game);
     static partial void ShopData(GameControl game);
@@ -28,6 +29,8 @@ public static partial class SceneZero
     public static void Build(StartSettings settings)
     {
         Engine.SceneLoader = index => Build(settings);
+        SceneRules.StartHidden.UnionWith(new[] { menuHidden, customiseHidden, shopHidden, rewardsHidden, socialHidden, battleHidden,
+            summaryHidden }.SelectMany(names => names));
         var root = new GameObject("Scene 0", typeof(Canvas)); // scene data: the UI canvas at the root
         root.SetActive(false);
         // each component the game reaches through its own static instance; the client comes from the network prefab

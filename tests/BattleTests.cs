@@ -57,6 +57,7 @@ public class BattleTests
         Assert.True(B.myRobo.isMaster);
         Assert.Equal(match.Fighters.Count(f => f.Team == 0) - 1, B.canvasBattle.GetComponentsInChildren<IconIndicatorControl>().Length);
         Assert.StartsWith("1. ", B.leaderboardControl.rows[0].text);
+        Assert.True(B.leaderboardControl.rows[0].gameObject.activeInHierarchy && B.timer.timerTxt.gameObject.activeInHierarchy);
         // the round timer counts down from the match's length on the server's clock
         string start = B.timer.timerTxt.text;
         h.Step(2);
@@ -249,6 +250,7 @@ public class BattleTests
         h.Server.Strike(match, "p2", "p1", 5000);
         h.StepUntil(() => B.pnlKillScreen.activeSelf);
         Assert.Equal("Ninja 2", B.pnlKillScreen.GetComponent<ContinueControl>().killerName.text);
+        Assert.True(B.pnlKillScreen.GetComponent<ContinueControl>().killerName.gameObject.activeInHierarchy);
         Assert.True(B.revengeMarker.activeSelf);
         Assert.Same(B.pnlKillScreen, h.Game.activePanels[0]);
         // continue (the back key's action too): an ad, then the player is back

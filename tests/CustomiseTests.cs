@@ -30,7 +30,7 @@ public class CustomiseTests
         var h = Returning(a => { Own(a.Robos, 1); Own(a.Weapons, 1); Own(a.Pets, 0); a.Emojis.Add(2); });
         Csc.OpenCharacterSelect();
         h.Step(1.5f);
-        Assert.Equal(3, Csc.tabButtons[0].contentList.Count(c => c.gameObject.activeSelf));
+        Assert.Equal(3, Csc.tabButtons[0].contentList.Count(c => c.gameObject.activeInHierarchy));
         Assert.True(Card(0, 0).equippedMark.activeSelf);
         Assert.False(Card(0, 2).isOwned);
         Assert.True(Card(0, 2).lockedMark.gameObject.activeSelf);
@@ -42,6 +42,7 @@ public class CustomiseTests
         Assert.Equal("+300", Csc.txtHpDiff.text);
         Assert.Equal("-3", Csc.txtSpeedDiff.text);
         Assert.Equal("Equip", Csc.equipBtnText.text);
+        Assert.True(Csc.equipButton.gameObject.activeInHierarchy && Csc.txtHpDiff.gameObject.activeInHierarchy);
         Tap(Csc.equipButton);
         Assert.Equal("Equipped", Csc.equipBtnText.text);
 
@@ -106,6 +107,7 @@ public class CustomiseTests
         Tap(Csc.detailBtn);
         var detail = Csc.detailPnl;
         Assert.Equal("Iwa", detail.itemName.text);
+        Assert.True(detail.itemName.gameObject.activeInHierarchy);
         Assert.Equal("12/25", detail.shardsText.text);
         Assert.Equal("SELECTED", detail.statusText.text);
         detail.NextItem();
@@ -158,6 +160,7 @@ public class CustomiseTests
         h.Game.OpenMyProfile();
         h.Game.OpenAvatarSelect();
         Assert.Equal(4, picker.avatarCardList.Count);
+        Assert.True(picker.container.activeInHierarchy && picker.avatarCardList[0].activeInHierarchy);
         Button Pick(int i) => picker.avatarCardList[i].transform.GetChild(0).GetComponent<Button>();
         Assert.False(Pick(1).interactable);
         Assert.True(Pick(2).interactable);

@@ -28,6 +28,7 @@ public class RewardsTests
         h.StepUntil(() => h.Game.pnlDailyLogin.activeInHierarchy);
         var daily = h.Game.pnlDailyLogin.GetComponent<DailyloginControl>();
         var today = Day(daily, 0);
+        Assert.True(daily.container.activeInHierarchy && today.dayCount.gameObject.activeInHierarchy);
         Assert.Equal("DAY 1", today.dayCount.text);
         Assert.True(today.todayImage.activeSelf && today.GetComponent<Button>().interactable);
         Assert.Equal("GOLD", today.itemName.text);
@@ -95,6 +96,7 @@ public class RewardsTests
         h.Step(0.5f);
         var cards = missions.missionCards;
         Assert.Equal(new[] { "Warm Up", "Hunter", "High Score", "Treasure Seeker" }, cards.Select(c => c.txtTitle.text));
+        Assert.True(missions.missionListPnl.activeInHierarchy && cards[0].txtTitle.gameObject.activeInHierarchy);
         Assert.Equal("3/5", cards[1].txtProgresses[0].text);
         Assert.Equal((true, false, false), (cards[0].btnClaim.activeSelf, cards[1].btnClaim.activeSelf, cards[2].btnClaim.activeSelf));
         Assert.True(cards[2].imgCollected.activeSelf);
@@ -113,6 +115,7 @@ public class RewardsTests
         h.Step(0.5f);
         var card = missions.missionShopCards[1].GetComponent<ShopCard>();
         Assert.Equal("Fox Shard", card.txtName.text);
+        Assert.True(card.txtName.gameObject.activeInHierarchy);
         Assert.Equal("2", card.txtPrice.text);
         Assert.False(missions.missionShopCards[2].activeSelf);
         Tap(card.btnBuy);
@@ -149,6 +152,7 @@ public class RewardsTests
         mail.OpenMail();
         h.Step(0.2f);
         Assert.Equal("Welcome", mail.mailObjects[0].transform.GetChild(0).GetComponent<Text>().text);
+        Assert.True(mail.mailObjects[0].activeInHierarchy && mail.txtMessage.gameObject.activeInHierarchy);
         Assert.Equal("Welcome", mail.txtTitle.text);
         Assert.Equal("Welcome Moe! A gift to start with.", mail.txtMessage.text);
         int[] left = mail.txtExpired.text.Split(',').Select(p => int.Parse(p.Trim().Split(' ')[0])).ToArray();

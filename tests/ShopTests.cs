@@ -56,6 +56,7 @@ public class ShopTests
         Assert.Equal("25 Gold", Card(h, 0).txtName.text);
         Assert.True(Card(h, 0).btnWatchAds.activeSelf);
         Assert.Equal(new[] { "Pouch of Gold", "Sack of Gold", "Chest of Gold" }, Enumerable.Range(1, 3).Select(i => Card(h, i).txtName.text));
+        Assert.True(UI(h).cards[1].activeInHierarchy && Card(h, 1).txtName.gameObject.activeInHierarchy);
         Assert.Equal(("g002", "10"), (Card(h, 2).imgItem.sprite.name, Card(h, 2).txtPrice.text));
         Assert.True(Card(h, 2).imgGem.activeSelf);
         Assert.False(UI(h).cards[4].activeSelf);
@@ -209,6 +210,7 @@ public class ShopTests
         UI(h).OpenGoldShop();
         Assert.True(h.Game.pnlGoldShop.activeSelf);
         var packs = h.Game.goldShopListContainer.transform;
+        Assert.True(h.Game.goldShopListContainer.activeInHierarchy);
         Assert.Equal(new[] { "500", "1200", "2500" }, Enumerable.Range(1, 3).Select(i => packs.GetChild(i).GetChild(1).GetChild(0).GetComponent<Text>().text));
         Assert.Equal("g003", packs.GetChild(3).GetChild(0).GetComponent<Image>().sprite.name);
     }

@@ -143,6 +143,7 @@ public class SocialTests
         h.Step(0.5f);
         var found = Assert.Single(Shown(Friends.friendListRect));
         Assert.Equal("Bea", found.usernameTxt.text);
+        Assert.True(Friends.pnlFriendList.activeInHierarchy && found.usernameTxt.gameObject.activeInHierarchy);
         Tap(found.addFriendBtn);
         Assert.False(found.addFriendBtn.gameObject.activeSelf);
         Assert.Equal(ann, bea.WaitFor("friendreq").Split(',')[0]);
@@ -200,6 +201,8 @@ public class SocialTests
         using var bea = Player(h.Server, "Bea");
         var chat = h.Game.chatControl;
 
+        chat.OpenChat();
+        Assert.True(chat.isiChat.gameObject.activeInHierarchy);
         chat.isiChat.text = "hi, all";
         chat.SendChat();
         Assert.Equal(ann + ",0,Ann,hi  all", bea.WaitFor("chat"));
@@ -255,6 +258,7 @@ public class SocialTests
             h.StepUntil(() => ui.gameObject.activeSelf);
             Assert.Same(ui.gameObject, h.Game.activePanels[0]);
             Assert.Equal("Ann", ui.users[0].usernameTxt.text);
+            Assert.True(ui.users[0].usernameTxt.gameObject.activeInHierarchy);
             Assert.True(ui.users[0].ownerMark.activeSelf && ui.users[0].readyMark.activeSelf);
             Assert.False(ui.users[1].gameObject.activeSelf);
 

@@ -37,6 +37,7 @@ public class SummaryTests
         using var h = new GameHarness();
         Play(h, m => Kill(h, m, "p1", "p2"));
         Assert.Equal("WIN", S.winLoseTxt.text);
+        Assert.True(S.winLoseTxt.gameObject.activeInHierarchy);
         Assert.Equal("1", S.teamScoreTxt.text);
         Assert.Equal("0", S.opponentScoreTxt.text);
         Assert.True(S.pnlTeamView.activeSelf);

@@ -1,7 +1,8 @@
 // Part of the engine stand-in: Unity fills a scene's serialized fields from its scene file; with no scene files, this
 // fills each serialized field still null by rule: a list or array empty, a [Serializable] class new, a string "", a
-// GameObject a blank inactive child named after the field, a component a blank inactive child carrying it (or, for a
-// game singleton reached through its own static instance field, the scene's one instance), an asset a blank one.
+// GameObject a blank child named after the field, a component a blank child carrying it (or, for a game singleton
+// reached through its own static instance field, the scene's one instance), an asset a blank one. A blank child is
+// shown, as a screen's parts are, unless scene data names its field among those that start hidden.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,10 @@ namespace UnityEngine
     public static class SceneRules
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        /// <summary>Scene data: the fields ("Type.field") whose blank object starts hidden, as what the game shows and
+        /// hides itself does.</summary>
+        public static readonly HashSet<string> StartHidden = new HashSet<string>();
 
         /// <summary>Fills the serialized fields of a game or plugin component (engine types set their own defaults).</summary>
         public static void Fill(Component c)
@@ -41,7 +46,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object value = Make(f.FieldType, f.Name, owner);
+                    object value = Make(f.FieldType, f.Name, owner, StartHidden.Contains(t.Name + "." + f.Name));
                     if (value != null)
                     {
                         f.SetValue(target, value);
@@ -56,7 +61,7 @@ namespace UnityEngine
             return !f.IsInitOnly && !f.IsNotSerialized && (privateToo || f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }
 
-        static object Make(Type ft, string name, GameObject owner)
+        static object Make(Type ft, string name, GameObject owner, bool hidden)
         {
             if (ft == typeof(string))
             {
@@ -72,7 +77,7 @@ namespace UnityEngine
             }
             if (ft == typeof(GameObject))
             {
-                return BlankChild(owner, name).gameObject;
+                return BlankChild(owner, name, hidden).gameObject;
             }
             if (typeof(Component).IsAssignableFrom(ft))
             {
@@ -93,7 +98,7 @@ namespace UnityEngine
                         return one;
                     }
                 }
-                return BlankChild(owner, name).gameObject.GetComponent(ft);
+                return BlankChild(owner, name, hidden).gameObject.GetComponent(ft);
             }
             if (typeof(Object).IsAssignableFrom(ft))
             {
@@ -115,14 +120,14 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A blank inactive object for a field, inside a blank holder of its own under the owner, since code
-        /// often reaches a part's container through transform.parent and the owner is rarely that container.</summary>
-        public static Transform BlankChild(GameObject owner, string name)
+        /// <summary>A blank object for a field, inside a blank holder of its own under the owner, since code often
+        /// reaches a part's container through transform.parent and the owner is rarely that container.</summary>
+        public static Transform BlankChild(GameObject owner, string name, bool hidden = false)
         {
             GameObject holder = GameObject.CreateBlank(name + " holder");
             holder.transform.SetParent(owner.transform, false);
             GameObject child = GameObject.CreateBlank(name);
-            child.SetActive(false);
+            child.SetActive(!hidden);
             child.transform.SetParent(holder.transform, false);
             return child.transform;
         }
