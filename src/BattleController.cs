@@ -155,7 +155,6 @@ public class BattleController : MonoBehaviour
         HPBarControl hp = ResourceManager._current.CreateHPBar(master).GetComponent<HPBarControl>();
         hp.transform.SetParent(canvasBattle.transform, false);
         hp.InitHPBar(id, r.nama, ResourceManager._current.CreateNamePlate(), r.emoji, master);
-        hp.nameControl.gameObject.SetActive(true); // the plate is a clone of the hidden template
         hp.SetTeaming();
         playerHP[id] = hp;
 

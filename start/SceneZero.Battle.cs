@@ -7,8 +7,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of the battle and the fighters that the game shows and hides itself, its templates and prefabs: they
-    // start hidden
+    // the parts of the battle and the fighters that start hidden (see SceneZero.cs)
     static readonly string[] battleHidden =
     {
         "BattleController.canvasBattle", "BattleController.pnlKillScreen", "BattleController.indicatorTemplate",
@@ -20,12 +19,12 @@ public static partial class SceneZero
         "NameControl.nameTxt", "ParticleControl.endPs", "PetController.anim", "RoboControl.buffFXContainer",
         "RoboControl.pet", "RoboControl.weaponPrefab", "RoboObjectControl.charSkillFx", "RoboObjectControl.slashFx",
         "RoboObjectControl.stepEffect", "RoboObjectControl.wpSkillFx", "ResourceManager.PUPrefab",
-        "ResourceManager.enemyHPPrefab", "ResourceManager.playerHPPrefab", "ResourceManager.playerNamePrefab",
-        "ResourceManager.pointPrefab", "ResourceManager.targetingPrefab", "ResourceManager.revengeMarker",
-        "ResourceManager.addStarEffect", "ResourceManager.removeStarEffect", "ResourceManager.coinImage",
-        "ResourceManager.crystalImage", "ResourceManager.gemImage", "ResourceManager.goldTxt",
-        "ResourceManager.pointTxt", "ResourceManager.defaultDashEffect", "BattleController.myRobo",
-        "FirstRankAuraControl.user", "RoboControl.moveSystem", "RoboControl.roboObj", "RoboObjectControl.roboCtrl"
+        "ResourceManager.enemyHPPrefab", "ResourceManager.playerHPPrefab", "ResourceManager.pointPrefab",
+        "ResourceManager.targetingPrefab", "ResourceManager.revengeMarker", "ResourceManager.addStarEffect",
+        "ResourceManager.removeStarEffect", "ResourceManager.coinImage", "ResourceManager.crystalImage",
+        "ResourceManager.gemImage", "ResourceManager.goldTxt", "ResourceManager.pointTxt",
+        "ResourceManager.defaultDashEffect", "BattleController.myRobo", "FirstRankAuraControl.user",
+        "RoboControl.moveSystem", "RoboControl.roboObj", "RoboObjectControl.roboCtrl"
     };
 
     static partial void BattleData(GameControl game)
