@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of the character panel, the item detail, the avatar picker and the profile that the game shows and hides itself,
-    // its templates and prefabs: they start hidden
+    // the parts of the character panel, item detail, avatar picker and profile that start hidden (see SceneZero.cs)
     static readonly string[] customiseHidden =
     {
         "GameControl.pnlChar", "GameControl.avatarSelectControl", "SelectAvatarControl.template",

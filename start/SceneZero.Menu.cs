@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of the title, the menu, the alert and the name dialog that the game shows and hides itself,
-    // its templates and prefabs: they start hidden
+    // the parts of the title, the menu, the alert and the name dialog that start hidden (see SceneZero.cs)
     static readonly string[] menuHidden =
     {
         "GameControl.ProfilePnl", "GameControl.backPanel", "GameControl.statPanel",

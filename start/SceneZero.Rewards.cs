@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of the daily login, missions, mail, achievements and news that the game shows and hides itself,
-    // its templates and prefabs: they start hidden
+    // the parts of the daily login, missions, mail, achievements and news that start hidden (see SceneZero.cs)
     static readonly string[] rewardsHidden =
     {
         "GameControl.pnlDailyLogin", "GameControl.notifDailyLogin", "GameControl.pnlAchievement",

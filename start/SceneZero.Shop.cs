@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class SceneZero
 {
-    // the parts of the shop that the game shows and hides itself, its templates and prefabs: they start hidden
+    // the parts of the shop that start hidden (see SceneZero.cs)
     static readonly string[] shopHidden =
     {
         "GameControl.pnlGoldShop", "GameControl.pnlNinjaShop", "ShopUI.pnlList", "ShopUI.cardTemplate",

@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of friends, chat and the lobby that the game shows and hides itself,
-    // its templates and prefabs: they start hidden
+    // the parts of friends, chat and the lobby that start hidden (see SceneZero.cs)
     static readonly string[] socialHidden =
     {
         "GameControl.notifFriend", "FriendListManager.pnlFriendList", "FriendListManager.txtNoData",

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public static partial class SceneZero
 {
-    // the parts of the match summary that the game shows and hides itself, its templates and prefabs: they start hidden
+    // the parts of the match summary that start hidden (see SceneZero.cs)
     static readonly string[] summaryHidden =
     {
         "MatchSummaryControl.pnlSummary", "MatchSummaryControl.pnlScore", "MatchSummaryControl.pnlSoloView",

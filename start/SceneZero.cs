@@ -15,8 +15,9 @@ public class StartSettings
 public static partial class SceneZero
 {
     // Scene data by area, each in its own file (SceneZero.<Area>.cs): the values the inspector held that the rules
-    // can't size, as little as the jobs need. They run after the fill, before the scene is activated; each area's list
-    // of the parts that start hidden is read before the fill.
+    // can't size, as little as the jobs need. They run after the fill, before the scene is activated. Each area's list
+    // of the parts that start hidden (what the game shows and hides itself, its templates and prefabs) is read before
+    // the fill.
     static partial void MenuData(GameControl game);
     static partial void CustomiseData(GameControl game);
     static partial void ShopData(GameControl game);
