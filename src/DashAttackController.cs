@@ -7,12 +7,13 @@ using UnityEngine.AI;
 public class DashAttackController : DashController, IAttackController
 {
     float maxDistance;
+    float maxTime;
 
     public DashAttackController(RoboControl owner, bool ignoreCollision = false, float time = -1f, int index = -1) : base(owner, ignoreCollision, time)
     {
         maxDistance = owner.GetAtkDistance(index);
         // Projectile life is in milliseconds, so 500 becomes 0.5 s.
-        baseTime = owner.GetProjectileLife(index)/1000f;
+        maxTime = baseTime = owner.GetProjectileLife(index)/1000f;
         Debug.Log(maxDistance+" "+baseTime);
         onDashEnd += EndDashAttack;
     }
@@ -26,8 +27,8 @@ public class DashAttackController : DashController, IAttackController
         }
         Vector3 newDir = new Vector3(info.dir.x, 0, info.dir.y);
         Vector3 targetPoint = owner.transform.position + newDir * info.mag * maxDistance;
-        // baseTime is scaled in place and never reset, so repeated attacks compound the scaling.
-        baseTime *= info.mag;
+        // Each attack scales the full time, as its distance scales the full distance.
+        baseTime = maxTime * info.mag;
 
         if(owner.isMaster)
         Debug.Log("Dash Attack marimo "+baseTime+" "+maxDistance+" "+info.mag+" "+ignoreCollision);

@@ -76,7 +76,7 @@ public class KillStreakController : MonoBehaviour {
     /// </summary>
     public void TryStart(string nama, int streakIndex, bool isMaster, int team = 0)
     {
-        queuedAnnouncement.Add(new KillStreakInfo(nama, streakIndex, isMaster));
+        queuedAnnouncement.Add(new KillStreakInfo(nama, streakIndex, isMaster, team));
 
         if (queuedAnnouncement.Count <= 1)
         {
@@ -117,15 +117,15 @@ public class KillStreakController : MonoBehaviour {
         prefab.transform.localScale = Vector3.one;
         LeanTween.scale(prefab, Vector3.zero, transitionDuration).setEaseInElastic().setOnComplete(()=> {
             prefab.SetActive(false);
-        });
 
-        // Index 1 is the next waiting entry. It starts before the head is removed, so the queue
-        // never looks empty while items remain.
-        if (queuedAnnouncement.Count > 1)
-        {
-            KillStreakAnnouncementStart(queuedAnnouncement[1].nama, queuedAnnouncement[1].idx, queuedAnnouncement[1].isMaster, 0);
-        }
-        queuedAnnouncement.RemoveAt(0);
+            // Index 1 is the next waiting entry. It starts once the head has shrunk, before the head
+            // is removed, so the queue never looks empty while items remain.
+            if (queuedAnnouncement.Count > 1)
+            {
+                KillStreakAnnouncementStart(queuedAnnouncement[1].nama, queuedAnnouncement[1].idx, queuedAnnouncement[1].isMaster, queuedAnnouncement[1].team);
+            }
+            queuedAnnouncement.RemoveAt(0);
+        });
     }
 
     public void ImageSequence(string nama, int idx, bool isMaster)
@@ -153,10 +153,12 @@ public class KillStreakInfo
     public string nama;
     public int idx;
     public bool isMaster;
-    public KillStreakInfo(string nama, int idx, bool isMaster)
+    public int team;
+    public KillStreakInfo(string nama, int idx, bool isMaster, int team)
     {
         this.nama = nama;
         this.idx = idx;
         this.isMaster = isMaster;
+        this.team = team;
     }
 }

@@ -220,6 +220,15 @@ public class BattleTests
         h.StepUntil(() => Reload.color.a < 0.5f);
         h.StepUntil(() => !Reload.gameObject.activeSelf);
         Assert.Equal(1, Reload.color.a);
+        // the enemy's dash slash (its weapon skill) from a tap, twice: the second as long as the first
+        float Slash()
+        {
+            float x = enemy.transform.position.x;
+            h.Server.Push(GameControl.myUserData.id, "atk", "p2,3.1416,1,0.1,2,0,0,100");
+            h.Step(0.6f);
+            return enemy.transform.position.x - x;
+        }
+        Assert.Equal(Slash(), Slash(), 1);
     }
 
     [Fact]
@@ -242,6 +251,12 @@ public class BattleTests
         Assert.StartsWith("1. Kai 500", B.leaderboardControl.rows[0].text);
         Assert.True(B.firstRankAura.gameObject.activeSelf);
         Assert.Same(me, B.firstRankAura.user);
+        // another fighter's tenth kill while the player's streak shows: announced once that one has gone, and shown
+        h.Server.Read(s => { Fighter(match, "p3").Kills = 9; return 0; });
+        h.Server.Strike(match, "p3", "p4", 5000);
+        h.StepUntil(() => KillStreakController._current.text.text == "10 kills");
+        h.Step(1);
+        Assert.True(KillStreakController._current.prefab.activeSelf);
         h.StepUntil(() => B.players["p2"].gameObject.activeSelf && B.players["p2"].health == 1);
         // an enemy hits and then kills the player: blood on the screen, the kill screen, the revenge mark
         h.Server.Strike(match, "p2", "p1", 100);
