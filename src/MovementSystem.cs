@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class MovementSystem : MonoBehaviour {
@@ -49,10 +50,12 @@ public class MovementSystem : MonoBehaviour {
 					}
 
 					updateDelay = PACKET_SEND_INTERVAL;
-					PacketList.Add(new System.Collections.Generic.KeyValuePair<float, float>(currRot, main.speedMultiplier));
+					// The stop goes with speed 0 (the last rotation kept), so it moves no one.
+					float mult = currDir == Vector2.zero ? 0 : main.speedMultiplier;
+					PacketList.Add(new System.Collections.Generic.KeyValuePair<float, float>(currRot, mult));
 					// The index is the packet's position in PacketList, so RequestPacket can
 					// resend it later. Clear empties the list, and numbering starts again at 0.
-					SendPacket(currRot, main.speedMultiplier, PacketList.Count - 1);
+					SendPacket(currRot, mult, PacketList.Count - 1);
 
 					// A zero direction is still sent once so the server learns of the stop. Only
 					// then does sending end.
@@ -76,14 +79,14 @@ public class MovementSystem : MonoBehaviour {
 				float y = (float)System.Math.Round(transform.position.z, 2);
 				// The last field is the newest packet index, or -1 if no packet has been sent
 				// since Clear.
-				GameControl.client.Send("msSp", x + "," + y + "," + (PacketList.Count - 1));
+				GameControl.client.Send("msSp", x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + "," + (PacketList.Count - 1));
 			}
 			else syncDelay += Time.fixedDeltaTime;
 		}
 	}
 
 	void SendPacket(float packet, float mult, int dex) {
-		GameControl.client.Send("msPk", packet + "," + mult + "," + dex);
+		GameControl.client.Send("msPk", packet.ToString(CultureInfo.InvariantCulture) + "," + mult.ToString(CultureInfo.InvariantCulture) + "," + dex);
 	}
 
 	public void Clear() {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -419,16 +420,14 @@ public class RoboControl : MonoBehaviour
 
         initDone = true;
 
-        // Costs are only added when missing, so a re-init keeps the costs from the first init,
-        // even for a different weapon.
-        if (!staminaCost.ContainsKey(CharAction.attack))
-            staminaCost.Add(CharAction.attack, WeaponList.weaponData.weapons[weaponIdx].cost);
+        // The weapon's costs are set on every init, so a re-init with another weapon takes its
+        // costs; the fixed ones are only added when missing.
+        staminaCost[CharAction.attack] = WeaponList.weaponData.weapons[weaponIdx].cost;
         if (!staminaCost.ContainsKey(CharAction.dash))
             staminaCost.Add(CharAction.dash, 30);
         if (!staminaCost.ContainsKey(CharAction.skillChar))
             staminaCost.Add(CharAction.skillChar, 0);
-        if (!staminaCost.ContainsKey(CharAction.skillWeapon))
-            staminaCost.Add(CharAction.skillWeapon, WeaponList.weaponData.weapons[weaponIdx].activeskill.staminacost);
+        staminaCost[CharAction.skillWeapon] = WeaponList.weaponData.weapons[weaponIdx].activeskill.staminacost;
     }
 
     /// <summary>
@@ -660,14 +659,14 @@ public class RoboControl : MonoBehaviour
 
             int gridIndex = Grid.GetGridIndex(new Vector2(newX, newZ));
             int bushId = WallAndBush.GetBushIdAtGrid(gridIndex);
-            // Bush enter and exit fire only on a change of bush id, not on every tick spent
-            // inside.
+            // Bush enter and exit fire only on a change of bush id (the grid holds the id, and a
+            // bush may span several cells), not on every tick spent inside.
             if (bushId != -1)
             {
-                if (lastBushId != BushList.bushData.bushes[bushId].id)
+                if (lastBushId != bushId)
                 {
-                    lastBushId = BushList.bushData.bushes[bushId].id;
-                    BushCollision(BushList.bushData.bushes[bushId].id, true);
+                    lastBushId = bushId;
+                    BushCollision(bushId, true);
                 }
             }
             else
@@ -871,8 +870,8 @@ public class RoboControl : MonoBehaviour
             }
             float attackAngle = MovementSystem.DirToRot(info.dir);
 
-            // Wire format is "angle,setDir(1/0),mag,index".
-            GameControl.client.Send("roboDirAtk", attackAngle + "," + (info.setDir ? 1 : 0) + "," + info.mag + "," + info.index);
+            // Wire format is "angle,setDir(1/0),mag,index", the numbers written alike on every device.
+            GameControl.client.Send("roboDirAtk", attackAngle.ToString(CultureInfo.InvariantCulture) + "," + (info.setDir ? 1 : 0) + "," + info.mag.ToString(CultureInfo.InvariantCulture) + "," + info.index);
         }
     }
 
@@ -886,7 +885,7 @@ public class RoboControl : MonoBehaviour
             }
             float attackAngle = MovementSystem.DirToRot(dir);
             // Wire format is "angle,setDir(1/0),mag". No index is sent.
-            GameControl.client.Send("robocharskill", attackAngle + "," + (setDir ? 1 : 0) + "," + mag);
+            GameControl.client.Send("robocharskill", attackAngle.ToString(CultureInfo.InvariantCulture) + "," + (setDir ? 1 : 0) + "," + mag.ToString(CultureInfo.InvariantCulture));
         }
     }
 
@@ -1532,9 +1531,9 @@ public class RoboControl : MonoBehaviour
                 if (ro != this && ro.lastBushId == this.lastBushId)
                 {
                     HPBarControl hp = BattleController._current.playerHP[ro.id];
-                    // Another player's bars show only if they share the local player's bush and
-                    // are hidden in it.
-                    float alpha = ro.isBushHide ? 1 : 0;
+                    // Another player's bars show only if they are hidden in the local player's bush
+                    // while the local player is in it too; leaving the bush hides them again.
+                    float alpha = ro.isBushHide && collide ? 1 : 0;
                     hp.nameCanvasGroup.alpha = alpha;
                     hp.canvasGroup.alpha = alpha;
                 }

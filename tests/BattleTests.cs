@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -143,7 +144,7 @@ public class BattleTests
         Assert.Equal(1, B.myRobo.teamIdx);
         Assert.Equal(match.Fighters.Count(f => f.Team == 1) - 1, B.canvasBattle.GetComponentsInChildren<IconIndicatorControl>().Length);
         // Bea (p1, at -3, 0) walks as her app's MovementSystem does, in turns of ten fixed steps: a packet each turn the stick
-        // is held ('1'), the stop repeating the last, her position every five turns (a second); into the bush at x -48..-42
+        // is held ('1'), then the stop with speed 0, her position every five turns (a second); into the bush at x -48..-42
         // in seven taps 0.6 s apart, out in one walk, in again in one walk of 1.3 s: Kai sees her where she stops, in the
         // bush hidden with her bar
         var other = B.players["p1"];
@@ -159,7 +160,7 @@ public class BattleTests
                 for (int i = 0; i < stick.Length; i++)
                 {
                     if (stick[i] == '1' || i > 0 && stick[i - 1] == '1')
-                        bea.Send("msPk", $"{rot},{mult},{sent++}");
+                        bea.Send("msPk", $"{rot},{(stick[i] == '1' ? mult : 0)},{sent++}");
                     if (turns++ % 5 == 0)
                         bea.Send("msSp", $"{x},0,{sent - 1}");
                     if (stick[i] == '1')
@@ -177,6 +178,17 @@ public class BattleTests
         Walk("100100100100100100100", -1, true);
         Walk("1111111", 1, false);
         Walk("1111111", -1, true);
+        // Kai walks into her bush, where her bar shows, and out again: hidden again, as she stays; his stop reaches Bea's
+        // app as a stop (speed 0)
+        var stick = B.battleUI.movementJoystick;
+        stick.ControllerDrag(Touch(-100, 0));
+        h.StepUntil(() => B.myRobo.isBushHide);
+        Assert.Equal(1, B.playerHP["p1"].canvasGroup.alpha);
+        stick.ControllerDrag(Touch(100, 0));
+        h.StepUntil(() => !B.myRobo.isBushHide);
+        Assert.Equal(0, B.playerHP["p1"].canvasGroup.alpha);
+        stick.ControllerRelease(Touch(0, 0));
+        h.StepUntil(() => bea.Payloads("mv").Any(p => p.StartsWith(B.myRobo.id + ",") && Data.GetFloat(p.Split(':')[0], 2) == 0), 5);
     }
 
     [Fact]
@@ -191,9 +203,12 @@ public class BattleTests
         ui.dashBtn.button.onClick.Invoke();
         h.StepUntil(() => me.transform.position.x > 15);
         h.Step(0.6f);
-        // a tap on the attack button fires a pooled shuriken at the enemy in front, which is hit
+        // a tap on the attack button fires a pooled shuriken at the enemy in front, which is hit (on a phone that writes 0,1 too)
         var enemy = B.players["p2"];
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         ui.actionButtons[0].ControllerUp(Touch(0, 0));
+        CultureInfo.CurrentCulture = culture;
         h.StepUntil(() => enemy.health < 1);
         Assert.Equal((1300f - 100) / 1300, enemy.health, 3);
         Assert.InRange(ui.actionButtons[1].cooldown.cd, 10f, 20f); // the hit earned 10% skill charge

@@ -32,9 +32,8 @@ namespace GameServer
             public float X, Z, Rot, Hp, MaxHp, SyncX, SyncZ;
             public bool HasDir;
             public int Score, Kills, Deaths, LastPacket = -1, SyncPacket = -1, Stamina, MaxStamina, Proj, Bullets = 1;
-            public long StaminaAt, InvulUntil, SyncAt, UpgradeAt, ChargeAt, HeldAt;
+            public long StaminaAt, InvulUntil, SyncAt, UpgradeAt, ChargeAt;
             public float Charge;  // the fighter's skill charge in percent
-            public string Held;   // the last packet (rot, speed multiplier, index), relayed once the next one shows it was a move
             public XElement RoboData, WeaponData;
             public bool Alive => Hp > 0;
         }
@@ -194,20 +193,13 @@ namespace GameServer
             if (!f.Alive) return;
             f.Rot = 90 - Fl(p, 0) * 180 / MathF.PI;
             f.HasDir = true;
-            // a walker sends a packet every ten steps (0.2 s) and walks it; his stop repeats the last one and walks nothing,
-            // and no field tells the two apart: a packet the next one follows within one and a half of those was a move,
-            // relayed (the others walk it ten steps) and walked here unless a sync naming it already put him there; one
-            // that nothing followed in time was the stop
-            if (f.Held != null && Now - f.HeldAt < 1.5f * StepTime * 10 * 1000)
-            {
-                float rot = Fl(f.Held, 0);
-                if (I(f.Held, 2) > f.SyncPacket)
-                    Move(f, MathF.Cos(rot), MathF.Sin(rot), Speed(f) * StepTime * Fl(f.Held, 1) * 10);
-                foreach (var o in Humans(m).Where(o => o != f))
-                    SendT(o.Session, "mv", J(f.Id, F(f.Held, 0), F(f.Held, 1)));
-            }
-            f.Held = p;
-            f.HeldAt = Now;
+            // a walker sends a packet every ten steps (0.2 s) and walks it, his stop with speed 0: each is relayed (the
+            // others walk it ten steps) and walked here unless a sync naming it already put him there
+            float rot = Fl(p, 0);
+            if (idx > f.SyncPacket)
+                Move(f, MathF.Cos(rot), MathF.Sin(rot), Speed(f) * StepTime * Fl(p, 1) * 10);
+            foreach (var o in Humans(m).Where(o => o != f))
+                SendT(o.Session, "mv", J(f.Id, F(p, 0), F(p, 1)));
         }
 
         void Move(Fighter f, float dx, float dz, float length)
