@@ -53,9 +53,8 @@ public class AttackButtonControl : MonoBehaviour
 		}
 
 		PointerEventData ped = (PointerEventData)bed;
-		// The pointer position is in screen pixels, so the offset only matches canvas units when
-		// the canvas size equals the screen size.
-		Vector2 offset = ped.position - basePos;
+		// The pointer position is in screen pixels, so it is scaled to canvas units like basePos.
+		Vector2 offset = Vector2.Scale (ped.position, new Vector2 (canvas.sizeDelta.x / Screen.width, canvas.sizeDelta.y / Screen.height)) - basePos;
 		float radiusPower = offset.magnitude;
 
 		// The drag distance itself is passed as the power, so it is not normalised to any range
@@ -71,7 +70,7 @@ public class AttackButtonControl : MonoBehaviour
 		basePos.y *= canvas.sizeDelta.y;
 
 		PointerEventData ped = (PointerEventData)bed;
-		Vector2 offset = ped.position - basePos;
+		Vector2 offset = Vector2.Scale (ped.position, new Vector2 (canvas.sizeDelta.x / Screen.width, canvas.sizeDelta.y / Screen.height)) - basePos;
 		BattleController._current.myRobo.SetTargetingLine(offset, 0, -1f);
 	}
 

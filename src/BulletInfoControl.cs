@@ -92,6 +92,8 @@ public class BulletInfoControl : MonoBehaviour
 
 			float a = attLimiters.GetComponent<RectTransform> ().rect.width / maxpelor * i - fillMain.GetComponent<RectTransform> ().rect.width / 2;
 			LeanTween.moveLocalX (attLimiters.GetChild (i - 1).gameObject, a, 0f);
+			// A divider hidden by an earlier, smaller count (or cloned from a hidden one) shows again.
+			attLimiters.GetChild (i - 1).gameObject.SetActive (true);
 		}
 			
 		// Dividers left over from a larger earlier count are hidden.

@@ -30,7 +30,8 @@ public class FirstRankIndicator : MonoBehaviour
 			(ViewportPosition.x * CanvasRect.sizeDelta.x) - CanvasRect.sizeDelta.x * 0.5f,
 			(ViewportPosition.y * CanvasRect.sizeDelta.y) - CanvasRect.sizeDelta.y * 0.5f);
 
-		if (ScreenPos.x <= -CanvasRect.sizeDelta.x * 0.5f || ScreenPos.y <= -CanvasRect.sizeDelta.y * 0.5f ||
+		// A target behind the camera is off-screen wherever its mirrored projection falls.
+		if (ViewportPosition.z < 0 || ScreenPos.x <= -CanvasRect.sizeDelta.x * 0.5f || ScreenPos.y <= -CanvasRect.sizeDelta.y * 0.5f ||
 		    ScreenPos.x >= CanvasRect.sizeDelta.x * 0.5f || ScreenPos.y >= CanvasRect.sizeDelta.y * 0.5f) {
 			// Off-screen positions are pinned 30 units inside the edge they crossed.
 			ScreenPos.x = ScreenPos.x < -CanvasRect.sizeDelta.x * 0.5f ? -CanvasRect.sizeDelta.x * 0.5f + 30: ScreenPos.x;
@@ -43,8 +44,9 @@ public class FirstRankIndicator : MonoBehaviour
 		}
 
 		// A negative z means the target is behind the camera, where the projection is mirrored, so
-		// the pointer is pinned to the bottom edge.
+		// the pointer is turned back to the target's side and pinned to the bottom edge.
 		if (ViewportPosition.z < 0) {
+			ScreenPos.x = -ScreenPos.x;
 			ScreenPos.y = -CanvasRect.sizeDelta.y * 0.5f + 30;
 		}
 

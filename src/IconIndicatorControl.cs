@@ -43,7 +43,7 @@ public class IconIndicatorControl : MonoBehaviour
 
 	public void SetIndicatorPosition(GameObject user)
 	{
-		RectTransform CanvasRect = this.transform as RectTransform;
+		RectTransform CanvasRect = transform.parent.GetComponentInParent<Canvas> ().GetComponent<RectTransform> ();
 		Debug.Log (user.name);
 		Vector3 ViewportPosition = mainCam.GetComponentInChildren<Camera> ().WorldToViewportPoint (user.transform.position);
 		// Viewport coordinates run 0 to 1 and are shifted so the canvas centre is 0. With a width
@@ -59,9 +59,11 @@ public class IconIndicatorControl : MonoBehaviour
 		myWorldObject_ScreenPosition.y = myWorldObject_ScreenPosition.y > CanvasRect.sizeDelta.y * 0.5f ? CanvasRect.sizeDelta.y * 0.5f - 30 : myWorldObject_ScreenPosition.y;
 
 		// A negative z means the player is behind the camera, where the projected position is
-		// mirrored, so the marker is pinned to the bottom edge instead.
-		if (ViewportPosition.z < 0)
+		// mirrored, so the marker is turned back to the player's side and pinned to the bottom edge.
+		if (ViewportPosition.z < 0) {
+			myWorldObject_ScreenPosition.x = -myWorldObject_ScreenPosition.x;
 			myWorldObject_ScreenPosition.y = -CanvasRect.sizeDelta.y * 0.5f + 30;
+		}
 
 
 		//Now you can set the position of the ui element

@@ -46,9 +46,9 @@ public class JoystickControl : MonoBehaviour
 		Vector3 sudutRight 					= Quaternion.LookRotation (normalized).eulerAngles;
 
 		// Keeps the knob inside the base. Example: base 400 wide and knob 100 wide gives a
-		// threshold of 200 - 50 = 150, and the knob is then placed at 400 * 100 / 400 = 100.
+		// threshold of 200 - 50 = 150, and the knob then stays at 150, on the edge.
 		if (pos.magnitude > (GetComponent<RectTransform> ().sizeDelta.x / 2) - btnController.transform.GetComponent<RectTransform>().sizeDelta.x / 2) {
-			pos = normalized * GetComponent<RectTransform> ().sizeDelta.x * 100/400;
+			pos = normalized * ((GetComponent<RectTransform> ().sizeDelta.x / 2) - btnController.transform.GetComponent<RectTransform>().sizeDelta.x / 2);
 		}
         btnController.GetComponent<RectTransform>().anchoredPosition = pos;
         rotationArrow.SetActive(true);

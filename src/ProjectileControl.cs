@@ -273,11 +273,11 @@ public class ProjectileControl : MonoBehaviour
 
             if(pierceTrail != null)
             {
-                pierceTrail.SetActive(WeaponList.weaponData.weapons[GameControl.myUserData.equippedWeapon].activeskill.subtype == SkillSubType.pierce || WeaponList.weaponData.weapons[GameControl.myUserData.equippedWeapon].subtype == SkillSubType.pierce);
+                pierceTrail.SetActive(WeaponList.weaponData.weapons[shooterControl.roboCtrl.weaponIdx].activeskill.subtype == SkillSubType.pierce || WeaponList.weaponData.weapons[shooterControl.roboCtrl.weaponIdx].subtype == SkillSubType.pierce);
             }
 
             // Because && binds tighter than ||, a pierce basic weapon pierces even outside skills.
-            piercePlayer = shooterControl.roboCtrl.isSkill && WeaponList.weaponData.weapons[GameControl.myUserData.equippedWeapon].activeskill.subtype == SkillSubType.pierce || WeaponList.weaponData.weapons[GameControl.myUserData.equippedWeapon].subtype == SkillSubType.pierce;
+            piercePlayer = shooterControl.roboCtrl.isSkill && WeaponList.weaponData.weapons[shooterControl.roboCtrl.weaponIdx].activeskill.subtype == SkillSubType.pierce || WeaponList.weaponData.weapons[shooterControl.roboCtrl.weaponIdx].subtype == SkillSubType.pierce;
         }
         
         startPos = transform.position;
