@@ -55,14 +55,16 @@ public class DummyControl : MonoBehaviour {
         
     }
 
+    int blinkId;
+
     public void BlinkingAnimation()
     {
         // Random.Range with ints leaves out the upper bound, so the wait is 2, 3, 4 or 5 seconds.
         int num = UnityEngine.Random.Range(2, 6);
         var anim = GetComponent<Animator>();
         // The callback schedules the next blink itself, so one call keeps blinking at random gaps
-        // until the animator is gone.
-        LeanTween.delayedCall(num, () => { 
+        // until the animator is gone or the dummy is disabled.
+        blinkId = LeanTween.delayedCall(num, () => { 
             // A destroyed Animator compares equal to null in Unity, which ends the loop after the
             // character leaves.
             if (anim == null)
@@ -72,17 +74,21 @@ public class DummyControl : MonoBehaviour {
             }
             anim.SetTrigger("blink");
             BlinkingAnimation();
-            });
+            }).id;
 
     }
 
     /// <summary>
-    /// Every enable starts another blink loop; earlier loops keep running as long as the Animator
-    /// exists.
+    /// Every enable starts the blink loop; a disable stops it.
     /// </summary>
     private void OnEnable()
     {
         BlinkingAnimation();
+    }
+
+    private void OnDisable()
+    {
+        LeanTween.cancel(blinkId);
     }
 
     public void ChangeParent(int isOn)

@@ -17,6 +17,7 @@ public class SpecialAttackControl : AttackController, IAttackController {
 	/// </summary>
 	public SpecialAttackControl(RoboControl robo, string name, SkillType type, bool isToggle = false, int index = -1) : base(robo){
 		specialName = name;
+		this.isToggle = isToggle;
 		switch (type) {
 			case SkillType.melee:
 			case SkillType.area:

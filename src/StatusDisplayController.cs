@@ -4,7 +4,7 @@ using UnityEngine;
 public class StatusDisplayController : MonoBehaviour
 {
     public Dictionary<DebuffType, int> debuffs;
-    public Dictionary<BuffType, int> buffs;
+    public Dictionary<BuffType, int> buffs = new Dictionary<BuffType, int>();
     List<int> ltIds;
 
     public void AddBuff(BuffType type, float duration)
@@ -18,7 +18,7 @@ public class StatusDisplayController : MonoBehaviour
         int ltId = LeanTween.value(gameObject, x => { }, duration, 0, duration).setOnComplete(()=> {
             buffs.Remove(type);
         }).id;
-        buffs.Add(type, ltId);
+        buffs[type] = ltId;
         
     }
 }
