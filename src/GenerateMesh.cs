@@ -33,7 +33,6 @@ public class GenerateMesh : MonoBehaviour
     public void Generate()
     {
         CombineInstance[] combine = new CombineInstance[size];
-        Transform pr = transform.parent;
         for (int i = 0; i < size; i++)
         {
             Mesh mesh = new Mesh();
@@ -122,9 +121,8 @@ public class GenerateMesh : MonoBehaviour
             mesh.SetNormals(normals);
 
             combine[i].mesh = mesh;
-            // Every copy uses the parent's matrix, so the combined mesh is laid out in the
-            // parent's space.
-            combine[i].transform = pr.localToWorldMatrix;
+            // The copies are laid out in this object's own space: its transform places the mesh.
+            combine[i].transform = Matrix4x4.identity;
 
         }
         Mesh comb = new Mesh();

@@ -434,6 +434,8 @@ public class TembokUtil {
 					list.Insert(i + 1, data);
 				}
 			}
+			// The data goes in once, beside the first element; only an empty list takes it at the end.
+			return;
 		}
 		list.Add(data);
 	}
