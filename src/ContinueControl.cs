@@ -52,14 +52,13 @@ public class ContinueControl : MonoBehaviour
     public void OnContinueButtonClicked()
     {
         // Clicks closer than resetTime (5 seconds) to the last accepted click are ignored, so one
-        // tap cannot show two ads.
+        // tap cannot show two ads nor take a second panel off the stack.
         if(Time.time - clickTime > resetTime)
         {
             clickTime = Time.time;
             AdManager._current.ShowAd(AdType.respawn);
+            GameControl._current.activePanels.RemoveAt(0);
         }
-        // This runs on every click, even one ignored by the time guard above.
-        GameControl._current.activePanels.RemoveAt(0);
     }
 
     public void OnQuitButtonClicked()

@@ -42,8 +42,11 @@ public static partial class SceneZero
         for (int i = 0; i < 3; i++)
             ui.actionButtons[i].index = i;
         battle.leaderboardControl.rows = Parts<Text>(battle.leaderboardControl, "Row", 6);
-        battle.pnlKillScreen.GetComponent<ContinueControl>().countdownTime = 3;
-        battle.pnlKillScreen.GetComponent<BackOperation>().actions.AddPersistentListener(battle.pnlKillScreen.GetComponent<ContinueControl>().OnContinueButtonClicked);
+        var cont = battle.pnlKillScreen.GetComponent<ContinueControl>();
+        cont.countdownTime = 3;
+        // continue: its button and the back action
+        cont.continueButton.GetComponent<Button>().onClick.AddPersistentListener(cont.OnContinueButtonClicked);
+        battle.pnlKillScreen.GetComponent<BackOperation>().actions.AddPersistentListener(cont.OnContinueButtonClicked);
         // the "Out of Chakra" line blinks twice, then hides
         var warning = battle.pnlReloadText.transform.GetChild(0).GetComponent<BlinkControl>();
         warning.maxBlink = 2;

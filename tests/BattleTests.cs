@@ -287,6 +287,11 @@ public class BattleTests
         Input.PressKey(KeyCode.Escape);
         h.Step(0.1f);
         Assert.DoesNotContain(B.pnlKillScreen, h.Game.activePanels);
+        // a second tap on its button before the respawn takes no other panel off the stack
+        var panels = h.Game.activePanels.ToList();
+        Assert.True(B.pnlKillScreen.activeSelf);
+        Tap(B.pnlKillScreen.GetComponent<ContinueControl>().continueButton);
+        Assert.Equal(panels, h.Game.activePanels);
         h.StepUntil(() => me.gameObject.activeSelf && me.health == 1);
         Assert.False(B.pnlKillScreen.activeSelf);
         // it blinks through its 3 s of respawn invulnerability
