@@ -251,15 +251,16 @@ public class BlurImageEffectScript : MonoBehaviour {
 
     /// <summary>
     /// Searches from the newest entry so the most recent copy of the object is restored; the short
-    /// delay defers the reparent by a tenth of a second.
+    /// delay defers the reparent by a tenth of a second, and the entry itself is kept for it, as the
+    /// list may change in between.
     /// </summary>
     public void BringToFront(GameObject obj) {
         for (int i = stackedObjectList.Count - 1; i >= 0; i--) {
             if (stackedObjectList[i].obj == obj) {
-                int idx = i;
+                var so = stackedObjectList[i];
                 var isSpotlight = stackedObjectList[i].isSpotlight;
                 LeanTween.delayedCall(obj, 0.1f, () => {
-                    stackedObjectList[idx].AddToFocus(stackingBlurContainer.transform, stackedObjectList);
+                    so.AddToFocus(stackingBlurContainer.transform, stackedObjectList);
                 });
                 break;
             }
