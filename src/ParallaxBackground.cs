@@ -104,7 +104,7 @@ public class ParallaxBackgroundUI : MonoBehaviour {
             var tempFallingLeaves = fallingLeaves.anchoredPosition;
             tempFallingLeaves.x = val;
             fallingLeaves.anchoredPosition = tempFallingLeaves;
-        }).setOnComplete(() => isMoving = false);
+        }).setOnComplete(() => { isMoving = false; forceModule.enabled = true; });
     }
 
     public void MoveToLobby() {

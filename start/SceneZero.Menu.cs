@@ -29,6 +29,9 @@ public static partial class SceneZero
         }
         game.BG.idleSpeed = 0.02f;
         game.BG.fallingLeavesCoordinates = new[] { 0f, 100f, 200f, 300f, 400f };
+        // the falling leaves drift while the menu is idle
+        var leaves = game.BG.fallingLeaves.GetComponent<ParticleSystem>().forceOverLifetime;
+        leaves.enabled = true;
         // the fighters' three win and three lose poses
         var resources = (ResourceManager)SceneRules.SceneInstance(typeof(ResourceManager));
         for (int i = 0; i < 3; i++)

@@ -84,6 +84,7 @@ public class MiscTests
         var still = h.Game.BG.parallaxElements[0].img[0].material.GetTextureOffset("_MainTex");
         h.Step(1);
         Assert.NotEqual(before, layer.offset);
+        Assert.True(h.Game.BG.fallingLeaves.GetComponent<ParticleSystem>().forceOverLifetime.enabled); // the leaves drift again
         Assert.Equal(still, h.Game.BG.parallaxElements[0].img[0].material.GetTextureOffset("_MainTex"));
         // the banner on the menu
         var banner = h.Game.pnlMain.GetComponentInChildren<BannerControl>();
