@@ -19,11 +19,11 @@ public class ParallaxBackgroundUI : MonoBehaviour {
     void Start () {
         foreach (var item in parallaxElements) {
             foreach (var image in item.img) {
-                // Index 0 of screenCoordinates is the initial texture offset while index 1 seeds
-                // the stored idle offset, so both must be set for every element.
+                // Index 0 of screenCoordinates is the initial texture offset, and the idle scroll
+                // goes on from it.
                 image.material.SetTextureOffset("_MainTex", new Vector2(item.screenCoordinates[0], 0));
             }
-            item.offset = item.screenCoordinates[1];
+            item.offset = item.screenCoordinates[0];
         }
     }
 	
