@@ -141,9 +141,9 @@ public class GameClient : MonoBehaviour, LiteNetLib.INetEventListener
             case ServerConnectionType.Test: address = testUrl; break;
             case ServerConnectionType.Production:
                 {
-                    // Production waits until the server list has loaded and at least one ping has
-                    // returned, polling every 0.05 s.
-                    while (serverPingList.Count <= 0 || serverList.Count <= 0)
+                    // Production waits until the server list has loaded and a server has answered
+                    // its ping (or every ping has returned), polling every 0.05 s.
+                    while (serverList.Count <= 0 || (serverPingList.Count < serverList.Count && !serverPingList.Any(p => p >= 0)))
                     {
                         WaitForSeconds wait = new WaitForSeconds(0.05f);
                         yield return wait; //wait until load is finished
@@ -357,14 +357,22 @@ public class GameClient : MonoBehaviour, LiteNetLib.INetEventListener
             }
 
         }
+        // A failed or empty list is fetched again a second later, as a production connection waits
+        // for it.
+        if (serverConnection == ServerConnectionType.Production && serverPingList.Count == 0)
+        {
+            yield return new WaitForSeconds(1);
+            StartCoroutine(GetServerList(url));
+        }
     }
 
     /// <summary>
-    /// On a tie, the first server with the lowest ping wins.
+    /// On a tie, the first server with the lowest ping wins; an unreachable server (ping -1) is
+    /// passed over while another one answered.
     /// </summary>
     string GetServerMinPing()
     {
-        return serverList[serverPingList.IndexOf(serverPingList.Min())];
+        return serverList[serverPingList.IndexOf(serverPingList.Where(p => p >= 0).DefaultIfEmpty(-1).Min())];
     }
 
 }
