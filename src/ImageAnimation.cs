@@ -126,8 +126,8 @@ public class ImageAnimation : MonoBehaviour {
 	{
 		// With a delay, the start state is applied before hiding the object. The delayed call
 		// re-enables it, and that second OnEnable sees delayTriggered, clears it and runs the
-		// animation.
-		if (activationDelay > 0f && !delayTriggered) 
+		// animation. A script-driven element has its delay handled in StartAnimation.
+		if (activationDelay > 0f && !delayTriggered && !waitForScriptCall) 
 		{
 			Init ();
 			gameObject.SetActive (false);
@@ -137,7 +137,7 @@ public class ImageAnimation : MonoBehaviour {
 			delayTriggered = true;
 			return;
 		} 
-		else if (activationDelay > 0f && delayTriggered) 
+		else if (activationDelay > 0f && delayTriggered && !waitForScriptCall) 
 		{
 			delayTriggered = false;
 		}
@@ -298,13 +298,13 @@ public class ImageAnimation : MonoBehaviour {
 				// The element starts movementDist away on the side opposite its travel, e.g.
 				// moving left starts at x + movementDist and slides back to finalX.
 				if (movementDest == MovementDest.left)
-					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (finalPos.x + movementDist, originalPos.y);
+					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (finalX + movementDist, originalPos.y);
 				else if (movementDest == MovementDest.right)
-					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (finalPos.x - movementDist, originalPos.y);
+					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (finalX - movementDist, originalPos.y);
 				else if (movementDest == MovementDest.up)
-					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (originalPos.x, finalPos.y - movementDist);
+					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (originalPos.x, finalY - movementDist);
 				else if (movementDest == MovementDest.down)
-					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (originalPos.x, finalPos.y + movementDist);
+					GetComponent<RectTransform> ().anchoredPosition = new Vector2 (originalPos.x, finalY + movementDist);
 
 
 				if (isDebug)
@@ -348,13 +348,14 @@ public class ImageAnimation : MonoBehaviour {
 			Init ();
 			// In script-driven mode the activation delay is handled here in place of OnEnable.
 			// Hiding and re-enabling the object goes back through OnEnable, which then only calls
-			// Init.
+			// Init, so the delayed call starts the animation again, past the delay this time.
 			if (activationDelay > 0f && !delayTriggered) 
 			{
 				Init ();
 				gameObject.SetActive (false);
 				LeanTween.delayedCall (activationDelay, () => {
 					DelayedActivation();
+					StartAnimation();
 				}).setUseEstimatedTime (true);
 				delayTriggered = true;
 				return;
@@ -468,6 +469,7 @@ public class ImageAnimation : MonoBehaviour {
 			}
 			else if (animationType == ImageAnimationType.shake) 
 			{
+				currentCount = 0;
 				Shake ();
 			}
 		}
@@ -526,8 +528,7 @@ public class ImageAnimation : MonoBehaviour {
 			Outro ();
 		}
 
-		// The counter is increased after the next tweens are scheduled, and it is never reset, so
-		// a second shake on the same component ends at once.
+		// The counter is increased after the next tweens are scheduled; each start resets it.
 		currentCount += shakeRate;
 	}
 
@@ -582,7 +583,7 @@ public class ImageAnimation : MonoBehaviour {
 				} 
 				else 
 				{
-					LeanTween.scaleY (gameObject, finalY, animationTime).setOnComplete (() => {
+					LeanTween.scaleY (gameObject, finalY, animationTime).setEase (scaleEase).setOnComplete (() => {
 						SizeChangeFollowup ();
 					}).setUseEstimatedTime(true);
 				}
