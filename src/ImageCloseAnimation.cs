@@ -149,9 +149,10 @@ public class ImageCloseAnimation : MonoBehaviour {
 	public void CloseAnimation () {
 		GetValue ();
 
-		// Children close before this element. With waitForChild, activationDelay is raised to the
-		// longest child animationTime and keeps that value for later closes.
-		if (disableChildOnStart) {
+		// Children close before this element, once: not again on the delayed second pass. With
+		// waitForChild, activationDelay is raised to the longest child animationTime and keeps
+		// that value for later closes.
+		if (disableChildOnStart && !delayTriggered) {
 			for (int i = 0; i < childToDisable.Length; i++) {
 				if (childToDisable [i].GetComponent<ImageCloseAnimation> () != null) {
 					childToDisable [i].GetComponent<ImageCloseAnimation> ().CloseAnimation();
@@ -410,9 +411,9 @@ public class ImageCloseAnimation : MonoBehaviour {
             }).setUseEstimatedTime(true);
         }
 
-		// With a positive reactivateDelay, both this object and its children come back after it.
-		// Otherwise only the children return, after childReenableDelay, and the object stays
-		// hidden.
+		// With a positive reactivateDelay, both this object (or the parent it hid) and its children
+		// come back after it. Otherwise only the children return, after childReenableDelay, and
+		// the object stays hidden.
 		if (reactivateDelay > 0) {
 			LeanTween.delayedCall (reactivateDelay, () => {
 				DelayedActivation ();
@@ -434,7 +435,7 @@ public class ImageCloseAnimation : MonoBehaviour {
 	}
 
 	void DelayedActivation () {
-		gameObject.SetActive (true);
+		(disableParentInstead ? transform.parent.gameObject : gameObject).SetActive (true);
 	}
 
 	void ReactivateChild () {
