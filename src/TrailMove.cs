@@ -52,11 +52,11 @@ public class TrailMove : MonoBehaviour
             case TrailType.bounce: 
                 if(isReverse)
                 {
-                    transform.localPosition = new Vector3(Mathf.Lerp(min, max, xPos), transform.localScale.y, transform.localScale.z);
+                    transform.localPosition = new Vector3(Mathf.Lerp(min, max, xPos), transform.localPosition.y, transform.localPosition.z);
                 }
                 else if(!isReverse)
                 {
-                    transform.localPosition = new Vector3(Mathf.Lerp(max, min, xPos), transform.localScale.y, transform.localScale.z);
+                    transform.localPosition = new Vector3(Mathf.Lerp(max, min, xPos), transform.localPosition.y, transform.localPosition.z);
                 }
                 // xPos runs slightly past 1 before min and max swap, so each swing holds at the
                 // end briefly.
