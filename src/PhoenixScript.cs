@@ -20,7 +20,7 @@ public class PhoenixScript : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        transform.Translate(transform.forward * Time.deltaTime * speed);
+        transform.Translate(Vector3.forward * Time.deltaTime * speed);
 
     }
 
