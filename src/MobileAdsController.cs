@@ -10,14 +10,19 @@ public class MobileAdsController : MonoBehaviour {
 
 	void Awake() 
 	{
-		// Initializes the Facebook SDK on every Awake, even for instances that are not kept as the
-		// singleton.
+		// Only the first instance is kept: a copy from a later load of the scene goes before it
+		// initializes the Facebook SDK again or persists.
+		if (instance != null)
+		{
+			Destroy (this);
+			return;
+		}
 		FB.Init ();
 		if (instance == null)
 		{
 			instance = this;
 		}
-		// Every instance persists across scenes, not only the one stored in instance.
+		// The kept instance persists across scenes.
 		DontDestroyOnLoad (this);
 		string placementId = "YOUR_PLACEMENT_ID"; 
 	}
