@@ -1387,6 +1387,9 @@ public class CharacterSelectControl : MonoBehaviour
         c3 = dummy.transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1");
 
 
+        // The dummy wears the previewed fighter, whose colours are not the equipped one's to save.
+        if(currentPreview != GameControl.myUserData.equippedCharacter) return;
+
         // Nothing is sent when all three colours already match the equipped skin's stored colours.
         // This keeps repeated tab switches from generating "colorchange" messages.
         if(GameControl.myUserData.robos[GameControl.myUserData.equippedCharacter].skins[GameControl.myUserData.robos[GameControl.myUserData.equippedCharacter].equippedSkin].color1 == c1 &&

@@ -95,6 +95,12 @@ public class CustomiseTests
         h.Step(1.5f);
         Assert.Equal(new Color(0.25f, 0.5f, 1f), BodyColor(Csc.dummy));
         Assert.Equal(new Color(0.25f, 0.5f, 1f), Csc.baseColorImg.color);
+        // closing on another fighter's preview keeps the equipped one's colours
+        Tap(Card(0, 1));
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1.5f);
+        Assert.Equal(new Color(0.25f, 0.5f, 1f), GameControl.myUserData.robos[0].skins[0].color1);
+        Assert.Equal("0.25;0.50;1.00", h.MyAccount().Robos[0].Skins[0][0]);
         h.Dispose();
     }
 
