@@ -34,7 +34,7 @@ public class ShopControl : MonoBehaviour, IStoreListener
             pgold = int.Parse(p[4]);
             pgem = int.Parse(p[5]);
             pcrystal = int.Parse(p[6]);
-            discPct = float.Parse(p[7]);
+            discPct = float.Parse(p[7], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public ShopItem(int slot, string code, bool isSold)
@@ -236,6 +236,10 @@ public class ShopControl : MonoBehaviour, IStoreListener
             {
                 m_StoreController.InitiatePurchase(m_StoreController.products.WithID(gemShopItems[idx].gcode));
             }
+            else
+            {
+                BuyGemDone();
+            }
         }); 
     }
 
@@ -424,6 +428,11 @@ public class ShopControl : MonoBehaviour, IStoreListener
             GameControl._current.RefreshUIUserData(1, 1);
 
             BuyGemDone();
+        }
+        else
+        {
+            BuyGemDone();
+            GameControl._current.ShowAlert(0, "Failed!\n\n", "Buy Gem", true);
         }
     }
 

@@ -218,7 +218,7 @@ public class ShopTests
     [Fact]
     public void GemPacksGoThroughTheStoreOnlyWhenPaid()
     {
-        using var h = OpenShop();
+        var h = OpenShop();
         Assert.True(h.Game.shopControl.buyBtn.interactable); // the store initialised with the gem packs
         h.Game.shopControl.OpenShop(1);
         Tap(Card(h, 0).btnBuy);
@@ -236,6 +236,18 @@ public class ShopTests
         h.Step(2);
         Assert.Equal(120, h.MyAccount().Gem);
         Assert.Equal("120", Counter(h.Game.greenCoinPnl));
+
+        // the store numbers its receipts from 1 again in the next start: the server refuses the one it paid out
+        h = h.Restart();
+        UI(h).OpenNinjaShop();
+        h.StepUntil(() => h.Game.shopControl.gachaShopItems.Count > 0);
+        h.Game.shopControl.OpenShop(1);
+        StoreStandIn.AllowNextPurchase();
+        Tap(Card(h, 0).btnBuy);
+        Assert.Equal("Failed!\n\n", Alert(h, "Buy Gem"));
+        Assert.False(h.Game.loadingOverlay.activeSelf);
+        Assert.Equal(120, GameControl.myUserData.gem);
+        h.Dispose();
     }
 
     [Fact]
