@@ -156,7 +156,8 @@ public class ShopUI : MonoBehaviour
 
     private void BuyCharacter(int idx)
     {
-		// isBuying is set here and cleared only once the unlock animation has finished.
+		// isBuying is set here and cleared once the unlock animation has finished or a refusal
+		// dismissed the dialog.
 		isBuying = true;
         GameControl.client.Send("buycharacter", string.Empty + GameControl.myUserData.id + "," + idx);
         GameControl._current.loadingOverlay.SetActive(true);
@@ -558,6 +559,7 @@ public class ShopUI : MonoBehaviour
 
 	public void DismissBuyDialog()
 	{
+		isBuying = false;
         pnlBuyDialogSuccessDismiss.SetActive(false);
 		
         BlurImageEffectScript._current.ClosePopUp(buyDialog, buyDialog.GetComponent<ImageCloseAnimation>().animationTime);

@@ -60,6 +60,12 @@ public class RewardsTests
         Assert.Equal("Iwa Shard", Day(daily, 1).itemName.text);
         int idx = RoboList.roboData.robos.FindIndex(r => r.code == "R002");
         int gold = GameControl.myUserData.currency, shards = GameControl.myUserData.robos[idx].shardCount;
+        // an unlock refused before leaves no price to take
+        h.Game.shopControl.ui.ShowBuyDialog(0, idx);
+        Tap(h.Game.shopControl.ui.btnBuyDialogOk);
+        h.StepUntil(() => h.Alert() != null);
+        Tap(h.Game.noticePnl.okBtn);
+        h.Step(1);
 
         daily.CollectDailyLogin();
         h.Step(2);
