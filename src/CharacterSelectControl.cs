@@ -837,12 +837,9 @@ public class CharacterSelectControl : MonoBehaviour
             passiveIcons[2].GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/skillicon/" + pet.passiveskill.icon);
     }
 
-    /// <summary>
-    /// The loop starts at 1, so the first card's highlight is left untouched.
-    /// </summary>
     public void SelectWeapon()
     {
-        for (int i = 1; i < tabButtons[2].contentList.Count; i++)
+        for (int i = 0; i < tabButtons[2].contentList.Count; i++)
         {
             tabButtons[2].contentList[i].ToggleSelected(i == GameControl.myUserData.equippedWeapon);
         }
@@ -949,16 +946,13 @@ public class CharacterSelectControl : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This loop also starts at 1, so pet index 0 is never re-highlighted by this call.
-    /// </summary>
     public void SelectPet()
     {
         if (GameControl.myUserData.equippedPet == -1)
             btnNoPet.ToggleSelected(true);
         else 
         {
-            for (int i = 1; i < tabButtons[3].contentList.Count; i++)
+            for (int i = 0; i < tabButtons[3].contentList.Count; i++)
             {
                 tabButtons[3].contentList[i].ToggleSelected(i == GameControl.myUserData.equippedPet);
             }
