@@ -157,11 +157,11 @@ public class AccessoryControl : MonoBehaviour
 		} 
 		else 
 		{
-			// In multi mode only the direct children get the trigger.
-			foreach (Transform t in transform) 
+			// In multi mode each part gets the trigger, on whichever bone InitAcc put it.
+			foreach (Accesorry a in accs) 
 			{
-				if (t.GetComponent<Animator>() != null) {
-					t.GetComponent<Animator> ().SetTrigger ("ActionTap");
+				if (a.obj.GetComponent<Animator>() != null) {
+					a.obj.GetComponent<Animator> ().SetTrigger ("ActionTap");
 				}
 			}
 		}
@@ -178,10 +178,10 @@ public class AccessoryControl : MonoBehaviour
 		} 
 		else 
 		{
-			foreach (Transform t in transform) 
+			foreach (Accesorry a in accs) 
 			{
-				if (t.GetComponent<Animator>() != null) {
-					t.GetComponent<Animator> ().SetFloat("isWalk",speed);
+				if (a.obj.GetComponent<Animator>() != null) {
+					a.obj.GetComponent<Animator> ().SetFloat("isWalk",speed);
 				}
 			}
 		}
