@@ -131,7 +131,7 @@ public class DailyCardControl : MonoBehaviour {
 		if(dailyData.day == day && DailyloginControl.collected == false){
 			GetComponent<Button>().interactable = true;
 			todayImage.SetActive(true);
-			dayCount.text = "DAY " + dailyData.day;
+			dayCount.text = "DAY " + (dailyData.day >= 8 ? dailyData.day - 7 : dailyData.day);
 			itemName.gameObject.SetActive(false);
 		}else{
 			todayImage.SetActive(false);
