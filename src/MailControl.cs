@@ -87,14 +87,13 @@ public class MailControl : MonoBehaviour {
 				g.transform.SetParent(mailListContainer.transform);
 				g.transform.localScale = Vector3.one;
 				g.transform.localPosition = Vector3.zero;
-				// The read marker is set only on newly created rows; reused rows keep whatever
-				// marker they had.
-				if (mails [i].status == 0) {
-					g.transform.GetChild(2).gameObject.SetActive (false);
-				} else {
-					g.transform.GetChild(2).gameObject.SetActive (true);
-				}
 				mailObjects.Add (g);
+			}
+			// The read marker is set on reused rows too, so none keeps an earlier mail's marker.
+			if (mails [i].status == 0) {
+				g.transform.GetChild(2).gameObject.SetActive (false);
+			} else {
+				g.transform.GetChild(2).gameObject.SetActive (true);
 			}
 			g.SetActive (true);
 			// Copied into a local so each click listener captures its own position rather than the
@@ -152,13 +151,13 @@ public class MailControl : MonoBehaviour {
 			// Remaining seconds: the stored expiry minus seconds since fetch, e.g. 90061 gives "1
 			// days, 1 hours, 1 minutes, 1 seconds".
 			long expiredTime = (long)(selectedMail.expired - (Time.unscaledTime - fetchTime));
-			if (expiredTime > 86400) {
+			if (expiredTime >= 86400) {
 				expiry += (expiredTime / 86400) + " days, ";
 			}
-			if (expiredTime > 3600) {
+			if (expiredTime >= 3600) {
 				expiry += ((expiredTime / 3600) % 24) + " hours, ";
 			}
-			if (expiredTime > 60) {
+			if (expiredTime >= 60) {
 				expiry += ((expiredTime / 60) % 60) + " minutes, ";
 			}
 			expiry += (expiredTime % 60) + " seconds";
@@ -172,9 +171,9 @@ public class MailControl : MonoBehaviour {
 			}
 			if (selectedMail != null) {
 				
-				// Content is '|'-separated rewards, each ';'-separated with the item key first;
-				// Split always yields at least one entry.
-				string[] rewards = selectedMail.content.Split ('|');
+				// Content is '|'-separated rewards, each ';'-separated with the item key first; an
+				// empty content yields no entry.
+				string[] rewards = selectedMail.content.Split (new[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < rewards.Length; i++) {
 					GameObject g = Instantiate (rewardTemplate);
 					g.transform.SetParent (rewardContainer.transform);
