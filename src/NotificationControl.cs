@@ -24,18 +24,20 @@ public class NotificationControl: MonoBehaviour
         
     }
     /// <summary>
-    /// Each enable resets rotation or alpha instantly (duration 0) before the loop starts, so a
-    /// restart does not begin mid-motion.
+    /// Each enable cancels the steps the last loop left pending, then resets rotation or alpha
+    /// instantly (duration 0) before the loop starts, so a restart does not begin mid-motion.
     /// </summary>
     void OnEnable()
     {
 		switch (type)
         {
 			case NotificationType.wiggle:
+				LeanTween.cancel(image);
 				LeanTween.rotateZ(image, 0, 0);
                 Wiggle();
 				break;
 			case NotificationType.blink:
+				LeanTween.cancel(gameObject);
 				LeanTween.alphaCanvas(GetComponent<CanvasGroup>(), alphaMax, 0);
                 Blink();
 				break;
@@ -69,6 +71,7 @@ public class NotificationControl: MonoBehaviour
 						.setOnComplete(
 							() => {
 								LeanTween.delayedCall(
+									image,
 									2, 
 									() => {
 										Wiggle();
@@ -110,6 +113,7 @@ public class NotificationControl: MonoBehaviour
 								if (actionCount > actionMaxCount)
 								{
 									LeanTween.delayedCall(
+										gameObject,
 										2,
 										() => {
 											Blink();
