@@ -45,6 +45,7 @@ public class ShopCard : MonoBehaviour
 		// Reset the shared visuals first. Each branch below then switches on only what its kind of
 		// item needs.
 		txtDesc.transform.parent.gameObject.SetActive(true);
+		imgDescShard.SetActive (true);
 		imgFragmentFrame.SetActive (false);
 		txtShardAmount.gameObject.SetActive (false);
 		if (item.code.StartsWith ("c0")) {
