@@ -179,9 +179,9 @@ public class OpenSpecialShopAnimationScript : MonoBehaviour {
         transform.GetChild(5).gameObject.SetActive(false);
         chestAnim.SetTrigger("close");
         cards[0].card.GetComponent<SpecialShopCardAnimationScript>().CloseCard(moveTime);
-        // Not bound to gameObject, so cancelling this object's tweens does not stop the
-        // deactivation.
-        LeanTween.delayedCall(moveTime, () =>
+        // Bound to gameObject, so a panel disabled before it runs (OnDisable cancels it) is not
+        // closed again once reopened.
+        LeanTween.delayedCall(gameObject, moveTime, () =>
         {
             gameObject.SetActive(false);
         });
