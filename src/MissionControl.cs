@@ -32,6 +32,9 @@ public class MissionControl : MonoBehaviour
     {
         float deltaTime = Time.unscaledTime - expireSetTime;
         long remainSeconds = (long)(expiredCD - deltaTime);
+        // Past the reset, the label stays at zero until the server's next value.
+        if (remainSeconds < 0)
+            remainSeconds = 0;
             
         txtReset.text = string.Format("{0:00}:{1:00}:{2:00}",
             remainSeconds / 3600,
