@@ -1381,8 +1381,11 @@ public class CharacterSelectControl : MonoBehaviour
         c3 = dummy.transform.GetChild(1).GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1");
 
 
-        // The dummy wears the previewed fighter, whose colours are not the equipped one's to save.
-        if(currentPreview != GameControl.myUserData.equippedCharacter) return;
+        // Only the equipped fighter's dummy, in its equipped skin, holds colours to save; another
+        // fighter previewed from its card or browsed in the detail does not.
+        int eq = GameControl.myUserData.equippedCharacter;
+        RoboSkin eqSkin = RoboList.roboData.robos[eq].roboSkins[GameControl.myUserData.robos[eq].equippedSkin];
+        if (dummy != ResourceManager._current.roboDummy[RoboList.roboData.robos[eq].code + (eqSkin.id == "0" ? "" : "_" + eqSkin.id)]) return;
 
         // Nothing is sent when all three colours already match the equipped skin's stored colours.
         // This keeps repeated tab switches from generating "colorchange" messages.

@@ -95,8 +95,17 @@ public class CustomiseTests
         h.Step(1.5f);
         Assert.Equal(new Color(0.25f, 0.5f, 1f), BodyColor(Csc.dummy));
         Assert.Equal(new Color(0.25f, 0.5f, 1f), Csc.baseColorImg.color);
-        // closing on another fighter's preview keeps the equipped one's colours
+        // closing on another fighter's preview, from its card or the detail's browsing, keeps the equipped one's colours
         Tap(Card(0, 1));
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1.5f);
+        Csc.OpenCharacterSelect();
+        h.Step(1.5f);
+        Tap(Csc.detailBtn);
+        Csc.detailPnl.NextItem();
+        h.Step(1);
+        Input.PressKey(KeyCode.Escape);
+        h.Step(1);
         Input.PressKey(KeyCode.Escape);
         h.Step(1.5f);
         Assert.Equal(new Color(0.25f, 0.5f, 1f), GameControl.myUserData.robos[0].skins[0].color1);
