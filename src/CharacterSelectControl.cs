@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -1406,7 +1407,7 @@ public class CharacterSelectControl : MonoBehaviour
         }
         else
         {
-            message += (c1.r.ToString("F2") + ";" + c1.g.ToString("F2") + ";" + c1.b.ToString("F2") + ";,");
+            message += (c1.r.ToString("F2", CultureInfo.InvariantCulture) + ";" + c1.g.ToString("F2", CultureInfo.InvariantCulture) + ";" + c1.b.ToString("F2", CultureInfo.InvariantCulture) + ";,");
         }
         if (c2 == dummy.GetComponent<DummyControl>().defaultColor2)
         {
@@ -1414,7 +1415,7 @@ public class CharacterSelectControl : MonoBehaviour
         }
         else
         {
-            message += (c2.r.ToString("F2") + ";" + c2.g.ToString("F2") + ";" + c2.b.ToString("F2") + ";,");
+            message += (c2.r.ToString("F2", CultureInfo.InvariantCulture) + ";" + c2.g.ToString("F2", CultureInfo.InvariantCulture) + ";" + c2.b.ToString("F2", CultureInfo.InvariantCulture) + ";,");
         }
         if (c3 == dummy.GetComponent<DummyControl>().defaultColor3)
         {
@@ -1422,7 +1423,7 @@ public class CharacterSelectControl : MonoBehaviour
         }
         else
         {
-            message += (c3.r.ToString("F2") + ";" + c3.g.ToString("F2") + ";" + c3.b.ToString("F2") + ";");
+            message += (c3.r.ToString("F2", CultureInfo.InvariantCulture) + ";" + c3.g.ToString("F2", CultureInfo.InvariantCulture) + ";" + c3.b.ToString("F2", CultureInfo.InvariantCulture) + ";");
         }
         Debug.Log ("ganti warna");
         // Local user data is updated only after the message is built, so the comparison above
