@@ -70,7 +70,7 @@ public class ChatControl : MonoBehaviour {
         int teamIdx = Data.GetInt(data, 5);
 
         // check master user
-        bool isMasterUser = (uniqueId.Length > 0 && BattleController._current.players[uniqueId].isMaster);
+        bool isMasterUser = (uniqueId.Length > 0 && BattleController._current.players.ContainsKey(uniqueId) && BattleController._current.players[uniqueId].isMaster);
 
         // check vs user
         int masterTeam = 0;
