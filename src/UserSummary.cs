@@ -32,17 +32,17 @@ public class UserSummary : MonoBehaviour
     {
         id = u.id;
         pts.text = u.score.ToString();
-        // Skin indices come from the live battle players, so the player must still be in
-        // BattleController's list.
-        charIcon.sprite = ResourceManager._current.GetEndItemCardIcon(RoboList.roboData.robos[u.character].code, BattleController._current.players[u.id].skinIdx);
+        // Skin indices come from the live battle players; a player who has already left shows the
+        // default skins.
+        charIcon.sprite = ResourceManager._current.GetEndItemCardIcon(RoboList.roboData.robos[u.character].code, (BattleController._current.players.ContainsKey(u.id) ? BattleController._current.players[u.id].skinIdx : 0));
         charIcon.preserveAspect = true;
         username.text = u.username;
-        weaponIcon.sprite = ResourceManager._current.GetItemCardIcon(WeaponList.weaponData.weapons[u.weapon].id, BattleController._current.players[u.id].weaponSkinIdx);
+        weaponIcon.sprite = ResourceManager._current.GetItemCardIcon(WeaponList.weaponData.weapons[u.weapon].id, (BattleController._current.players.ContainsKey(u.id) ? BattleController._current.players[u.id].weaponSkinIdx : 0));
         // A pet of -1 means none and hides the icon.
         petIcon.gameObject.SetActive(u.pet != -1);
         if (u.pet != -1)
         {
-            petIcon.sprite = ResourceManager._current.GetItemCardIcon(PetList.petData.pets[u.pet].id, BattleController._current.players[u.id].petSkinIdx);
+            petIcon.sprite = ResourceManager._current.GetItemCardIcon(PetList.petData.pets[u.pet].id, (BattleController._current.players.ContainsKey(u.id) ? BattleController._current.players[u.id].petSkinIdx : 0));
         }
 
         score.text = u.score.ToString();
