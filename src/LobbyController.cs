@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class LobbyController : MonoBehaviour {
 
@@ -265,19 +266,19 @@ public class LobbyController : MonoBehaviour {
                 if (stad != "default")
                 { 
                     cols = stad.Split(new char[] { ';' });
-                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
                 stad = Data.GetString(':', user, 8);
                 if (stad != "default")
                 {
                     cols = stad.Split(new char[] { ';' });
-                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
                 stad = Data.GetString(':', user, 9);
                 if (stad != "default")
                 {
                     cols = stad.Split(new char[] { ';' });
-                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+                    newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
                 users.Add(newUser);
                 if (GameControl.myUserData.friend.ContainsKey(newUser.id))
@@ -336,19 +337,19 @@ public class LobbyController : MonoBehaviour {
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         stad = Data.GetString(data, 8);
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         stad = Data.GetString(data, 9);
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         users.Add(newUser);
 		// Appended in step with users so index i in both lists is the same member.
@@ -381,19 +382,19 @@ public class LobbyController : MonoBehaviour {
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         stad = Data.GetString(data, 8);
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         stad = Data.GetString(data, 9);
         if (stad != "default")
         {
             cols = stad.Split(new char[] { ';' });
-            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0]), float.Parse(cols[1]), float.Parse(cols[2]));
+            newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         ui.RefreshUserPreview();
        
