@@ -75,13 +75,13 @@ public class FriendCard : MonoBehaviour {
         if (removeBtn != null)
         {
             removeBtn.gameObject.SetActive(true);
-            // Listeners are added without clearing, so a reused card runs every friend's remove
-            // prompt it has held.
+            // Cleared before adding, so a reused card prompts only for the friend shown now.
+            removeBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             removeBtn.GetComponent<Button>().onClick.AddListener(delegate {
                 GameControl._current.ShowAlert(0, "Are you sure you want to remove <i>" + friend.username + "</i> from your friends list ?", "Are You Sure?"
                         , false, 0.2f);
-                // The OK listener goes onto the shared notice panel, so confirming may act on each
-                // friend whose remove was tapped.
+                // The OK listener goes onto the shared notice panel, which ShowAlert has just
+                // cleared, so confirming acts on this friend alone.
                 GameControl._current.noticePnl.okBtn.GetComponent<Button>().onClick.AddListener(delegate
                 {
                     GameControl._current.friendControl.RemoveFriend(friend.id);
@@ -232,6 +232,7 @@ public class FriendCard : MonoBehaviour {
         if (accFriendBtn != null)
         {
             accFriendBtn.gameObject.SetActive(true);
+            accFriendBtn.onClick.RemoveAllListeners();
             accFriendBtn.onClick.AddListener(delegate {
                 // The friend is added to the local list before the server confirm; Add fails on a
                 // key that is already there.
@@ -250,6 +251,7 @@ public class FriendCard : MonoBehaviour {
             removeBtn.gameObject.SetActive(true);
             // On a request card the remove button turns the request down through RemoveFriend,
             // with no prompt.
+            removeBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             removeBtn.GetComponent<Button>().onClick.AddListener(delegate {
                 GameControl._current.friendControl.RemoveFriend(fren.id);
             });

@@ -300,15 +300,15 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard.transform.SetParent (lobbyFriendCard.transform.parent);
 				newFriendCard.transform.localScale = Vector3.one;
 
-				// Cards are 155 units apart with a 15 top margin: friend 2 sits at y = -15 - 310 =
-				// -325. The position is set only when the card is made, so a reused card keeps its
-				// first slot.
-				newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
-
 				FriendCard fc = newFriendCard.GetComponent<FriendCard> ();
 				lobbyFriendCards.Add (friends [i].id, fc);
 				fc.Set (friends [i]);
 			}
+
+			// Cards are 155 units apart with a 15 top margin: friend 2 sits at y = -15 - 310 =
+			// -325. The position is set on each pass, so a kept card moves up into the slot of a
+			// friend removed before it.
+			lobbyFriendCards [friends [i].id].GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 		}
 
 		// Content height matches the layout: 4 friends give 4 * 155 + 15 = 635.
@@ -344,10 +344,6 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard.transform.SetParent (standardFriendCard.transform.parent);
 				newFriendCard.transform.localScale = Vector3.one;
 
-				// Same 155-unit spacing as the lobby; a reused card keeps the position it was
-				// created with.
-				newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
-
 				FriendCard fc = newFriendCard.GetComponent<FriendCard> ();
 				standardFriendCards.Add (friends [i].id, fc);
 				fc.Set (friends [i]);
@@ -356,6 +352,9 @@ public class FriendListManager : MonoBehaviour {
 				standardFriendCards [friends [i].id].Set (friends [i]);
 			}
 
+			// Same 155-unit spacing as the lobby, set on each redraw so a reused card takes its
+			// new slot.
+			newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 			// Sibling index i + 1 keeps the template card, assumed to be child 0, ahead of the
 			// list.
 			newFriendCard.transform.SetSiblingIndex (i + 1);
@@ -383,8 +382,6 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard.transform.SetParent (standardFriendCard.transform.parent);
 				newFriendCard.transform.localScale = Vector3.one;
 
-				newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
-
 				FriendCard fc = newFriendCard.GetComponent<FriendCard> ();
 				blockedFriendCards.Add (blockedPlayers[i].id, fc);
 				fc.SetBlockedCard (blockedPlayers[i]);
@@ -392,6 +389,7 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard = blockedFriendCards[blockedPlayers[i].id].gameObject;
 			}
 
+			newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 			newFriendCard.transform.SetSiblingIndex (i + 1);
 			newFriendCard.SetActive (true);
 			txtNoData.SetActive (false);
@@ -421,8 +419,6 @@ public class FriendListManager : MonoBehaviour {
 				newSearchPlayerCard.transform.SetParent (standardFriendCard.transform.parent);
 				newSearchPlayerCard.transform.localScale = Vector3.one;
 
-				newSearchPlayerCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
-
 				FriendCard fc = newSearchPlayerCard.GetComponent<FriendCard> ();
 				searchPlayerCards.Add (searchedPlayers[i].id, fc);
 				fc.SetSearchCard (searchedPlayers[i]);
@@ -434,6 +430,7 @@ public class FriendListManager : MonoBehaviour {
 				fc.SetSearchCard (searchedPlayers [i]);
 			}
 
+			newSearchPlayerCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 			newSearchPlayerCard.transform.SetSiblingIndex (i + 1);
 			newSearchPlayerCard.SetActive (true);
 			txtNoData.SetActive (false);
@@ -468,7 +465,6 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard = Instantiate (standardFriendCard.gameObject);
 				newFriendCard.transform.SetParent (standardFriendCard.transform.parent);
 				newFriendCard.transform.localScale = Vector3.one;
-				newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 				FriendCard fc = newFriendCard.GetComponent<FriendCard> ();
 				requestPlayerCards.Add (requestPlayers[i].id, fc);
 				fc.SetFriendRequestCard (requestPlayers[i]);
@@ -476,6 +472,7 @@ public class FriendListManager : MonoBehaviour {
 				newFriendCard = requestPlayerCards[requestPlayers[i].id].gameObject;
 			}
 
+			newFriendCard.GetComponent<RectTransform> ().anchoredPosition3D = new Vector3 (0, -15 - (155 * i), 0);
 			newFriendCard.transform.SetSiblingIndex (i + 1);
 			newFriendCard.SetActive (true);
 			txtNoData.SetActive (false);

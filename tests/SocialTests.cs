@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -176,6 +177,10 @@ public class SocialTests
         Tap(h.Game.noticePnl.okBtn);
         Assert.Equal(ann, bea.WaitFor("autoremovefriend"));
         Assert.Equal("Cid", Assert.Single(Shown(Friends.friendListRect)).usernameTxt.text);
+        // Cid moves up into Bea's slot, in both lists
+        h.Step(0.5f);
+        Assert.Equal(-15, Assert.Single(Shown(Friends.friendListRect)).GetComponent<RectTransform>().anchoredPosition3D.y);
+        Assert.Equal(-15, Assert.Single(Shown(Friends.lobbyFriendRect)).GetComponent<RectTransform>().anchoredPosition3D.y);
 
         // block Cid (from his profile): gone from both friend lists, listed as blocked; then unblock
         Friends.BlockPlayer(cid.Id);
@@ -242,6 +247,7 @@ public class SocialTests
     public void PartyLobbyInvitesJoinsReadiesCustomisesMatchmakesAndLeaves()
     {
         var server = GameHarness.StartServer();
+        var culture = CultureInfo.CurrentCulture;
         try
         {
             server.MatchWaitMs = 60000;
@@ -273,7 +279,8 @@ public class SocialTests
             h.StepUntil(() => ui.users[1].readyMark.activeSelf);
             Assert.True(ui.startButton.interactable);
 
-            // Bea changes fighter and colours, then closes her character panel
+            // Bea changes fighter and colours, then closes her character panel; Ann's phone writes 0,5 for 0.5
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             server.Read(s =>
             {
                 var b = s.Accounts[bea.Id];
@@ -318,6 +325,7 @@ public class SocialTests
             Assert.Equal(2, LobbyController.users.Count);
             Assert.Same(LobbyController.users[0], lobby.owner);
             Assert.Equal(1, LobbyController.users[0].equippedCharacter);
+            Assert.Equal(new Color(1, 0.5f, 0), LobbyController.users[0].robos[1].skins[0].color1);
             Assert.Equal("Ready", ui.startButton.transform.GetChild(0).GetComponent<Text>().text);
             Assert.Equal(UserStatus.teaming, GameControl.myUserData.friend[bea.Id].status);
 
@@ -331,6 +339,7 @@ public class SocialTests
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             server.Stop();
         }
     }
