@@ -66,7 +66,7 @@ public class BlurImageEffectScript : MonoBehaviour {
             scale = rt.localScale;
             childNo = obj.transform.GetSiblingIndex();
 
-            parent = rt.parent as Transform;
+            parent = rt.parent;
         }
 
         /// <summary>
