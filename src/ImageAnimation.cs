@@ -115,7 +115,7 @@ public class ImageAnimation : MonoBehaviour {
 	{
 		if (canvas == null) 
 		{
-			canvas = base.transform.root.GetComponentInChildren<Canvas> ().gameObject.GetComponent<RectTransform> ();
+			canvas = transform.root.GetComponentInChildren<Canvas> ().gameObject.GetComponent<RectTransform> ();
 		}
 		width = canvas.sizeDelta.x;
 		height = canvas.sizeDelta.y;
