@@ -1006,13 +1006,11 @@ public class GameControl : MonoBehaviour
 		Transform[] headNewBones = new Transform[headSource.bones.Length];
 		for (int i = 0; i < bodyNewBones.Length; ++i)
 		{
-			Transform bone = bodyAllBones.Where(x=>x.name==bodySource.bones[i].name).SingleOrDefault();
-			bodyNewBones[i] = bone;
+			bodyNewBones[i] = bodyAllBones.Where(x=>x.name==bodySource.bones[i].name).SingleOrDefault();
 		}
 		for (int i = 0; i < headNewBones.Length; ++i)
 		{
-			Transform bone = headAllBones.Where(x=>x.name==headSource.bones[i].name).SingleOrDefault();
-			headNewBones[i] = bone;
+			headNewBones[i] = headAllBones.Where(x=>x.name==headSource.bones[i].name).SingleOrDefault();
 		}
 
 		oldBody.bones = bodyNewBones;
@@ -1710,11 +1708,7 @@ public class GameControl : MonoBehaviour
 			}
 			else//kalo eror
 			{
-				string msg;
-				msg = "Something went wrong";
-
-
-				ShowAlert(0, "Failed!\n\n" + msg, "Collect Achievement");
+				ShowAlert(0, "Failed!\n\nSomething went wrong", "Collect Achievement");
 
 				noticePnl.okBtn.GetComponent<Button>().onClick.AddListener(()=> {
 					BlurImageEffectScript._current.BringToFront(pnlAchievement);
@@ -1864,8 +1858,7 @@ public class GameControl : MonoBehaviour
 	void OnDailyLogin(string data)
 	{
 		DailyloginControl daily = pnlDailyLogin.GetComponent<DailyloginControl>();
-		int tonum = Data.GetInt (data, 0);
-		daily.SetTodayLogin (tonum);
+		daily.SetTodayLogin (Data.GetInt (data, 0));
 
 		isDaily = true;
 		DailyloginControl.collected = false;
