@@ -59,8 +59,7 @@ public class ParallaxBackgroundUI : MonoBehaviour {
         float prevDelta = 0;
         foreach (var pe in parallaxElements) {
             float offset = pe.img[0].material.GetTextureOffset("_MainTex").x;
-            float end = 0f;
-            end = pe.screenCoordinates[screenIndex];
+            float end = pe.screenCoordinates[screenIndex];
             if(offset == pe.screenCoordinates[screenIndex]) {
                 continue;
             }
