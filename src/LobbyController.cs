@@ -258,26 +258,26 @@ public class LobbyController : MonoBehaviour {
 
                     newUser.weapons[newUser.equippedWeapon].equippedSkin = Data.GetInt(':', user, 6);
 
-                string stad;
+                string colorField;
                 string[] cols;
-                stad = Data.GetString(':', user, 7);
+                colorField = Data.GetString(':', user, 7);
                 // Colour fields are "default" or three ';'-separated floats, as in "1;0.5;0" for
                 // r=1, g=0.5, b=0; alpha takes the Color default.
-                if (stad != "default")
+                if (colorField != "default")
                 { 
-                    cols = stad.Split(new char[] { ';' });
+                    cols = colorField.Split(new char[] { ';' });
                     newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
-                stad = Data.GetString(':', user, 8);
-                if (stad != "default")
+                colorField = Data.GetString(':', user, 8);
+                if (colorField != "default")
                 {
-                    cols = stad.Split(new char[] { ';' });
+                    cols = colorField.Split(new char[] { ';' });
                     newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
-                stad = Data.GetString(':', user, 9);
-                if (stad != "default")
+                colorField = Data.GetString(':', user, 9);
+                if (colorField != "default")
                 {
-                    cols = stad.Split(new char[] { ';' });
+                    cols = colorField.Split(new char[] { ';' });
                     newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
                 }
                 users.Add(newUser);
@@ -331,24 +331,24 @@ public class LobbyController : MonoBehaviour {
        
 
         newUser.weapons[newUser.equippedWeapon].equippedSkin = Data.GetInt(data, 6);
-        string stad;
+        string colorField;
         string[] cols;
-        stad = Data.GetString(data , 7);
-        if (stad != "default")
+        colorField = Data.GetString(data , 7);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
-        stad = Data.GetString(data, 8);
-        if (stad != "default")
+        colorField = Data.GetString(data, 8);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
-        stad = Data.GetString(data, 9);
-        if (stad != "default")
+        colorField = Data.GetString(data, 9);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         users.Add(newUser);
@@ -362,8 +362,8 @@ public class LobbyController : MonoBehaviour {
     void OnCustomizeDone(string data)
     {
         Debug.Log("customize");
-        string GETstr = Data.GetString(data, 0);
-        UserData newUser = users.Find(x => x.id == GETstr);
+        string userId = Data.GetString(data, 0);
+        UserData newUser = users.Find(x => x.id == userId);
         newUser.equippedCharacter = Data.GetInt(data, 1);
         newUser.equippedPet = Data.GetInt(data, 3);
         newUser.equippedWeapon = Data.GetInt(data, 5);
@@ -376,24 +376,24 @@ public class LobbyController : MonoBehaviour {
        
 
         newUser.weapons[newUser.equippedWeapon].equippedSkin = Data.GetInt(data, 6);
-        string stad;
+        string colorField;
         string[] cols;
-        stad = Data.GetString(data, 7);
-        if (stad != "default")
+        colorField = Data.GetString(data, 7);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color1 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
-        stad = Data.GetString(data, 8);
-        if (stad != "default")
+        colorField = Data.GetString(data, 8);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color2 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
-        stad = Data.GetString(data, 9);
-        if (stad != "default")
+        colorField = Data.GetString(data, 9);
+        if (colorField != "default")
         {
-            cols = stad.Split(new char[] { ';' });
+            cols = colorField.Split(new char[] { ';' });
             newUser.robos[newUser.equippedCharacter].skins[newUser.robos[newUser.equippedCharacter].equippedSkin].color3 = new Color(float.Parse(cols[0], CultureInfo.InvariantCulture), float.Parse(cols[1], CultureInfo.InvariantCulture), float.Parse(cols[2], CultureInfo.InvariantCulture));
         }
         ui.RefreshUserPreview();
@@ -420,10 +420,10 @@ public class LobbyController : MonoBehaviour {
 	void OnUserReady (string data)
 	{
 		string id = Data.GetString(data,0);
-		bool r = Data.GetInt(data,1) == 1;
+		bool isReady = Data.GetInt(data,1) == 1;
 		int index = users.FindIndex(x=>x.id == id);
-		userReadyStat[index] = r;
-		ui.users[index].SetReady(r);
+		userReadyStat[index] = isReady;
+		ui.users[index].SetReady(isReady);
 		if (owner == GameControl.myUserData)
 		{
 			ui.startButton.interactable = readyStatus;
