@@ -23,8 +23,8 @@ public class ChatContent : MonoBehaviour {
     /// </summary>
     public void SetChat(string data, int chatType) {
         string userID = Data.GetString(data, 0);
-        int code = Data.GetInt(data, 1);
-        string un = Data.GetString(data, 2);
+        int avatarIdx = Data.GetInt(data, 1);
+        string senderName = Data.GetString(data, 2);
         string text = Data.GetString(data, 3);
         Debug.Log("is this a master user? : " + userID + " " + GameControl.myUserData.id);
         // Messages from the local user are anchored and pivoted to the right edge, all others to
@@ -44,16 +44,16 @@ public class ChatContent : MonoBehaviour {
         textBox.pivot = new Vector2(userID == GameControl.myUserData.id ? 1 : 0, textBox.pivot.y);
         textBox.anchoredPosition = new Vector2(userID == GameControl.myUserData.id ? -140f : 140, textBox.anchoredPosition.y);
 
-        userName.text = un;
+        userName.text = senderName;
         chatText.text = text;
-        icon.sprite = ResourceManager._current.avatarIcons[AvatarList.avatarData.avatars[code].code];
+        icon.sprite = ResourceManager._current.avatarIcons[AvatarList.avatarData.avatars[avatarIdx].code];
         // Also mirrors the message into the bottom bar: type 0 in cyan, type 1 in yellow.
         // ClearLobbyChat relies on the yellow tag prefix.
         if(chatType == 0) {
-            GameControl._current.chatControl.bottomChatText.text = "<color=#00ffffff>[" + un + "]</color> : " + text;
+            GameControl._current.chatControl.bottomChatText.text = "<color=#00ffffff>[" + senderName + "]</color> : " + text;
         }
         else if(chatType == 1) {
-            GameControl._current.chatControl.bottomChatText.text = "<color=#FFED00FF>[" + un + "]</color> : " + text;
+            GameControl._current.chatControl.bottomChatText.text = "<color=#FFED00FF>[" + senderName + "]</color> : " + text;
         }
         gameObject.SetActive(true);
     }

@@ -64,7 +64,7 @@ public class ChatControl : MonoBehaviour {
         // Field 4 is the sender's unique id and field 5 the team index; an empty unique id falls
         // back to the room id for the team lookup.
         string roomId = Data.GetString(data, 0); // id room
-        string un = Data.GetString(data, 2);
+        string senderName = Data.GetString(data, 2);
         string text = Data.GetString(data, 3);
         string uniqueId = Data.GetString(data, 4);
         int teamIdx = Data.GetInt(data, 5);
@@ -84,13 +84,13 @@ public class ChatControl : MonoBehaviour {
             masterTeam = (BattleController._current.players[uniqueId].teamIdx == 0) ? 1 : 0;
         }
 
-        roomChatControl.ActivateTxt(KillLogType.chat, un, text, isMasterUser, masterTeam, teamIdx);
+        roomChatControl.ActivateTxt(KillLogType.chat, senderName, text, isMasterUser, masterTeam, teamIdx);
     }
 
     private void OnPrivateChatReceived(string data) {
         string targetId = Data.GetString(data, 0);
-        int code = Data.GetInt(data, 1);
-        string un = Data.GetString(data, 2);
+        int avatarIdx = Data.GetInt(data, 1);
+        string senderName = Data.GetString(data, 2);
         string text = Data.GetString(data, 3);
         // a reply on the private tab goes to the sender
         currentPrivateChatID = targetId;
