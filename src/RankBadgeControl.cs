@@ -25,7 +25,7 @@ public class RankBadgeControl : MonoBehaviour
     public void RefreshBadge(Rank rank)
     {
         int iconIdx = 0;
-        string s;
+        string title;
         int subtier = 0;
 
         //bronze
@@ -33,38 +33,38 @@ public class RankBadgeControl : MonoBehaviour
         {
             iconIdx = 0;
             subtier = 1 - rank.currentTier;
-            s = "Bronze " + subtier;
+            title = "Bronze " + subtier;
         }
         //silver
         else if (rank.currentTier < 4)
         {
             iconIdx = 1;
             subtier = 3 - (rank.currentTier - 1);
-            s = "Silver " + subtier;
+            title = "Silver " + subtier;
         }
         //gold
         else if (rank.currentTier < 9)
         {
             iconIdx = 2;
             subtier = 5 - (rank.currentTier - 4);
-            s = "Gold " + subtier;
+            title = "Gold " + subtier;
         }
         //diamond
         else if (rank.currentTier < 16)
         {
             iconIdx = 3;
             subtier = 7 - (rank.currentTier - 9);
-            s = "Diamond " + subtier;
+            title = "Diamond " + subtier;
         }
         //ultimate
         else
         {
             iconIdx = 4;
-            s = "Ultimate";
+            title = "Ultimate";
         }
 
         imgIcon.sprite = ResourceManager._current.rankTierIcons[iconIdx];
-        txtTitle.text = s;
+        txtTitle.text = title;
 
         int maxStar = rank.GetMaxStar(rank.currentTier);
 
