@@ -64,22 +64,22 @@ public class MatchSummaryControl : MonoBehaviour
         mvpUserID = null;
         // Finds the team with the most kills; a later team only wins with strictly more kills.
         int winTeamIdx = 0;
-        int count = -1;
-        int idxOfAlreadyWin = 0;
+        int maxKill = -1;
+        int tieCount = 0;
         winLoseTxt.text = "LOSE";
 
         for (int i = 0; i < data.Teams.Count; i++)
         {
-            if (data.Teams[i].totalKill > count)
+            if (data.Teams[i].totalKill > maxKill)
             {
-                count = data.Teams[i].totalKill;
+                maxKill = data.Teams[i].totalKill;
                 winTeamIdx = i;
             }//check draw
-            else if (data.Teams[i].totalKill == count)
+            else if (data.Teams[i].totalKill == maxKill)
             {
                 // Counts ties with the running best, so a draw is declared when every team after
                 // the first ties it.
-                idxOfAlreadyWin++;
+                tieCount++;
             }
 
             if (i == BattleController._current.myRobo.teamIdx)
@@ -112,7 +112,7 @@ public class MatchSummaryControl : MonoBehaviour
         }
 
         // Draw overrides a win, e.g. two teams on 10 kills each give 1 tie + 1 == 2 teams.
-        if (idxOfAlreadyWin + 1 == data.Teams.Count)
+        if (tieCount + 1 == data.Teams.Count)
         {
             isWin = 0;// make it draw
             winLoseTxt.text = "DRAW";
