@@ -135,16 +135,16 @@ public class FriendListManager : MonoBehaviour {
 	public void SearchPlayerCallback(string data){
 		searchedPlayers.Clear ();
 		// Field 0 holds players split by '#', each with six ';' fields: id, name, status, star,
-		// avatar, money. Empty pieces from a leading or trailing '#' are skipped.
-		string[] temp = Data.GetString (data, 0).Split (new char[]{ '#' }, System.StringSplitOptions.RemoveEmptyEntries);
-		foreach (string t in temp) {
+		// avatar, level. Empty pieces from a leading or trailing '#' are skipped.
+		string[] playerEntries = Data.GetString (data, 0).Split (new char[]{ '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+		foreach (string t in playerEntries) {
 			string id = Data.GetString (';', t, 0);
 			string name = Data.GetString (';',t, 1);
 			UserStatus stat = (UserStatus)Data.GetInt (';', t, 2);   
 			int star = Data.GetInt (';', t, 3);
 			int avatar = Data.GetInt(';',t,4);
-			int money = Data.GetInt (';',t, 5);   
-			searchedPlayers.Add (new Friend (id, name, stat, star, avatar, money));
+			int level = Data.GetInt (';',t, 5);   
+			searchedPlayers.Add (new Friend (id, name, stat, star, avatar, level));
 		}
 		Debug.Log ("FLM search count= " + searchedPlayers.Count);
 		RefreshSearchList ();
@@ -161,9 +161,9 @@ public class FriendListManager : MonoBehaviour {
 			return;
 		}
 
-		string[] temp = Data.GetString (data, 1).Split (new char[]{ ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] requestIds = Data.GetString (data, 1).Split (new char[]{ ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 		pendingRequests.Clear ();
-		pendingRequests = new List<string> (temp);
+		pendingRequests = new List<string> (requestIds);
 
 		Debug.Log (pendingRequests.Count);
 	}
@@ -179,16 +179,16 @@ public class FriendListManager : MonoBehaviour {
 			return;
 		}
 
-		string[] temp = Data.GetString(data,1).Split (new char[]{ '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] playerEntries = Data.GetString(data,1).Split (new char[]{ '#' }, System.StringSplitOptions.RemoveEmptyEntries);
 		requestPlayers.Clear ();
-		foreach (string t in temp) {
+		foreach (string t in playerEntries) {
 			string id = Data.GetString (';', t, 0);
 			string name = Data.GetString (';',t, 1);
 			UserStatus stat = (UserStatus)Data.GetInt (';', t, 2);
 			int star = Data.GetInt (';', t, 3);
 			int avatar = Data.GetInt(';',t,4);
-			int money = Data.GetInt (';',t, 5);
-			requestPlayers.Add (new Friend (id, name, stat, star, avatar, money));
+			int level = Data.GetInt (';',t, 5);
+			requestPlayers.Add (new Friend (id, name, stat, star, avatar, level));
 		}
 		Debug.Log (requestPlayers.Count);
 
@@ -208,8 +208,8 @@ public class FriendListManager : MonoBehaviour {
 		UserStatus stat = (UserStatus)Data.GetInt (data, 2);   
 		int star = Data.GetInt (data, 3);
 		int avatar = Data.GetInt(data,4);   
-		int money = Data.GetInt (data, 5);
-		requestPlayers.Add (new Friend (id, name, stat, star, avatar, money));
+		int level = Data.GetInt (data, 5);
+		requestPlayers.Add (new Friend (id, name, stat, star, avatar, level));
 		RefreshRequestList ();
 		CheckFriendRequestNotification ();
 	}
