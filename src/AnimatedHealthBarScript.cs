@@ -71,18 +71,18 @@ public class AnimatedHealthBarScript : MonoBehaviour {
         LeanTween.alpha(healthDecreaseGlow, 0.8f, 0.025f);
         // The glow spans from the front edge to the back edge. For example, width 200, back 0.8
         // and front 0.5 give x 100 and width 60.
-        healthDecreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * (float)fillFront, healthDecreaseGlow.anchoredPosition.y);
-        healthDecreaseGlow.sizeDelta = new Vector2(frontFill.sizeDelta.x * (float)(fillBack - fillFront), healthDecreaseGlow.sizeDelta.y);
+        healthDecreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * fillFront, healthDecreaseGlow.anchoredPosition.y);
+        healthDecreaseGlow.sizeDelta = new Vector2(frontFill.sizeDelta.x * (fillBack - fillFront), healthDecreaseGlow.sizeDelta.y);
         // This is scheduled on the back fill's object, so the cancel at the top also drops a
         // delayed call that hasn't fired yet.
         LeanTween.delayedCall(backWhiteFill.gameObject, delay, () => {
             LeanTween.value(backWhiteFill.gameObject, (float newFill) => {
             backWhiteFill.GetComponent<Image>().fillAmount = newFill;
-            healthDecreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * (float)fillFront, healthDecreaseGlow.anchoredPosition.y);
-            healthDecreaseGlow.sizeDelta = new Vector2(frontFill.sizeDelta.x * (float)(newFill - fillFront), healthDecreaseGlow.sizeDelta.y);
+            healthDecreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * fillFront, healthDecreaseGlow.anchoredPosition.y);
+            healthDecreaseGlow.sizeDelta = new Vector2(frontFill.sizeDelta.x * (newFill - fillFront), healthDecreaseGlow.sizeDelta.y);
         },
 
-          (System.Single)fillBack, (System.Single)fillFront, duration).setOnComplete(()=> {
+          fillBack, fillFront, duration).setOnComplete(()=> {
                 LeanTween.alpha(healthDecreaseGlow, 0f, 0.1f);
               });
            });
@@ -99,14 +99,14 @@ public class AnimatedHealthBarScript : MonoBehaviour {
         LeanTween.alpha(healthIncreaseGlow, 1f, 0.1f);
         LeanTween.value(frontFill.gameObject, (float newFill) => {
             frontFill.GetComponent<Image>().fillAmount = newFill;
-            healthIncreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * (float)newFill, healthIncreaseGlow.anchoredPosition.y);
+            healthIncreaseGlow.anchoredPosition = new Vector2(frontFill.sizeDelta.x * newFill, healthIncreaseGlow.anchoredPosition.y);
             foreach (Text t in healthText) {
                 // The text rounds up during the tween: max 100 at fill 0.734 shows 74. Completion
                 // then writes the exact value.
                 t.text = string.Empty + Mathf.CeilToInt(newFill * maxHealth);
             }
         },
-        (System.Single)fillFront, ((float)currentHealth)/((float)maxHealth), duration/2).setOnComplete(()=> {
+        fillFront, ((float)currentHealth)/((float)maxHealth), duration/2).setOnComplete(()=> {
             LeanTween.alpha(healthIncreaseGlow, 0f, 0.2f);
             backWhiteFill.GetComponent<Image>().fillAmount = frontFill.GetComponent<Image>().fillAmount;
             foreach (Text t in healthText) {
