@@ -33,24 +33,24 @@ public class BulletInfoControl : MonoBehaviour
 
 		// Dims each action whose stamina cost exceeds the current stamina; skillChar is left out
 		// of this check.
-		foreach(CharAction staminaCost in BattleController._current.myRobo.staminaCost.Keys){
-			if (staminaCost == CharAction.skillChar) {
+		foreach(CharAction action in BattleController._current.myRobo.staminaCost.Keys){
+			if (action == CharAction.skillChar) {
 				continue;
 			}
-			if (fillAmt < BattleController._current.myRobo.staminaCost [staminaCost]) {
-				if (staminaCost == CharAction.dash) {
+			if (fillAmt < BattleController._current.myRobo.staminaCost [action]) {
+				if (action == CharAction.dash) {
 					BattleController._current.battleUI.dashBtn.cooldownImg.color = Color.white * 0.5f;
 				} else {
 					// The enum value doubles as the action button index, so the CharAction order
 					// must match the actionButtons array.
-					BattleController._current.battleUI.actionButtons [(int)staminaCost].cooldownImg.GetComponent<Image> ().color = Color.white * 0.75f;
+					BattleController._current.battleUI.actionButtons [(int)action].cooldownImg.GetComponent<Image> ().color = Color.white * 0.75f;
 				}
 			}else {
-				if (staminaCost == CharAction.dash) {
+				if (action == CharAction.dash) {
 					BattleController._current.battleUI.dashBtn.cooldownImg.color = Color.clear;
 				} else {
-					BattleController._current.myRobo.targetingScript [(int)staminaCost].lowStamina = false;
-					BattleController._current.battleUI.actionButtons [(int)staminaCost].cooldownImg.GetComponent<Image> ().color = Color.clear;
+					BattleController._current.myRobo.targetingScript [(int)action].lowStamina = false;
+					BattleController._current.battleUI.actionButtons [(int)action].cooldownImg.GetComponent<Image> ().color = Color.clear;
 				}
 			}
 		}
@@ -90,8 +90,8 @@ public class BulletInfoControl : MonoBehaviour
 				pel.transform.localScale = Vector3.one;
 			}
 
-			float a = attLimiters.GetComponent<RectTransform> ().rect.width / maxpelor * i - fillMain.GetComponent<RectTransform> ().rect.width / 2;
-			LeanTween.moveLocalX (attLimiters.GetChild (i - 1).gameObject, a, 0f);
+			float limiterX = attLimiters.GetComponent<RectTransform> ().rect.width / maxpelor * i - fillMain.GetComponent<RectTransform> ().rect.width / 2;
+			LeanTween.moveLocalX (attLimiters.GetChild (i - 1).gameObject, limiterX, 0f);
 			// A divider hidden by an earlier, smaller count (or cloned from a hidden one) shows again.
 			attLimiters.GetChild (i - 1).gameObject.SetActive (true);
 		}
