@@ -33,13 +33,13 @@ public class LogTextManager : MonoBehaviour {
 	/// Pooled copies sit next to their template under the same parent and remember it as their
 	/// home.
 	/// </summary>
-	void PopulatePool(int amount,GameObject obj)
+	void PopulatePool(int amount,GameObject template)
 	{
 		for (int i = 0; i < amount; i++) 
 		{
-			GameObject go = Instantiate (obj);
-			go.transform.SetParent (obj.transform.parent);
-			go.GetComponent <LogTextKillController>().parent = obj.transform.parent;
+			GameObject go = Instantiate (template);
+			go.transform.SetParent (template.transform.parent);
+			go.GetComponent <LogTextKillController>().parent = template.transform.parent;
 		}
 	}
 
