@@ -60,11 +60,11 @@ public class DummyControl : MonoBehaviour {
     public void BlinkingAnimation()
     {
         // Random.Range with ints leaves out the upper bound, so the wait is 2, 3, 4 or 5 seconds.
-        int num = UnityEngine.Random.Range(2, 6);
+        int delay = UnityEngine.Random.Range(2, 6);
         var anim = GetComponent<Animator>();
         // The callback schedules the next blink itself, so one call keeps blinking at random gaps
         // until the animator is gone or the dummy is disabled.
-        blinkId = LeanTween.delayedCall(num, () => { 
+        blinkId = LeanTween.delayedCall(delay, () => { 
             // A destroyed Animator compares equal to null in Unity, which ends the loop after the
             // character leaves.
             if (anim == null)
