@@ -236,9 +236,9 @@ public class CharacterSelectControl : MonoBehaviour
         }
     }
 
-    public void ChangeDragTypeObj(int num)
+    public void ChangeDragTypeObj(int objType)
     {
-        dragObjType = num;
+        dragObjType = objType;
     }
 
     public void SetString()
@@ -331,7 +331,6 @@ public class CharacterSelectControl : MonoBehaviour
         dummy.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().material.SetColor("_Color1", defaultColor);
 
         //COLOR SEKUNDER
-        defaultColor = dummy.GetComponent<DummyControl>().defaultColor2;
         defaultColor = dummy.GetComponent<DummyControl>().defaultColor2;
 
         for (int i = 0; i < pickerColorImgSec.Length; i++)
@@ -1238,14 +1237,14 @@ public class CharacterSelectControl : MonoBehaviour
 
         childNeeded = GameControl._current.GetItemCollectionCount (type);
 
-        GameObject tempGO = type == 0 ? charCardTemplate : weaponCardTemplate;
+        GameObject cardTemplate = type == 0 ? charCardTemplate : weaponCardTemplate;
 
         // The pool is only grown when it is short. When it is short, childNeeded fresh cards are
         // added on top of the existing ones rather than just the missing count, so the list can
         // end up longer than needed.
         if (tabButtons [index].contentList.Count < childNeeded) {
             for (int i = 0; i < childNeeded; i++) {
-                GameObject go = Instantiate (tempGO);
+                GameObject go = Instantiate (cardTemplate);
                 go.transform.SetParent (tabButtons [index].content);
                 go.transform.localScale = Vector3.one;
                 go.SetActive (false);
@@ -1270,9 +1269,7 @@ public class CharacterSelectControl : MonoBehaviour
         int rowCount = count / 3 + 1;
 
         for (int i = 0; i < count; i++) {
-            var allObject = tabButtons [index].contentList [i];
-
-            allObject.Init (type, i);             
+            tabButtons [index].contentList [i].Init (type, i);             
         }
 
         // The highlight source is picked by tab index, not by type: tab 0 uses the fighter
