@@ -80,42 +80,42 @@ public class DetailPanel : MonoBehaviour {
 	/// has skins, so later GetChild(i) calls stay in range.
 	/// </summary>
 	public void InitSkinPool (InventoryCard card) {
-		int calculated = 0;
+		int skinCount = 0;
 		foreach (Transform p in skinContainer.transform) {
 			if(p != null)
 				p.gameObject.SetActive(false);
 		}
 
 		if (card.type==0) {
-			calculated = RoboList.roboData.robos[card.index].roboSkins.Count;
+			skinCount = RoboList.roboData.robos[card.index].roboSkins.Count;
 		}
 
 		if (card.type==1) {
-			calculated = WeaponList.weaponData.weapons[card.index].weaponSkins.Count;
+			skinCount = WeaponList.weaponData.weapons[card.index].weaponSkins.Count;
 		}
 
 		if (card.type==2) {
-			calculated = PetList.petData.pets[card.index].petSkins.Count;
+			skinCount = PetList.petData.pets[card.index].petSkins.Count;
 		}
 		
-		for (int i = 0; i < calculated; i++) {
-			GameObject temp=null;
+		for (int i = 0; i < skinCount; i++) {
+			GameObject skinCard=null;
 			// Every iteration instantiates while the pool is short, so with 2 children and 5 skins
 			// it grows to 5; once large enough, existing children are reused.
-			if(skinContainer.transform.childCount < calculated){
-				temp = Instantiate(Skin, skinContainer.transform);
+			if(skinContainer.transform.childCount < skinCount){
+				skinCard = Instantiate(Skin, skinContainer.transform);
 			}
 			
 			else{
-				temp = skinContainer.transform.GetChild(i).gameObject;
+				skinCard = skinContainer.transform.GetChild(i).gameObject;
 			}
 			
-			temp.transform.localScale = Vector3.one;
+			skinCard.transform.localScale = Vector3.one;
 			
-			temp.gameObject.SetActive(false);
+			skinCard.gameObject.SetActive(false);
 			// Clears old click handlers so a reused card does not still act on the previously
 			// shown item.
-			temp.GetComponent<Button>().onClick.RemoveAllListeners();
+			skinCard.GetComponent<Button>().onClick.RemoveAllListeners();
 		}
 	}
 
@@ -256,15 +256,14 @@ public class DetailPanel : MonoBehaviour {
 				p.GetComponent<WeaponPositioning>().InitWeaponPosPreview();
 			}
 			Weapon weapon = WeaponList.weaponData.weapons[card.index];
-			Item bi = GameControl.myUserData.weapons[card.index];
-			WeaponSkin ws = weapon.weaponSkins[bi.equippedSkin];
+			Item weaponItem = GameControl.myUserData.weapons[card.index];
+			WeaponSkin ws = weapon.weaponSkins[weaponItem.equippedSkin];
 
 			// Skin id "0" uses the bare weapon code; any other skin appends "_" and its id, and
 			// that string must be a key in weaponPreviewPrefabs.
 			string code = WeaponList.GetCode(card.index) + (ws.id == "0" ? "" : "_" + ws.id);
 			ResourceManager._current.weaponPreviewPrefabs[code].SetActive(true);
 						
-			Weapon rob = WeaponList.weaponData.weapons[card.index];
 
 			GameControl._current.pnlChar.SetActive(false);
 
@@ -272,7 +271,7 @@ public class DetailPanel : MonoBehaviour {
 
 			// shards
 
-			itemName.text = rob.nama;
+			itemName.text = weapon.nama;
 
 			MAX_FRAGMENT = Mathf.FloorToInt(WeaponList.weaponData.weapons[card.index].price);
 			
@@ -281,7 +280,7 @@ public class DetailPanel : MonoBehaviour {
 			pnlBio.SetActive(true);
 			
 			pnlBioTitle.text = "Weapon Bio";
-			itemBio.text = rob.bio;
+			itemBio.text = weapon.bio;
 
 			
 
@@ -296,32 +295,32 @@ public class DetailPanel : MonoBehaviour {
 
 			pnlStatusTitle.text = "Weapon Status";
 			
-			statusAttack.text = "" + rob.attack;
+			statusAttack.text = "" + weapon.attack;
 
 			 // WeaponStatus
 			txtWeaponClass.transform.parent.gameObject.SetActive(true);
 			txtWeaponDesc.transform.parent.gameObject.SetActive(true);
 			txtWeaponCost.transform.parent.gameObject.SetActive(true);
 
-			string wepClass = rob.type==WeaponType.shuriken ? "Shuriken" : (rob.type==WeaponType.melee?"Sword" : "Bomb");
+			string wepClass = weapon.type==WeaponType.shuriken ? "Shuriken" : (weapon.type==WeaponType.melee?"Sword" : "Bomb");
 			txtWeaponClass.text = "Weapon Class : " + wepClass;
-			txtWeaponDesc.text = rob.desc;
-			txtWeaponCost.text = "Cost : " + rob.cost + " Chakra";
+			txtWeaponDesc.text = weapon.desc;
+			txtWeaponCost.text = "Cost : " + weapon.cost + " Chakra";
 	        
 	        // Ulti
 	        pnlUlti.SetActive(true);
-	        skillName.text = rob.activeskill.name;
-	        skillDesc.text = rob.activeskill.desc.Replace("[b]", "\n");
+	        skillName.text = weapon.activeskill.name;
+	        skillDesc.text = weapon.activeskill.desc.Replace("[b]", "\n");
 	        
-	        skillIcon.sprite = Resources.Load<Sprite>("UI/skillicon/"+rob.activeskill.icon);
+	        skillIcon.sprite = Resources.Load<Sprite>("UI/skillicon/"+weapon.activeskill.icon);
 	        LayoutRebuilder.ForceRebuildLayoutImmediate((RectTransform)pnlUlti.transform.GetChild(1).transform);
 
 
-	        if(rob.passiveskill != null)
+	        if(weapon.passiveskill != null)
 	        {
 	          pnlPassive.SetActive(true);
-	          passiveDesc.text = rob.passiveskill.desc;
-	          passiveIcon.sprite = Resources.Load<Sprite>("UI/skillicon/"+rob.passiveskill.icon);
+	          passiveDesc.text = weapon.passiveskill.desc;
+	          passiveIcon.sprite = Resources.Load<Sprite>("UI/skillicon/"+weapon.passiveskill.icon);
 			} else {
 	          pnlPassive.SetActive(false);
 			}
@@ -342,19 +341,19 @@ public class DetailPanel : MonoBehaviour {
 				int skinIdx = i;
 				WeaponSkin s = WeaponList.weaponData.weapons[weaponIdx].weaponSkins[skinIdx];
 				
-				Transform obj = skinContainer.transform.GetChild(skinIdx);
+				Transform skinCard = skinContainer.transform.GetChild(skinIdx);
 
-				obj.GetComponent<InventoryCard>().InitSkinCard(1, weaponIdx, skinIdx);
+				skinCard.GetComponent<InventoryCard>().InitSkinCard(1, weaponIdx, skinIdx);
 				// Clears the handler before adding one so repeated opens do not stack several
 				// handlers on a single card.
-				obj.GetComponent<Button>().onClick.RemoveAllListeners();
+				skinCard.GetComponent<Button>().onClick.RemoveAllListeners();
 
-				obj.GetComponent<Button>().onClick.AddListener(delegate {
+				skinCard.GetComponent<Button>().onClick.AddListener(delegate {
 					ChangeWeaponSkin (weaponIdx, skinIdx);
 					RefreshSkinHighlight();
 				});
 
-				obj.gameObject.SetActive(true);
+				skinCard.gameObject.SetActive(true);
 			}
 
 			ChangeCharacterSkin(card.index, previewSkinIdx);
@@ -485,17 +484,17 @@ public class DetailPanel : MonoBehaviour {
 				int petIdx = card.index;
 				int skinIdx = i;
 				
-				Transform obj = skinContainer.transform.GetChild(skinIdx);
+				Transform skinCard = skinContainer.transform.GetChild(skinIdx);
 
-				obj.GetComponent<InventoryCard>().InitSkinCard(2, petIdx, skinIdx);
-				obj.GetComponent<Button>().onClick.RemoveAllListeners();
+				skinCard.GetComponent<InventoryCard>().InitSkinCard(2, petIdx, skinIdx);
+				skinCard.GetComponent<Button>().onClick.RemoveAllListeners();
 
-				obj.GetComponent<Button>().onClick.AddListener(delegate {
+				skinCard.GetComponent<Button>().onClick.AddListener(delegate {
 					ChangePetSkin (petIdx, skinIdx);
 					RefreshSkinHighlight();
 				});
 
-				obj.gameObject.SetActive(true);
+				skinCard.gameObject.SetActive(true);
 			}
 
 			ChangeCharacterSkin(card.index, previewSkinIdx);
