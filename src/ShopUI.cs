@@ -286,11 +286,11 @@ public class ShopUI : MonoBehaviour
         switch(type)
         {
             case 0:
-                return (System.Action)(() => { BuyCharacter(idx);});
+                return () => { BuyCharacter(idx);};
             case 1:
-                return (System.Action)(() => { BuyWeapon(idx);});
+                return () => { BuyWeapon(idx);};
             case 2:
-                return (System.Action)(() => { BuyPet(idx);});
+                return () => { BuyPet(idx);};
         }
         return null;
     }
@@ -429,25 +429,25 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     public void ShowGetItem(string items)
     {
-        string[] itemCategory = items.Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] itemEntries = items.Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         OpenChestAnimationScript chestAnim = null;
-        if(itemCategory.Length == 1)
+        if(itemEntries.Length == 1)
         {
             chestAnim = Get1ItemAnim.GetComponent<OpenChestAnimationScript>();
         }
-        if(itemCategory.Length == 3)
+        if(itemEntries.Length == 3)
         {
             chestAnim = Get3ItemAnim.GetComponent<OpenChestAnimationScript>();
         }
-        if(itemCategory.Length == 8)
+        if(itemEntries.Length == 8)
         {
             chestAnim = Get8ItemAnim.GetComponent<OpenChestAnimationScript>();
         }
 		
-		for(int i = 0 ; i < itemCategory.Length; i++)
+		for(int i = 0 ; i < itemEntries.Length; i++)
 		{
-            string[] itemData = itemCategory[i].Split(';');
+            string[] itemData = itemEntries[i].Split(';');
 			
 			var card = chestAnim.cards[i].card.GetComponent<ChestCardAnimationScript>();
 			
