@@ -78,7 +78,7 @@ public class ChestCardAnimationScript : MonoBehaviour {
 		}
         LeanTween.move(bar.GetComponent<RectTransform>(), endPos, moveTime).setEaseOutCubic().setOnComplete(()=> {
             LeanTween.delayedCall(gameObject, moveTime/2, ()=> {
-                float fillEndBar = bar.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().fillAmount;
+                float currentFill = bar.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().fillAmount;
                 LeanTween.value(gameObject, (float newFill)=> {
                     bar.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().fillAmount = newFill;
                     // The counter follows the fill only while the total stays under the maximum.
@@ -87,7 +87,7 @@ public class ChestCardAnimationScript : MonoBehaviour {
                         bar.transform.GetChild(1).GetComponent<Text>().text = Mathf.Ceil(newFill * maxFragments) + "/" + maxFragments;
                     }
                 },
-                fillEndBar, fillEndBar + fragmentsAdded / maxFragments,moveTime).setEaseOutQuad().setOnComplete(()=> {
+                currentFill, currentFill + fragmentsAdded / maxFragments,moveTime).setEaseOutQuad().setOnComplete(()=> {
                     if (isComplete) {
                         CompleteAnimation(moveTime);
                     }
