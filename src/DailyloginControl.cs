@@ -60,13 +60,13 @@ public class DailyloginControl : MonoBehaviour {
 
 		// Tops up to childNeeded+1 children, with each new card placed before the last existing
 		// child.
-		for(int iBoost = container.transform.childCount - 1; iBoost < childNeeded; iBoost++){
-            GameObject item = Instantiate(cardTemplate);
+		for(int i = container.transform.childCount - 1; i < childNeeded; i++){
+            GameObject card = Instantiate(cardTemplate);
 
-            item.transform.SetParent(container.transform);
-            item.SetActive(false);
+            card.transform.SetParent(container.transform);
+            card.SetActive(false);
 
-            item.transform.SetSiblingIndex(item.transform.parent.childCount - 2);
+            card.transform.SetSiblingIndex(card.transform.parent.childCount - 2);
         }
 
         RefreshLoginList();
@@ -107,11 +107,11 @@ public class DailyloginControl : MonoBehaviour {
 		string[] items = DailyList.dailyData.dailies[loginDay-1].itemId.Split(';');
 		int itemAmount = DailyList.dailyData.dailies[loginDay-1].itemAmount;
 
-		int prevLoginDay = ((loginDay-1) % 7);
+		int todaySlot = ((loginDay-1) % 7);
 
 
 		Debug.Log("korek "+items+itemAmount);
-		DailyCardControl itemCtrl = container.transform.GetChild(prevLoginDay).GetComponent<DailyCardControl>();
+		DailyCardControl itemCtrl = container.transform.GetChild(todaySlot).GetComponent<DailyCardControl>();
 		GameControl.client.Send("collectdaily","");
 
 
@@ -139,9 +139,9 @@ public class DailyloginControl : MonoBehaviour {
 
 		collected = true;
 		GameControl._current.notifDailyLogin.SetActive(false);
-		container.transform.GetChild(prevLoginDay).GetComponent<Button>().interactable = false;
+		container.transform.GetChild(todaySlot).GetComponent<Button>().interactable = false;
 		itemCtrl.todayImage.SetActive(false);
-		itemCtrl.dayCount.text = "DAY "+(prevLoginDay+1);
+		itemCtrl.dayCount.text = "DAY "+(todaySlot+1);
 		itemCtrl.itemName.gameObject.SetActive(true);
 		itemCtrl.SetAsInActive();
 	}
