@@ -62,7 +62,7 @@ public class MissionCard: MonoBehaviour
         }
 
         // Not clamped, but Image.fillAmount is limited to 0..1, so overshoot shows as a full bar.
-        imgProgress.fillAmount = (float)m.progress / (float)mData.progress;
+        imgProgress.fillAmount = (float)m.progress / mData.progress;
 
         foreach (Text item in txtProgresses)
         {
