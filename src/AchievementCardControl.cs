@@ -55,10 +55,10 @@ public class AchievementCardControl : MonoBehaviour {
 		// The fill is not set when progress exceeds qty, so it keeps its last value; a qty of 0
 		// with progress 0 divides to NaN.
 		if (progress.progress <= achievement.qty) {
-			progressFill.fillAmount = (float)progress.progress / (float)achievement.qty;
+			progressFill.fillAmount = (float)progress.progress / achievement.qty;
 		}
 
-		string temp;
+		string progressText;
 
 		if (progress.completed) {
 			Debug.Log (achievement.nama + " is complete");
@@ -85,16 +85,16 @@ public class AchievementCardControl : MonoBehaviour {
 				this.transform.SetAsFirstSibling ();
 			}
 
-			temp = "COMPLETE";
-			ProgressValueLower.text = temp;
-			progressValue.text = temp;
+			progressText = "COMPLETE";
+			ProgressValueLower.text = progressText;
+			progressValue.text = progressText;
 		} else {
 			Debug.Log (achievement.nama + " is still on " + progress.progress);
 			claimButton.SetActive(false);
 
-			temp = progress.progress + "/" + achievement.qty;
-			ProgressValueLower.text = temp;
-			progressValue.text = temp;
+			progressText = progress.progress + "/" + achievement.qty;
+			ProgressValueLower.text = progressText;
+			progressValue.text = progressText;
 		}
 
 		// Assumes starContainer has at least 5 children, each with a fill image as child 0.
