@@ -98,7 +98,7 @@ public class MailControl : MonoBehaviour {
 			g.SetActive (true);
 			// Copied into a local so each click listener captures its own position rather than the
 			// shared loop variable.
-			int id = i+1;
+			int position = i+1;
 			g.transform.GetChild (0).GetComponent<Text> ().text = mails [i].title;
 			if (mails [i].status == 0) {
 				mailObjects [i].transform.GetChild (1).GetChild (0).GetComponent<Image> ().sprite = imgMail;
@@ -109,21 +109,21 @@ public class MailControl : MonoBehaviour {
 			// per refresh.
 			g.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			g.GetComponent<Button> ().onClick.AddListener (() => {
-				SelectMail(id, true);
+				SelectMail(position, true);
 			});
 		}
 
 		SelectMail (currSelected);
 	}
 
-	public void SelectMail(int mailId, bool ForceImmediateOpenMailImage = false){
-		currSelected = mailId;
+	public void SelectMail(int position, bool ForceImmediateOpenMailImage = false){
+		currSelected = position;
 		Mail selectedMail = null;
 		for (int i = 0; i < mails.Count; i++) {
 			mailObjects [i].transform.GetChild (3).gameObject.SetActive (false);
 			// Positions map to ids in reverse: with 5 mails, position 1 matches id 5 and position
 			// 5 matches id 1.
-			if (mails [i].id == mails.Count - (mailId - 1)) {
+			if (mails [i].id == mails.Count - (position - 1)) {
 				selectedMail = mails [i];
 				mailObjects [i].transform.GetChild (3).gameObject.SetActive (true);
 				if (mails [i].status == 0 && !ForceImmediateOpenMailImage) {
@@ -140,8 +140,8 @@ public class MailControl : MonoBehaviour {
 			// id.
 			if (selectedMail.status == 0) {
 				selectedMail.status = 1;
-				GameControl._current.ReadMail (mails.Count - (mailId-1));
-				mailObjects [mailId - 1].transform.GetChild (2).gameObject.SetActive (true);
+				GameControl._current.ReadMail (mails.Count - (position-1));
+				mailObjects [position - 1].transform.GetChild (2).gameObject.SetActive (true);
 			}
 			pnlDetail.SetActive (true);
 			txtTitle.text = selectedMail.title;
@@ -197,7 +197,7 @@ public class MailControl : MonoBehaviour {
 						btnClaim.interactable = true;
 						btnClaim.onClick.RemoveAllListeners ();
 						btnClaim.onClick.AddListener (() => {
-							GameControl._current.ClaimMail (mails.Count - (mailId - 1));
+							GameControl._current.ClaimMail (mails.Count - (position - 1));
 						});
 					} else {
 						btnClaim.interactable = false;
