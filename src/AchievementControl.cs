@@ -39,9 +39,9 @@ public class AchievementControl : MonoBehaviour
     /// </summary>
     public void PopulateAchievementPool()
     {
-        List<Achievement> list = AchievementList.achievementData.achievements;
-        List<string> tasks = list.ConvertAll(Task);
-        for (int i = 0; i < list.Count; i++)
+        List<Achievement> achievements = AchievementList.achievementData.achievements;
+        List<string> tasks = achievements.ConvertAll(Task);
+        for (int i = 0; i < achievements.Count; i++)
         {
             if (i == cards.Count)
             {
@@ -50,7 +50,7 @@ public class AchievementControl : MonoBehaviour
             int firstTier = tasks.IndexOf(tasks[i]);
             cards[i].transform.SetSiblingIndex(i);
             cards[i].gameObject.SetActive(true);
-            cards[i].Set(list[i], GameControl.myUserData.achievements[i], i, i - firstTier + 1, tasks.FindAll(t => t == tasks[i]).Count);
+            cards[i].Set(achievements[i], GameControl.myUserData.achievements[i], i, i - firstTier + 1, tasks.FindAll(t => t == tasks[i]).Count);
         }
         CheckForCompletedAchievement();
     }
