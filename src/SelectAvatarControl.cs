@@ -80,8 +80,8 @@ public class SelectAvatarControl : MonoBehaviour
     {
         // Zero means success, and the second field holds the equipped index; the lists are
         // refreshed in every case.
-        int success = Data.GetInt(data, 0);
-        if (success == 0) {
+        int status = Data.GetInt(data, 0);
+        if (status == 0) {
             GameControl.myUserData.equippedAvatar = Data.GetInt(data, 1);
         }
 
