@@ -405,26 +405,22 @@ public class ResourceManager : MonoBehaviour
 
 	public GameObject CreatePlayer ()
 	{
-		GameObject a = GameObject.Instantiate (playerPrefab, Vector3.zero, Quaternion.identity, playerPrefab.transform.parent);
-		return a;
+		return GameObject.Instantiate (playerPrefab, Vector3.zero, Quaternion.identity, playerPrefab.transform.parent);
 	}
 
 	public GameObject CreateBuffContainer (Transform parent)
 	{
-		GameObject a = GameObject.Instantiate (buffEffectsContainer, Vector3.zero, Quaternion.identity, parent);
-		return a;
+		return GameObject.Instantiate (buffEffectsContainer, Vector3.zero, Quaternion.identity, parent);
 	}
 
 	public GameObject CreateHPBar (bool isMaster)
 	{
-		GameObject a = GameObject.Instantiate ((isMaster ? playerHPPrefab : enemyHPPrefab));
-		return a;
+		return GameObject.Instantiate ((isMaster ? playerHPPrefab : enemyHPPrefab));
 	}
 
 	public GameObject CreateNamePlate ()
 	{
-		GameObject a = GameObject.Instantiate (playerNamePrefab, playerNamePrefab.transform.parent);
-		return a;
+		return GameObject.Instantiate (playerNamePrefab, playerNamePrefab.transform.parent);
 	}
 
 	public GameObject CreatePU (int enumIndex)

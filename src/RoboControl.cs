@@ -451,9 +451,7 @@ public class RoboControl : MonoBehaviour
     /// Get SpecialAttackControl class based on the skill type.
     /// </summary>
     private SpecialAttackControl GetSpecialAttackControl(RoboSkill skill, int index) {
-        SpecialAttackControl c = null;
-        c = new SpecialAttackControl(this, "name", skill.type, false, index);
-        return c;
+        return new SpecialAttackControl(this, "name", skill.type, false, index);
     }
 
     /// <summary>
@@ -1239,7 +1237,7 @@ public class RoboControl : MonoBehaviour
             currProj = 2;
             charskill = "WS001";
         }
-        var b = ResourceManager._current.GetProjectileShoot(this, startPos, GetAtkDistance(attackInfoReceived.index), GetProjectileLife(attackInfoReceived.index), dirAtk, charskill, magnitude);
+        ResourceManager._current.GetProjectileShoot(this, startPos, GetAtkDistance(attackInfoReceived.index), GetProjectileLife(attackInfoReceived.index), dirAtk, charskill, magnitude);
     }
 
     /// <summary>

@@ -80,8 +80,7 @@ public class TembokUtil {
 	public static float FindDistance(float fromX, float fromY, float toX, float toY, bool debug = false, string debugtext = "") {
 		float dx = Mathf.Abs(fromX - toX);
 		float dz = Mathf.Abs(fromY - toY);
-		float dist = Mathf.Sqrt(dx * dx + dz * dz);
-		return dist;
+		return Mathf.Sqrt(dx * dx + dz * dz);
 	}
 
 	/// <summary>
