@@ -626,9 +626,8 @@ public class RoboControl : MonoBehaviour
 
             runEmit.rateOverTime = 10;
 
-            // 57.29578 is degrees per radian. Atan2(x, y) measures yaw from +Z, so (1,0) gives 90
-            // and (0,1) gives 0.
-            SetRotationEuler(new Vector3(0, (float) System.Math.Round(57.29578f * Mathf.Atan2(movDir.x, movDir.y), 3), 0));
+            // Atan2(x, y) measures yaw from +Z, so (1,0) gives 90 and (0,1) gives 0.
+            SetRotationEuler(new Vector3(0, (float) System.Math.Round(Mathf.Rad2Deg * Mathf.Atan2(movDir.x, movDir.y), 3), 0));
 
             // The move is clamped to the arena border first, then pushed out of any wall cell
             // around the new position.
@@ -910,7 +909,7 @@ public class RoboControl : MonoBehaviour
             dirAtk = roboObj.transform.eulerAngles;
             if (setDir)
             {
-                dirAtk.y = (float) System.Math.Round(57.29578f * Mathf.Atan2(dir.x, dir.y), 3);
+                dirAtk.y = (float) System.Math.Round(Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y), 3);
             }
         }
     }
@@ -1112,7 +1111,7 @@ public class RoboControl : MonoBehaviour
             dirAtk = roboObj.transform.eulerAngles;
             if (setDir)
             {
-                dirAtk.y = (float) System.Math.Round(57.29578f * Mathf.Atan2(dir.x, dir.y), 3);
+                dirAtk.y = (float) System.Math.Round(Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y), 3);
             }
         }
 
@@ -1230,7 +1229,7 @@ public class RoboControl : MonoBehaviour
     public void MultiShoot(Vector2 startPos, Vector3 dir, float magnitude = -1)
     {
         // Here dir is a Vector3, so the yaw comes from x and z.
-        float dirAtk = (float) System.Math.Round(57.29578f * Mathf.Atan2(dir.x, dir.z), 3);
+        float dirAtk = (float) System.Math.Round(Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.z), 3);
         string charskill = string.Empty;
         if (attackInfoReceived.index == 1) //skill char
         {
@@ -1258,8 +1257,8 @@ public class RoboControl : MonoBehaviour
     {
         targetingDir = dir;
         bodySize = new Vector3(4, 5, 5);
-        headSize = new Vector3((float)2.045, (float)1.7, (float)2);
-        float dirAtk = (float) System.Math.Round(57.29578f * Mathf.Atan2(dir.x, dir.y), 3);
+        headSize = new Vector3(2.045f, 1.7f, 2);
+        float dirAtk = (float) System.Math.Round(Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y), 3);
         float angle = (dirAtk - 270) * -1;
         // Same muzzle rotation as Shoot, but relative to the robo, because the targeting object is
         // its child.
