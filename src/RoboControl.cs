@@ -490,20 +490,20 @@ public class RoboControl : MonoBehaviour
                 // time, the dash is cancelled so isDash cannot stay stuck.
                 if (isDash)
                 {
-                    if (transform.position == IDStuckPos)
+                    if (transform.position == dashStuckPos)
                     {
-                        IDStuckDur += Time.fixedDeltaTime;
-                        if (IDStuckDur > 1)
+                        dashStuckDur += Time.fixedDeltaTime;
+                        if (dashStuckDur > 1)
                         {
                             isDash = false;
-                            IDStuckDur = 0; //reset 
-                            IDStuckPos = Vector3.zero;
+                            dashStuckDur = 0; //reset 
+                            dashStuckPos = Vector3.zero;
                         }
                     }
                     else
                     {
-                        IDStuckDur = 0; //reset 
-                        IDStuckPos = transform.position;
+                        dashStuckDur = 0; //reset 
+                        dashStuckPos = transform.position;
                     }
                 }
             }
@@ -611,10 +611,10 @@ public class RoboControl : MonoBehaviour
 
             // Step length per tick. For example, speed 10, fixedDeltaTime 0.02, multiplier 1 and
             // movementSpd 1 give 0.2 units.
-            float roller = roboObj.speed * Time.fixedDeltaTime * speedMultiplier * GameControl.movementSpd;
+            float moveRate = roboObj.speed * Time.fixedDeltaTime * speedMultiplier * GameControl.movementSpd;
             // Rounded to 3 decimals, presumably so positions stay reproducible across clients.
-            float newX = (float) System.Math.Round(transform.position.x + movDir.x * roller, 3);
-            float newZ = (float) System.Math.Round(transform.position.z + movDir.y * roller, 3);
+            float newX = (float) System.Math.Round(transform.position.x + movDir.x * moveRate, 3);
+            float newZ = (float) System.Math.Round(transform.position.z + movDir.y * moveRate, 3);
             animator.SetFloat("isWalk", spdMulActive ? GameControl.speedPUMultiplier : GameControl.speedNormalMultiplier);
 
             if (roboObj.Acc != null)
@@ -708,10 +708,10 @@ public class RoboControl : MonoBehaviour
     /// Same border clamp and wall push as RoboMovement, but for an arbitrary target position. It
     /// returns the corrected position without moving the robo.
     /// </summary>
-    public CollisionStat CheckCollisionWithWalls(Vector3 dir)
+    public CollisionStat CheckCollisionWithWalls(Vector3 targetPos)
     {
-        float posX = dir.x;
-        float posZ = dir.z;
+        float posX = targetPos.x;
+        float posZ = targetPos.z;
         bool isCollide = false;
         if (posX > GameControl.maxBorderX)
         {
@@ -1054,8 +1054,8 @@ public class RoboControl : MonoBehaviour
     }
     #endregion
 
-    private Vector3 IDStuckPos = Vector3.zero;
-    private float IDStuckDur = 0;
+    private Vector3 dashStuckPos = Vector3.zero;
+    private float dashStuckDur = 0;
 
     public bool destReach = true; //intercept dest
 
@@ -1265,7 +1265,7 @@ public class RoboControl : MonoBehaviour
         Vector2 shootStart = new Vector2((float) System.Math.Round((roboObj.pucukPos[currProj].x * Mathf.Cos(angle * Mathf.Deg2Rad) - roboObj.pucukPos[currProj].z * Mathf.Sin(angle * Mathf.Deg2Rad)), 5),
              (float) System.Math.Round((roboObj.pucukPos[currProj].x * Mathf.Sin(angle * Mathf.Deg2Rad) + roboObj.pucukPos[currProj].z * Mathf.Cos(angle * Mathf.Deg2Rad)), 5));
         targetingScript[index].UpdateTargeting(dir, shootStart, mag);
-        var c = BattleController._current.battleUI.actionButtons[index];
+        var actionButton = BattleController._current.battleUI.actionButtons[index];
         if (currStamina < staminaCost[(CharAction)index])
         {
             targetingScript[index].lowStamina = true;
@@ -1273,7 +1273,7 @@ public class RoboControl : MonoBehaviour
         else
         {
             targetingScript[index].lowStamina = false;
-            c.attackDisabled.SetActive(false);
+            actionButton.attackDisabled.SetActive(false);
         }
 
         if (!targetingRenderer[index].activeSelf)
@@ -1498,7 +1498,7 @@ public class RoboControl : MonoBehaviour
         if (!BattleController._current.inGame || lastBushId == -1)
             return;
 
-        GameObject[] gameObjects = BushList.GetBushes(bushId, BattleController._current.bushContainer);
+        GameObject[] bushes = BushList.GetBushes(bushId, BattleController._current.bushContainer);
 
         if (collide && !isBushHide) //collide and is not hidden (this robo just got inside the bush gameObject collider)
         {
@@ -1566,7 +1566,7 @@ public class RoboControl : MonoBehaviour
         if (isBushHide)
         {
             hideCounter++;
-            BattleController._current.ToggleHideInBush(this, hideCounter, gameObjects);
+            BattleController._current.ToggleHideInBush(this, hideCounter, bushes);
         }
     }
 
