@@ -119,8 +119,8 @@ public class ResourceManager : MonoBehaviour
 	{
 		projs = new Dictionary<string, List<GameObject>> ();
 
-		GameObject[] temp = Resources.LoadAll<GameObject> ("Prefab/Dummy");
-		foreach (GameObject g in temp) {
+		GameObject[] prefabs = Resources.LoadAll<GameObject> ("Prefab/Dummy");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (CharacterSelectControl._current.roboPreviewContainer.transform);
 			a.transform.localPosition = Vector3.zero;
@@ -137,8 +137,8 @@ public class ResourceManager : MonoBehaviour
 			}
 		}
 
-		temp = Resources.LoadAll<GameObject> ("Prefab/Karakter");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Prefab/Karakter");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			// The skin copies are only visual templates, so their robo control is turned off
 			// before they are hidden.
@@ -151,8 +151,8 @@ public class ResourceManager : MonoBehaviour
 			roboSkin.Add (a.name.Replace ("(Clone)", string.Empty), a);
 		}
 
-		temp = Resources.LoadAll<GameObject> ("Prefab/Accesories");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Prefab/Accesories");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (accContainer);
 			a.transform.localPosition = Vector3.zero;
@@ -162,8 +162,8 @@ public class ResourceManager : MonoBehaviour
 			charAcc.Add (a.name.Replace ("(Clone)", string.Empty), a);
 		}
 
-		temp = Resources.LoadAll<GameObject> ("Special Effect/SkillFX");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Special Effect/SkillFX");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (accContainer);
 			a.transform.localPosition = Vector3.zero;
@@ -266,8 +266,8 @@ public class ResourceManager : MonoBehaviour
 		MissionList.InitList (xml);
 
 
-		temp = Resources.LoadAll<GameObject> ("Prefab/Weapons");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Prefab/Weapons");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (CharacterSelectControl._current.weaponPrefabContainer.transform);
 			a.transform.localPosition = Vector3.zero;
@@ -277,8 +277,8 @@ public class ResourceManager : MonoBehaviour
 			weaponPreviewPrefabs.Add (a.name.Replace ("(Clone)", string.Empty), a);
 		}
 
-		temp = Resources.LoadAll<GameObject> ("Prefab/SkinWeapon");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Prefab/SkinWeapon");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (CharacterSelectControl._current.weaponPrefabContainer.transform);
 			a.transform.localPosition = Vector3.zero;
@@ -288,8 +288,8 @@ public class ResourceManager : MonoBehaviour
 			weaponPreviewPrefabs.Add (a.name.Replace ("(Clone)", string.Empty), a);
 		}
 
-		temp = Resources.LoadAll<GameObject> ("Prefab/Pets");
-		foreach (GameObject g in temp) {
+		prefabs = Resources.LoadAll<GameObject> ("Prefab/Pets");
+		foreach (GameObject g in prefabs) {
 			GameObject a = GameObject.Instantiate (g);
 			a.transform.SetParent (CharacterSelectControl._current.petPreviewContainer.transform);
 			a.transform.localPosition = Vector3.zero;
@@ -591,8 +591,8 @@ public class ResourceManager : MonoBehaviour
 
 		Vector3 worldPointPos;
 
-		foreach (GameObject today in goldTxtList) {
-			if (!today.activeSelf) {
+		foreach (GameObject goldPopup in goldTxtList) {
+			if (!goldPopup.activeSelf) {
 				worldPointPos = GameControl._current.mainCamera.WorldToViewportPoint (BattleController._current.myRobo.transform.position + new Vector3(0f,8f,0f));
 				// This converts the viewport position (0..1) into canvas units measured from the
 				// canvas pivot. For example, on an 800 wide canvas with pivot 0.5, a viewport x of
@@ -602,9 +602,9 @@ public class ResourceManager : MonoBehaviour
 				worldPointPos.x -= pointCanvas.sizeDelta.x * pointCanvas.pivot.x;
 				worldPointPos.y -= pointCanvas.sizeDelta.y * pointCanvas.pivot.y;
 				worldPointPos.z = 0;
-				today.GetComponent<RectTransform> ().anchoredPosition3D = worldPointPos;
-				today.transform.GetChild (1).GetComponent<Text>().text = total.ToString();
-				today.SetActive (true);
+				goldPopup.GetComponent<RectTransform> ().anchoredPosition3D = worldPointPos;
+				goldPopup.transform.GetChild (1).GetComponent<Text>().text = total.ToString();
+				goldPopup.SetActive (true);
 				break;
 			}
 		}
@@ -631,23 +631,23 @@ public class ResourceManager : MonoBehaviour
 		Vector3 worldPosition;
 		Vector3 worldPointPos;
 		worldPosition = new Vector3 ();
-		Camera temp = GameControl._current.mainCamera;
+		Camera mainCamera = GameControl._current.mainCamera;
 		string userId = myRobo.id;
 
-		foreach (GameObject today in pointList) {
-			if (!today.activeSelf) {
-				worldPointPos = temp.WorldToViewportPoint (myRobo.transform.position + new Vector3(0f,8f,0f));
+		foreach (GameObject pointPopup in pointList) {
+			if (!pointPopup.activeSelf) {
+				worldPointPos = mainCamera.WorldToViewportPoint (myRobo.transform.position + new Vector3(0f,8f,0f));
 				worldPointPos.x *= pointCanvas.sizeDelta.x;
 				worldPointPos.y *= pointCanvas.sizeDelta.y;
 				worldPointPos.x -= pointCanvas.sizeDelta.x * pointCanvas.pivot.x;
 				worldPointPos.y -= pointCanvas.sizeDelta.y * pointCanvas.pivot.y;
 				worldPointPos.z = 0;
-				today.GetComponent<RectTransform> ().anchoredPosition3D = worldPointPos;
+				pointPopup.GetComponent<RectTransform> ().anchoredPosition3D = worldPointPos;
 				// The number shown is the new score minus the score still stored for this user, so
 				// this must run before the leaderboard entry is updated. The user id must already
 				// be a key in the score list.
-				today.GetComponent<Text>().text = "+" + (Mathf.FloorToInt(score) - BattleController._current.leaderboardControl.scoreList[userId].score);
-				today.SetActive (true);
+				pointPopup.GetComponent<Text>().text = "+" + (Mathf.FloorToInt(score) - BattleController._current.leaderboardControl.scoreList[userId].score);
+				pointPopup.SetActive (true);
 				break;
 			}
 		}
@@ -717,12 +717,12 @@ public class ResourceManager : MonoBehaviour
 				if (isBattle) {
 					// The battle or menu clips replace every override whose type matches the name.
 					// The skill clips set after them take priority on shared names.
-					foreach (var item2 in item.battle) {
-						ao [item2.name] = item2.anim;
+					foreach (var altAnim in item.battle) {
+						ao [altAnim.name] = altAnim.anim;
 					}
 				} else {
-					foreach (var item2 in item.menu) {
-						ao [item2.name] = item2.anim;
+					foreach (var altAnim in item.menu) {
+						ao [altAnim.name] = altAnim.anim;
 					}
 				}
 			}
