@@ -91,10 +91,10 @@ public class DashController
             var newGridIndex = Grid.GetGridIndex(new Vector2(position.x, position.z));
             if(WallAndBush.IsWall(newGridIndex))
             {
-                CollisionStat checkCollision2 = TembokUtil.CheckCollisionJump(new Vector2(position.x, position.z), RoboList.GetRobo(owner.code).collider, newGridIndex);
-                if(checkCollision2.isCollide)
+                CollisionStat landingCollision = TembokUtil.CheckCollisionJump(new Vector2(position.x, position.z), RoboList.GetRobo(owner.code).collider, newGridIndex);
+                if(landingCollision.isCollide)
                 {
-                    position = new Vector3(checkCollision2.newpos.x, position.y, checkCollision2.newpos.y);
+                    position = new Vector3(landingCollision.newpos.x, position.y, landingCollision.newpos.y);
                 }
             }
         }

@@ -85,8 +85,8 @@ public class MovementSystem : MonoBehaviour {
 		}
 	}
 
-	void SendPacket(float packet, float mult, int dex) {
-		GameControl.client.Send("msPk", packet.ToString(CultureInfo.InvariantCulture) + "," + mult.ToString(CultureInfo.InvariantCulture) + "," + dex);
+	void SendPacket(float rot, float mult, int dex) {
+		GameControl.client.Send("msPk", rot.ToString(CultureInfo.InvariantCulture) + "," + mult.ToString(CultureInfo.InvariantCulture) + "," + dex);
 	}
 
 	public void Clear() {

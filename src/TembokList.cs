@@ -21,8 +21,8 @@ public class TembokList : MonoBehaviour {
 		if(init) return;
 		init = true;
 
-		byte[] bytesRobot = xml.bytes;
-		MemoryStream stream = new MemoryStream(bytesRobot);
+		byte[] bytesTembok = xml.bytes;
+		MemoryStream stream = new MemoryStream(bytesTembok);
 		XmlSerializer serializer = new XmlSerializer(typeof(TembokContainer));
 		tembokData = serializer.Deserialize(stream) as TembokContainer;
 		stream.Close();
