@@ -476,7 +476,7 @@ public class RoboControl : MonoBehaviour
             if (isMaster == false)
             {
                 moveCount++;
-                if (moveCount >= 10)
+                if (moveCount >= MovementSystem.PACKET_SEND_INTERVAL)
                 {
                     moveCount = 0;
                     CheckMovDir();
