@@ -27,8 +27,8 @@ public class AnimatedHealthBarScript : MonoBehaviour {
     public Text[] healthText;
 
     private void  Start() {
-        backWhiteFill.GetComponent<Image>().fillAmount =((float)currentHealth)/((float)maxHealth);
-        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / ((float)maxHealth);
+        backWhiteFill.GetComponent<Image>().fillAmount =((float)currentHealth)/maxHealth;
+        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / maxHealth;
         foreach (Text t in healthText) {
             t.text = string.Empty + currentHealth;
         }
@@ -40,8 +40,8 @@ public class AnimatedHealthBarScript : MonoBehaviour {
 
     public void ResetHealth() {
         currentHealth = maxHealth;
-        backWhiteFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / ((float)maxHealth);
-        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / ((float)maxHealth);
+        backWhiteFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / maxHealth;
+        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / maxHealth;
         foreach (Text t in healthText) {
             t.text = string.Empty + currentHealth;
         }
@@ -52,7 +52,7 @@ public class AnimatedHealthBarScript : MonoBehaviour {
         // Passing true runs a pending heal's completion, so its final text and back-fill snap land
         // before this hit is drawn.
         LeanTween.cancel(frontFill.gameObject, true);
-        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / ((float)maxHealth);
+        frontFill.GetComponent<Image>().fillAmount = ((float)currentHealth) / maxHealth;
         float fillBack = backWhiteFill.GetComponent<Image>().fillAmount;
         float fillFront = frontFill.GetComponent<Image>().fillAmount;
         float delay = initialDelay;
@@ -66,7 +66,7 @@ public class AnimatedHealthBarScript : MonoBehaviour {
             fillBack = backWhiteFill.GetComponent<Image>().fillAmount;
         }
 
-        frontFill.GetComponent<Image>().fillAmount = ((float)(currentHealth-healthReduced))/((float)maxHealth);
+        frontFill.GetComponent<Image>().fillAmount = ((float)(currentHealth-healthReduced))/maxHealth;
         fillFront = frontFill.GetComponent<Image>().fillAmount;
         LeanTween.alpha(healthDecreaseGlow, 0.8f, 0.025f);
         // The glow spans from the front edge to the back edge. For example, width 200, back 0.8
@@ -106,7 +106,7 @@ public class AnimatedHealthBarScript : MonoBehaviour {
                 t.text = string.Empty + Mathf.CeilToInt(newFill * maxHealth);
             }
         },
-        fillFront, ((float)currentHealth)/((float)maxHealth), duration/2).setOnComplete(()=> {
+        fillFront, ((float)currentHealth)/maxHealth, duration/2).setOnComplete(()=> {
             LeanTween.alpha(healthIncreaseGlow, 0f, 0.2f);
             backWhiteFill.GetComponent<Image>().fillAmount = frontFill.GetComponent<Image>().fillAmount;
             foreach (Text t in healthText) {

@@ -1558,7 +1558,7 @@ public class GameControl : MonoBehaviour
 			coinAnim.MoveCoin(RectTransformUtility.WorldToScreenPoint(GameControl._current.menuCamera, missionControl.missionCards[missionNo].transform.GetChild(0).GetChild(0).GetChild(2).GetComponent<RectTransform>().position), 1, 2);
 			RefreshUIUserData(1, 2);
 
-			Debug.Log((Screen.height - Mathf.Abs(missionControl.missionCards[missionNo].GetComponent<RectTransform>().anchoredPosition3D.y + missionControl.missionCards[missionNo].transform.parent.GetComponent<RectTransform>().anchoredPosition3D.y))/(float)Screen.height);
+			Debug.Log((Screen.height - Mathf.Abs(missionControl.missionCards[missionNo].GetComponent<RectTransform>().anchoredPosition3D.y + missionControl.missionCards[missionNo].transform.parent.GetComponent<RectTransform>().anchoredPosition3D.y))/Screen.height);
 		}
 		
 		loadingOverlay.SetActive(false);

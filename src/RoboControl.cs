@@ -188,7 +188,7 @@ public class RoboControl : MonoBehaviour
 
         // Skin id "0" is the base skin and uses the bare code as the resource key. Other skins
         // append "_<id>".
-        GameObject model = Instantiate(ResourceManager._current.roboSkin[code + (rds.id == "0" ? "" : "_" + rds.id)], transform) as GameObject;
+        GameObject model = Instantiate(ResourceManager._current.roboSkin[code + (rds.id == "0" ? "" : "_" + rds.id)], transform);
         ResourceManager._current.InitRoboAnimator(model);
 
         buffFXContainer = ResourceManager._current.CreateBuffContainer(transform);
@@ -222,7 +222,7 @@ public class RoboControl : MonoBehaviour
         Weapon w = WeaponList.weaponData.weapons[this.weaponIdx];
         WeaponSkin ws = w.weaponSkins[this.weaponSkinIdx];
 
-        weaponPrefab = Instantiate(ResourceManager._current.weaponPreviewPrefabs[w.id + (ws.id == "0" ? "" : "_" + ws.id)], transform) as GameObject;
+        weaponPrefab = Instantiate(ResourceManager._current.weaponPreviewPrefabs[w.id + (ws.id == "0" ? "" : "_" + ws.id)], transform);
         WeaponPositioning wp = weaponPrefab.GetComponent<WeaponPositioning>();
 
         // Parented to the weapon slot before InitWeaponPos, so positioning is applied relative to
@@ -286,7 +286,7 @@ public class RoboControl : MonoBehaviour
             // The stamina bar is drawn in segments of 10 stamina each. For example, 100 maxStamina
             // gives 10 segments.
             pelor.SetBatesPelor(maxStamina / 10);
-            pelor.fillMain.GetComponent<Image>().fillAmount = (float) currStamina / (float) maxStamina;
+            pelor.fillMain.GetComponent<Image>().fillAmount = (float) currStamina / maxStamina;
 
             foreach (GameObject o in BattleController._current.pnlBullet.GetComponent<BulletInfoControl>().pelor2)
             {
