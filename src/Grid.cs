@@ -176,9 +176,7 @@ public class Grid : MonoBehaviour
         RaycastHit hitInfo;
         if (Physics.Linecast(start, end, out hitInfo))
         {
-            bool isTembok = false;
-
-            isTembok = hitInfo.collider.GetComponent<TembokProperties>();
+            bool isTembok = hitInfo.collider.GetComponent<TembokProperties>();
 
             if (isTembok && hitInfo.collider.GetComponent<TembokProperties>().bates != TembokBates.passThrough)
                 return new CollisionStat

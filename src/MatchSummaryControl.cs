@@ -216,8 +216,7 @@ public class MatchSummaryControl : MonoBehaviour
     {
         for (int i = 0; i < BonusTxt.Count; i++)
         {
-            string[] strSplit;
-            strSplit = BonusTxt[i].text.Split('+');
+            string[] strSplit = BonusTxt[i].text.Split('+');
 
             BonusTxt[i].text += " +" + int.Parse(strSplit[1]);
         }

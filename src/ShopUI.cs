@@ -187,8 +187,7 @@ public class ShopUI : MonoBehaviour
         else
         {
             DismissBuyDialog();
-            string message = string.Empty;
-            message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Character");
+            string message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Character");
             GameControl._current.ShowAlert(0, "Failed!\n\n" + message, "Buy Character", true);
         }
     }
@@ -218,8 +217,7 @@ public class ShopUI : MonoBehaviour
         else
         {
             DismissBuyDialog();
-            string message = string.Empty;
-            message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Weapon");
+            string message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Weapon");
             GameControl._current.ShowAlert(0, "Failed!\n\n" + message, "Buy Weapon", true);
         }
     }
@@ -249,8 +247,7 @@ public class ShopUI : MonoBehaviour
         else
         {
             DismissBuyDialog();
-            string message = string.Empty;
-            message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Pet");
+            string message = ErrorLog.GetErrorMessage( Data.GetInt(data, 1), "Pet");
             GameControl._current.ShowAlert(0, "Failed!\n\n" + message, "Buy Pet", true);
         }
     }
